@@ -33,4 +33,30 @@ public class QHDEDUPAGE
 
 
 
+    /// <summary>
+    /// 检查登录及权限：可继续时返回空串，否则返回转向的地址
+    /// </summary>
+    /// <param name="fiyhlx">A 任意登录用户，其他为须符合的用户类型</param>
+    /// <returns></returns>
+    public static string ScanAdmin(string fiyhlx)
+    {
+        if (System.Convert.ToString(HttpContext.Current.Session["qyytxfvyhgh"]) == "")
+        {
+            return "Zerror.aspx?bz=1";
+        }
+        if (fiyhlx != "A" && System.Convert.ToString(HttpContext.Current.Session["qyytxfiyhlx"]) != fiyhlx)
+        {
+            return "Zerror.aspx?bz=2";
+        }
+        return "";
+    }
+
+    /// <summary>
+    /// 显示提示信息后转向 url，top 为 "true" 时在顶层窗口转向
+    /// </summary>
+    public static string edumsg1(string msg, string url, string top)
+    {
+        string win = (top == "true") ? "window.top" : "window";
+        return "<script type=\"text/javascript\">alert(\"" + msg + "\");" + win + ".location.href=\"" + url + "\";</script>";
+    }
 }

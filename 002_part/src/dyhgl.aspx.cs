@@ -216,8 +216,8 @@ public partial class dyhgl : System.Web.UI.Page
         list2.Add("20");
         sheet1.AddMergedRegion(new CellRangeAddress(0, 0, 0, (list.Count - 1)));//合并单元格
         NPOI.SS.UserModel.ICellStyle cellstyle = workbook.CreateCellStyle();
-        cellstyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-        cellstyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+        cellstyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+        cellstyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
         //字体样式
         NPOI.SS.UserModel.IFont font = workbook.CreateFont();
         font.FontHeightInPoints = 14;
@@ -232,8 +232,8 @@ public partial class dyhgl : System.Web.UI.Page
         cell.CellStyle = cellstyle;
 
         cellstyle = workbook.CreateCellStyle();
-        cellstyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-        cellstyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+        cellstyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+        cellstyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
 
 
         NPOI.SS.UserModel.IRow row = sheet1.CreateRow(1);
@@ -263,8 +263,8 @@ public partial class dyhgl : System.Web.UI.Page
         int totalRecord = my_dataset.Tables[0].Rows.Count;
 
         NPOI.SS.UserModel.ICellStyle cellstyle1 = workbook.CreateCellStyle();
-        cellstyle1.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-        cellstyle1.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
+        cellstyle1.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+        cellstyle1.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
         //写入数据
         for (int i = 0; i < totalRecord; i++)
         {
@@ -304,8 +304,8 @@ public partial class dyhgl : System.Web.UI.Page
 
         sheet1.AddMergedRegion(new CellRangeAddress((totalRecord + 3), (totalRecord + 3), 0, (list.Count - 1)));//合并单元格
         cellstyle = workbook.CreateCellStyle();
-        cellstyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-        cellstyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.RIGHT;
+        cellstyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+        cellstyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Right;
         //字体样式
         font = workbook.CreateFont();
         font.FontHeightInPoints = 10;

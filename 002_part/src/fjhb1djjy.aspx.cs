@@ -407,7 +407,7 @@ public partial class fjhb1 : System.Web.UI.Page
         NPOI.SS.UserModel.IFont font3 = workbook.CreateFont();
         font3.FontName = "微软雅黑";
 
-        font1.Boldweight = (short)NPOI.HSSF.UserModel.HSSFFont.BOLDWEIGHT_BOLD;
+        font1.Boldweight = (short)NPOI.SS.UserModel.FontBoldWeight.Bold;
         cellStyle.SetFont(font1);
         NPOI.SS.UserModel.IRow rowTitle = sheet.CreateRow(0);
         NPOI.SS.UserModel.ICell cell = rowTitle.CreateCell(0);
@@ -540,7 +540,7 @@ public partial class fjhb1 : System.Web.UI.Page
         font3 = workbook.CreateFont();
         font3.FontName = "微软雅黑";
 
-        font1.Boldweight = (short)NPOI.HSSF.UserModel.HSSFFont.BOLDWEIGHT_BOLD;
+        font1.Boldweight = (short)NPOI.SS.UserModel.FontBoldWeight.Bold;
         cellStyle.SetFont(font1);
         rowTitle = sheet.CreateRow(i + 2);
         cell = rowTitle.CreateCell(0);
@@ -593,7 +593,7 @@ public partial class fjhb1 : System.Web.UI.Page
         NPOI.SS.UserModel.IFont font3 = workbook.CreateFont();
         font3.FontName = "微软雅黑";
 
-        font1.Boldweight = (short)NPOI.HSSF.UserModel.HSSFFont.BOLDWEIGHT_BOLD;
+        font1.Boldweight = (short)NPOI.SS.UserModel.FontBoldWeight.Bold;
         cellStyle.SetFont(font1);
         NPOI.SS.UserModel.IRow rowTitle = sheet.CreateRow(0);
         NPOI.SS.UserModel.ICell cell = rowTitle.CreateCell(0);
@@ -715,7 +715,7 @@ public partial class fjhb1 : System.Web.UI.Page
         font3 = workbook.CreateFont();
         font3.FontName = "微软雅黑";
 
-        font1.Boldweight = (short)NPOI.HSSF.UserModel.HSSFFont.BOLDWEIGHT_BOLD;
+        font1.Boldweight = (short)NPOI.SS.UserModel.FontBoldWeight.Bold;
         cellStyle.SetFont(font1);
         rowTitle = sheet.CreateRow(i + 2);
         cell = rowTitle.CreateCell(0);
@@ -766,7 +766,7 @@ public partial class fjhb1 : System.Web.UI.Page
         NPOI.SS.UserModel.IFont font3 = workbook.CreateFont();
         font3.FontName = "微软雅黑";
 
-        font1.Boldweight = (short)NPOI.HSSF.UserModel.HSSFFont.BOLDWEIGHT_BOLD;
+        font1.Boldweight = (short)NPOI.SS.UserModel.FontBoldWeight.Bold;
         cellStyle.SetFont(font1);
         NPOI.SS.UserModel.IRow rowTitle = sheet.CreateRow(0);
         NPOI.SS.UserModel.ICell cell = rowTitle.CreateCell(0);
@@ -920,7 +920,7 @@ public partial class fjhb1 : System.Web.UI.Page
         font3 = workbook.CreateFont();
         font3.FontName = "微软雅黑";
 
-        font1.Boldweight = (short)NPOI.HSSF.UserModel.HSSFFont.BOLDWEIGHT_BOLD;
+        font1.Boldweight = (short)NPOI.SS.UserModel.FontBoldWeight.Bold;
         cellStyle.SetFont(font1);
         rowTitle = sheet.CreateRow(i + 2);
         cell = rowTitle.CreateCell(0);
@@ -970,7 +970,7 @@ public partial class fjhb1 : System.Web.UI.Page
         NPOI.SS.UserModel.IFont font3 = workbook.CreateFont();
         font3.FontName = "微软雅黑";
 
-        font1.Boldweight = (short)NPOI.HSSF.UserModel.HSSFFont.BOLDWEIGHT_BOLD;
+        font1.Boldweight = (short)NPOI.SS.UserModel.FontBoldWeight.Bold;
         cellStyle.SetFont(font1);
         NPOI.SS.UserModel.IRow rowTitle = sheet.CreateRow(0);
         NPOI.SS.UserModel.ICell cell = rowTitle.CreateCell(0);
@@ -1129,7 +1129,7 @@ public partial class fjhb1 : System.Web.UI.Page
         font3 = workbook.CreateFont();
         font3.FontName = "微软雅黑";
 
-        font1.Boldweight = (short)NPOI.HSSF.UserModel.HSSFFont.BOLDWEIGHT_BOLD;
+        font1.Boldweight = (short)NPOI.SS.UserModel.FontBoldWeight.Bold;
         cellStyle.SetFont(font1);
         rowTitle = sheet.CreateRow(i + 2);
         cell = rowTitle.CreateCell(0);

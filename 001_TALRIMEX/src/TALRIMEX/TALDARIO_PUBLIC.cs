@@ -156,7 +156,7 @@ namespace TALRIMEX
         /// <returns></returns>
         public static string DecryptStr(string _source)
         {
-            return DecryptStr(_source, "");
+            return DecryptStr(_source, "PLACEHOLDER_KEY!");
         }
         /// <summary>
         /// DES解密方法，密钥错误时返回“密钥错误”
@@ -1160,7 +1160,7 @@ namespace TALRIMEX
         {
             if (strFile[strFile.Length - 1] != Path.DirectorySeparatorChar)
                 strFile += Path.DirectorySeparatorChar;
-            ICSharpCode.SharpZipLib.Checksums.Crc32 crc = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+            ICSharpCode.SharpZipLib.Checksum.Crc32 crc = new ICSharpCode.SharpZipLib.Checksum.Crc32();
             string[] filenames = Directory.GetFileSystemEntries(strFile);
             foreach (string file in filenames)// 遍历所有的文件和目录
             {
