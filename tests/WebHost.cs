@@ -174,17 +174,24 @@ namespace Tests
             File.Copy(typeof(Host).Assembly.Location, Path.Combine(Root, "bin", "tests.dll"), true);
             string config = File.ReadAllText(Path.Combine(Root, "web.config"));
             config = config.Replace("<system.web>", "<system.web>\n    <httpModules><add name=\"verify\" type=\"Tests.VerifyModule, tests\" /></httpModules>");
-            File.WriteAllText(Path.Combine(Root, "web.config"), config);
 
             string mnconn = Regex.Match(config, "key=\"mnconn\" value=\"([^\"]*)\"").Groups[1].Value;
             string[] c = mnconn.Split('|');
-            Conn = string.Format("server={0};port=3306;user id={1};password={2};database={3};", c[1], c[2], c[3], c[4]);
+            string db = Environment.GetEnvironmentVariable("TEST_DB");
+            if (!string.IsNullOrEmpty(db))
+            {
+                config = config.Replace(mnconn, string.Join("|", c.Take(4)) + "|" + db + "|" + c[5]);
+                c[4] = db;
+            }
+            File.WriteAllText(Path.Combine(Root, "web.config"), config);
+            Conn = string.Format("server={0};port=3306;user id={1};password={2};", c[1], c[2], c[3]);
             using (var conn = new MySqlConnection(Conn))
             {
                 conn.Open();
-                new MySqlCommand("DROP DATABASE " + c[4] + "; CREATE DATABASE " + c[4] + " DEFAULT CHARSET utf8; USE " + c[4] + ";", conn).ExecuteNonQuery();
+                new MySqlCommand("DROP DATABASE IF EXISTS " + c[4] + "; CREATE DATABASE " + c[4] + " DEFAULT CHARSET utf8; USE " + c[4] + ";", conn).ExecuteNonQuery();
                 new MySqlCommand(File.ReadAllText(Path.Combine(Repo, "002_part", "sql", "schema.sql")), conn).ExecuteNonQuery();
             }
+            Conn += "database=" + c[4] + ";";
 
             Host = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", Root);
             Host.Open(true);
