@@ -77,7 +77,7 @@ CREATE TABLE tb06yyjh (
 
 CREATE TABLE tb05tszm (
   id int NOT NULL AUTO_INCREMENT,
-  fitsxh varchar(10) NOT NULL,
+  fitsxh int NOT NULL,
   fvtszm varchar(100) NOT NULL DEFAULT '',
   PRIMARY KEY (id)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8;
