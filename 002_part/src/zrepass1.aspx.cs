@@ -24,7 +24,7 @@ public partial class zrepass1 : System.Web.UI.Page
         if (!IsPostBack)
         {
             string xt_userjs = TALRIMEX.TALDARIO_PUBLIC.Put_FormCheckJs(
-                 "act|16|页面错误！,id|16|页面错误！,fvyhmm|0|密码须8位以上,fvyhmm|4|密码须8位以上|8,fvyhmm1|4|请确认新密码！|8,tyzm|0|请输入验证码！,fvyhmm|7|新密码和确认密码必须相同|fvyhmm1"
+                 "act|16|页面错误！,id|16|页面错误！,fvyhmm|4|密码须8位以上|8,fvyhmm1|4|请确认新密码！|8,tyzm|0|请输入验证码！,fvyhmm|7|新密码和确认密码必须相同|fvyhmm1"
                  );
             JS_div.InnerHtml = xt_userjs;//在页头上添加脚本函数
         }
