@@ -163,8 +163,8 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 System.Web.HttpContext.Current.Session["qyytxfiyhlx"] = "";
 
                 strcookies = TALRIMEX.TALDARIO_PUBLIC.SetCookies("qyytxauto", "", 0);
-                strcookies = TALRIMEX.TALDARIO_PUBLIC.SetCookies("qyytxfvyhgh", "", 0);
-                strcookies = TALRIMEX.TALDARIO_PUBLIC.SetCookies("qyytxfvyhmm", "", 0);
+                strcookies = TALRIMEX.TALDARIO_PUBLIC.SetCookies("qyytxgh", "", 0);
+                strcookies = TALRIMEX.TALDARIO_PUBLIC.SetCookies("qyytxmm", "", 0);
                 str = "成功退出登录!";
                 break;
             case "zlostpass":
