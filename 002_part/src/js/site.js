@@ -7,7 +7,7 @@ function XSENDAJAX(url, next, data) {
     $.ajax({
         url: url, type: data ? "POST" : "GET", data: data, cache: false, dataType: "text",
         success: function (reply) {
-            var ok = reply.indexOf("成功") > -1;
+            var ok = reply.indexOf("成功") > -1 && reply.indexOf("不成功") < 0;
             layer.msg(reply, { icon: ok ? 1 : 2, btn: ['确定'] }, function () {
                 if (!ok) return;
                 next = next || window.XSENDURL;
