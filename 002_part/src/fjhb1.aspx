@@ -25,6 +25,7 @@
             <asp:Button ID="Button1" runat="server" Text="导出本窗口" CssClass="extbut" OnClick="Button1_Click" />
             <asp:Button ID="Button2" runat="server" Text="导出自最近预约" CssClass="extbut" OnClick="Button2_Click" />
             <asp:Button ID="Button3" runat="server" Text="导出我的预约" CssClass="extbut" OnClick="Button3_Click" />
+            <asp:Button ID="Button4" runat="server" Text="导出我的预约（自最近预约）" CssClass="extbut" OnClick="Button4_Click" />
         </form>
         <table class="table table-bordered" id="grid">
             <tr><th>周次</th><th>节次</th><th>星期一</th><th>星期二</th><th>星期三</th><th>星期四</th><th>星期五</th><th>星期六</th><th>星期日</th></tr>
