@@ -1470,7 +1470,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     if (n > 0)
                     {
                         str = "成功设置批量禁用!";
-                        cmsg = "成功设置批量禁用：" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fidxid"]) + "--" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["week"]);
+                        cmsg = "成功设置批量禁用：" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fidxid"]) + "--" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["jc"]);
                         break;
                     }
                     else
