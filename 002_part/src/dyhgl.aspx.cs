@@ -340,7 +340,7 @@ public partial class dyhgl : System.Web.UI.Page
     protected void Buttonup_Click(object sender, EventArgs e)
     {
         //文件名称用序号代替，防止恶意提交 2008-06-23 修改
-        string fileName = HttpContext.Current.Server.MapPath("~\\App_Data/temp/" + Convert.ToString(HttpContext.Current.Session["qyytxid"]) + ".xls");
+        string fileName = HttpContext.Current.Server.MapPath("~/App_Data/temp/" + Convert.ToString(HttpContext.Current.Session["qyytxid"]) + ".xls");
         error.InnerHtml = "请选择文件";
         if (FileUpload1.HasFile == true)       //说明确实已经选择文件了
         {
