@@ -20,25 +20,27 @@ fi
 
 # MariaDB as a user process; the schema is loaded on first start
 db=$run/mysql
+sock=/run/mysqld/mysqld.sock   # the clients' default socket: the system backup runs a plain mysqldump
+mkdir -p /run/mysqld && chown mysql:mysql /run/mysqld
 if [ ! -d "$db/mysql" ]; then
   mariadb-install-db --user=mysql --datadir="$db" >/dev/null
   fresh=1
 fi
 chown -R mysql:mysql "$db"
-if ! mariadb-admin --socket="$db/mysql.sock" ping >/dev/null 2>&1; then
-  mariadbd --user=mysql --datadir="$db" --socket="$db/mysql.sock" --port=3306 --bind-address=127.0.0.1 \
+if ! mariadb-admin --socket="$sock" ping >/dev/null 2>&1; then
+  mariadbd --user=mysql --datadir="$db" --socket="$sock" --port=3306 --bind-address=127.0.0.1 \
     --pid-file="$db/mysql.pid" --max-connections=1000 >"$run/mysql.log" 2>&1 &
-  for i in $(seq 60); do mariadb-admin --socket="$db/mysql.sock" ping >/dev/null 2>&1 && break; sleep 1; done
+  for i in $(seq 60); do mariadb-admin --socket="$sock" ping >/dev/null 2>&1 && break; sleep 1; done
 fi
 if [ "${fresh:-0}" = 1 ]; then
-  mariadb --socket="$db/mysql.sock" -uroot <<SQL
+  mariadb --socket="$sock" -uroot <<SQL
 CREATE DATABASE yuyue DEFAULT CHARSET utf8;
 CREATE USER 'yuyue'@'localhost' IDENTIFIED BY 'yuyue';
 CREATE USER 'yuyue'@'127.0.0.1' IDENTIFIED BY 'yuyue';
 GRANT ALL ON *.* TO 'yuyue'@'localhost';
 GRANT ALL ON *.* TO 'yuyue'@'127.0.0.1';
 SQL
-  mariadb --socket="$db/mysql.sock" -uroot yuyue < 002_part/sql/schema.sql
+  mariadb --socket="$sock" -uroot yuyue < 002_part/sql/schema.sql
 fi
 
 # Stand-in mail server: a local SMTP sink that keeps every mail in .run/maildir/new
