@@ -35,8 +35,8 @@ namespace Tests
             return System.Web.HttpUtility.HtmlDecode(Regex.Match(html, "name=\"" + name + "\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
         }
 
-        /// <summary>Posts the page's form back as multipart, with its hidden state from a GET and an optional file.</summary>
-        static Reply Postback(Client c, string page, string button, string fileName = null, byte[] file = null)
+        /// <summary>Posts the page's form back as multipart, with its hidden state from a GET and a file.</summary>
+        static Reply Postback(Client c, string page, string button, string fileName, byte[] file)
         {
             string html = c.Get(page).Text;
             string b = "----test" + Guid.NewGuid().ToString("N");
@@ -44,12 +44,9 @@ namespace Tests
             Action<string> w = s => { byte[] x = Encoding.UTF8.GetBytes(s); body.Write(x, 0, x.Length); };
             var fields = new Dictionary<string, string> { { "__VIEWSTATE", Hidden(html, "__VIEWSTATE") }, { "__EVENTVALIDATION", Hidden(html, "__EVENTVALIDATION") }, { button, "x" } };
             foreach (var f in fields) w("--" + b + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
-            if (fileName != null)
-            {
-                w("--" + b + "\r\nContent-Disposition: form-data; name=\"FileUpload1\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
-                body.Write(file, 0, file.Length);
-                w("\r\n");
-            }
+            w("--" + b + "\r\nContent-Disposition: form-data; name=\"FileUpload1\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+            body.Write(file, 0, file.Length);
+            w("\r\n");
             w("--" + b + "--\r\n");
             return c.Request(page, "", "POST", body.ToArray(), "multipart/form-data; boundary=" + b, "http://localhost/" + page);
         }
@@ -131,7 +128,7 @@ namespace Tests
             var c = Admin();
             foreach (var page in new[] { new[] { "dyhgl.aspx", "admin" }, new[] { "ddxsz.aspx", "多媒体教室" } })
             {
-                Reply r = Postback(c, page[0], "Button1");
+                Reply r = c.PostBack(page[0], "", "Button1");
                 Assert.Equal("application/vnd.ms-excel", r.ContentType.Split(';')[0]);
                 var sheet = new HSSFWorkbook(new MemoryStream(r.Body)).GetSheetAt(0);
                 var cells = Enumerable.Range(0, sheet.LastRowNum + 1).Select(sheet.GetRow).Where(x => x != null).SelectMany(x => x.Cells).Select(x => x.ToString());

@@ -174,15 +174,6 @@ namespace Tests
             Assert.Equal(4, Convert.ToInt32(Site.Scalar("select fixszs from tb04dxmc where id=@p0", obj)));
         }
 
-        /// <summary>Posts the page back as its form does, with the given button pressed.</summary>
-        static Reply PostBack(Client c, string page, string query, string button)
-        {
-            string body = button + "=x";
-            foreach (Match m in Regex.Matches(c.Get(page, query).Text, "<input type=\"hidden\" name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
-                body += "&" + m.Groups[1].Value + "=" + Uri.EscapeDataString(m.Groups[2].Value);
-            return c.Request(page, query, "POST", System.Text.Encoding.UTF8.GetBytes(body), "application/x-www-form-urlencoded", "http://localhost/" + page);
-        }
-
         [Fact]
         public void ExportButtonsAnswerWithWorkbooks()
         {
@@ -190,7 +181,7 @@ namespace Tests
             Client c = Manager(out me);
             int obj = Object(me, 5);
             Assert.Equal("成功指定!", c.Ajax("fjhb0zdjs", Slot(obj, NextWeek(0), 0) + "&firyid=" + me + "&fidxsl=5"));
-            foreach (var r in new[] { PostBack(c, "fjhb2.aspx", "dxid=" + obj, "Button1"), PostBack(c, "fjhb2.aspx", "dxid=" + obj, "Button2"), PostBack(c, "fdxsz.aspx", "", "Button1") })
+            foreach (var r in new[] { c.PostBack("fjhb2.aspx", "dxid=" + obj, "Button1"), c.PostBack("fjhb2.aspx", "dxid=" + obj, "Button2"), c.PostBack("fdxsz.aspx", "", "Button1") })
             {
                 Assert.Equal(200, r.Status);
                 Assert.StartsWith("application/vnd.ms-excel", r.ContentType);

@@ -173,15 +173,7 @@ namespace Tests
             string rid = Room("导出" + a, aid, 1), day = Day(12);
             Client c = LogIn(a);
             Assert.Equal("成功预约!", c.Ajax("fjhb1yhyy", Slot(rid, day, 1) + "&fidxsl=1"));
-            string html = c.Get("fjhb1.aspx", "dxid=" + rid).Text;
-            var form = new List<string>();
-            foreach (string name in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR", "__EVENTVALIDATION" })
-            {
-                Match v = Regex.Match(html, "name=\"" + name + "\" id=\"" + name + "\" value=\"([^\"]*)\"");
-                if (v.Success) form.Add(name + "=" + HttpUtility.UrlEncode(HttpUtility.HtmlDecode(v.Groups[1].Value)));
-            }
-            form.Add("Button1=" + HttpUtility.UrlEncode("导出本窗口"));
-            Reply r = c.Request("fjhb1.aspx", "dxid=" + rid, "POST", Encoding.ASCII.GetBytes(string.Join("&", form)), "application/x-www-form-urlencoded");
+            Reply r = c.PostBack("fjhb1.aspx", "dxid=" + rid, "Button1");
             Assert.Equal("application/vnd.ms-excel", r.ContentType.Split(';')[0]);
             var sheet = new NPOI.HSSF.UserModel.HSSFWorkbook(new MemoryStream(r.Body)).GetSheetAt(0);
             Assert.Equal("预约系统导出" + a + "使用计划表", sheet.GetRow(0).GetCell(0).StringCellValue);

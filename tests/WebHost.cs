@@ -142,6 +142,15 @@ namespace Tests
             return Request("beduajax.aspx", "act=" + TALRIMEX.TALDARIO_PUBLIC.EncryptStr(act) + (query == "" ? "" : "&" + query)).Text;
         }
 
+        /// <summary>Posts the page's form back, with its hidden state from a GET and the given button pressed.</summary>
+        public Reply PostBack(string page, string query, string button)
+        {
+            string body = button + "=x";
+            foreach (Match m in Regex.Matches(Get(page, query).Text, "<input type=\"hidden\" name=\"(__\\w+)\" id=\"\\w+\" value=\"([^\"]*)\""))
+                body += "&" + m.Groups[1].Value + "=" + Uri.EscapeDataString(HttpUtility.HtmlDecode(m.Groups[2].Value));
+            return Request(page, query, "POST", Encoding.UTF8.GetBytes(body), "application/x-www-form-urlencoded", "http://localhost/" + page);
+        }
+
         /// <summary>Loads the captcha image and answers the code the session holds.</summary>
         public string Captcha()
         {
