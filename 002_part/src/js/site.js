@@ -2,12 +2,12 @@
 var ordershow = false;
 var layer_index;
 
-// 发送请求并显示回复；回复含“成功”时转到 next（或页面的 XSENDURL），否则留在本页
+// 发送请求并显示回复；回复含“成功”“完成”或“请进入您的邮箱”时转到 next（或页面的 XSENDURL），否则留在本页
 function XSENDAJAX(url, next, data) {
     $.ajax({
         url: url, type: data ? "POST" : "GET", data: data, cache: false, dataType: "text",
         success: function (reply) {
-            var ok = reply.indexOf("成功") > -1 && reply.indexOf("不成功") < 0;
+            var ok = /成功|完成|请进入您的邮箱/.test(reply) && reply.indexOf("不成功") < 0;
             layer.msg(reply, { icon: ok ? 1 : 2, btn: ['确定'] }, function () {
                 if (!ok) return;
                 next = next || window.XSENDURL;
