@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # bash run.sh test   installs what is missing, builds, starts MariaDB and the mail sink, runs the tests
-# bash run.sh start  the same services, then the site on http://127.0.0.1:8080 (fastcgi-mono-server4 behind nginx)
+# bash run.sh start  the same services, then the site on http://127.0.0.1/ (port 80, where the mailed links lead; fastcgi-mono-server4 behind nginx)
 set -euo pipefail
 cd "$(dirname "$0")"
 top=$PWD
@@ -74,7 +74,7 @@ http {
   scgi_temp_path $run/nginx-scgi;
   client_max_body_size 20m;
   server {
-    listen 127.0.0.1:8080;
+    listen 127.0.0.1:80;
     root $web;
     index index.aspx;
     location / {
@@ -87,7 +87,7 @@ http {
 }
 NGINX
     fastcgi-mono-server4 /applications=/:"$web" /socket=tcp:127.0.0.1:9000 >"$run/fastcgi.log" 2>&1 &
-    echo "site: http://127.0.0.1:8080/index.aspx  (mails: $run/maildir/new)"
+    echo "site: http://127.0.0.1/index.aspx  (mails: $run/maildir/new)"
     exec nginx -c "$conf"
     ;;
 esac
