@@ -45,7 +45,7 @@ namespace Tests
         public void LostPasswordRefusesAnotherUsersMailAndExpiredLinks()
         {
             var c = new Client();
-            Assert.Equal("帐号与邮箱不匹配,申请重置密码不成功!", Submit(c, c.Get("zlostpass.aspx"), "fvyhgh", "admin", "fvyhyx", "teacher@mail.example"));
+            Assert.Equal("帐号与邮箱不匹配,申请重置密码不成功!", Submit(c, c.Get("zlostpass.aspx"), "fvyhgh", "admin", "fvyhyx", "teacher@example.com"));
             Reply page = c.Get("zrepass1.aspx", "fvyhgh=" + E("admin") + "&usertime=" + Past() + "&id=" + E("2"));
             Assert.Equal(200, page.Status);
             Assert.DoesNotContain("name=\"fvyhmm\"", page.Text);

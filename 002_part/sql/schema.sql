@@ -109,6 +109,6 @@ CREATE TABLE tb07kcxx (
 
 -- 初始数据：系统设置、管理员（工号 admin，初始密码为工号两遍）、一名对象管理员和一个预约对象
 INSERT INTO ta01xtpz VALUES (1, 20, b'0', b'1', '', '');
-INSERT INTO ta02yhmc VALUES (2, 'admin', '管理员', 'f6fdffe48c908deb0f4c3bd36c032e72', '13800000000', 'admin@mail.example', '13800000000', '无', '', b'1', 2, 0);
-INSERT INTO ta02yhmc VALUES (3, '1001', '张老师', '00936b9285d6b8665ae9122993fb8e91', '13800000001', 'teacher@mail.example', '13800000001', '无', '', b'1', 2, 1);
+INSERT INTO ta02yhmc VALUES (2, 'admin', '管理员', 'f6fdffe48c908deb0f4c3bd36c032e72', '13800000000', 'admin@example.com', '13800000000', '无', '', b'1', 2, 0);
+INSERT INTO ta02yhmc VALUES (3, '1001', '张老师', '00936b9285d6b8665ae9122993fb8e91', '13800000001', 'teacher@example.com', '13800000001', '无', '', b'1', 2, 1);
 INSERT INTO tb04dxmc VALUES (1, '多媒体教室', '', 1, 3, 1, 1, 1, 0, 10, '第1-2节|第3-4节|第5-6节|第7-8节|第9-10节');
