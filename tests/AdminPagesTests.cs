@@ -117,6 +117,7 @@ namespace Tests
             Assert.Equal(302, r1.Status);
             Assert.Equal("导入者", Site.Scalar("select fvyhxm from ta02yhmc where fvyhgh=@p0", gh));
             Assert.Equal("张老师", Site.Scalar("select group_concat(fvyhxm) from ta02yhmc where fvyhgh='1001'"));
+            Assert.Contains("成功上传并导入:&nbsp;&nbsp;&nbsp;&nbsp;1 / ", c.Get("drzjl.aspx").Text);
 
             Reply r2 = Postback(c, "dyhgl.aspx", "Buttonup", "users.txt", Encoding.UTF8.GetBytes("gh"));
             Assert.Contains(".txt 文件类型错误！只限上传导入:.xls", r2.Text);

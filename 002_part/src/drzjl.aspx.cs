@@ -55,7 +55,7 @@ public partial class drzjl : System.Web.UI.Page
             tempstr += "<td>" + Convert.ToString(row["id"]) + "</td>";
             tempstr += "<td>" + HttpUtility.HtmlEncode(Convert.ToString(row["fvyhgh"]) + "--" + Convert.ToString(row["fvyhxm"])) + "</td>";
             tempstr += "<td>" + HttpUtility.HtmlEncode(Convert.ToString(row["fvczsj"])) + "</td>";
-            tempstr += "<td style=\"word-wrap:break-word;\">" + HttpUtility.HtmlEncode(Convert.ToString(row["ftcznr"])) + "</td>";
+            tempstr += "<td style=\"word-wrap:break-word;\">" + Convert.ToString(row["ftcznr"]) + "</td>";
             tempstr += "<td>" + HttpUtility.HtmlEncode(Convert.ToString(row["fvczip"])) + "</td>";
             tempstr += "</tr>\r\n";
         }
