@@ -123,6 +123,36 @@ namespace Tests
             Assert.Contains(".txt 文件类型错误！只限上传导入:.xls", r2.Text);
         }
 
+        /// <summary>An .xls of the given rows (null: no row there).</summary>
+        static byte[] Xls(params string[][] rows)
+        {
+            var wk = new HSSFWorkbook();
+            var sheet = wk.CreateSheet("用户表");
+            for (int r = 0; r < rows.Length; r++)
+                if (rows[r] != null)
+                {
+                    var row = sheet.CreateRow(r);
+                    for (int j = 0; j < rows[r].Length; j++) if (rows[r][j] != null) row.CreateCell(j).SetCellValue(rows[r][j]);
+                }
+            var ms = new MemoryStream();
+            wk.Write(ms);
+            return ms.ToArray();
+        }
+
+        [Fact]
+        public void ImportedMarkupIsListedAsText()
+        {
+            string gh = "x" + Guid.NewGuid().ToString("N").Substring(0, 7);
+            var c = Admin();
+            Postback(c, "dyhgl.aspx", "Buttonup", "users.xls", Xls(new[] { "序号", "ID", "工号", "姓名" }, null, new[] { "1", "", gh, "<b>x</b>", "", "", "", "", "", "<i>y</i>" }));
+            string page = c.Get("dyhgl.aspx", "fvyhgh=" + gh).Text;
+            Site.Exec("delete from ta02yhmc where fvyhgh=@p0", gh);
+            Assert.Contains("&lt;b&gt;x&lt;/b&gt;", page);
+            Assert.Contains("&lt;i&gt;y&lt;/i&gt;", page);
+            Assert.DoesNotContain("<b>x</b>", page);
+            Assert.DoesNotContain("<i>y</i>", page);
+        }
+
         [Fact]
         public void ExportsAreWorkbooksOfTheLists()
         {

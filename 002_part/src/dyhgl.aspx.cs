@@ -102,13 +102,13 @@ public partial class dyhgl : System.Web.UI.Page
         for (int i = my_dataset.Tables["TEMP"].Rows.Count, dd = 0; dd < i; dd++)
         {            string test = TALRIMEX.TALDARIO_PUBLIC.GetLastStr(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhgh"]), 4); test = test + test;
             test = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(test);
-            tempstr += "<tr title=\"" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhdh"]) + "\r\n" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhyx"]) + "\r\n" +
-                              Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhsm"]) + "\" bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
+            tempstr += "<tr title=\"" + HttpUtility.HtmlEncode(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhdh"])) + "\r\n" + HttpUtility.HtmlEncode(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhyx"])) + "\r\n" +
+                              HttpUtility.HtmlEncode(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhsm"])) + "\" bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
 
             tempstr += "<td >" + (ysize * (ypage - 1) + dd + 1) + "</td>";
             tempstr += "<td >" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["id"]) + "</td>\r\n";
-            tempstr += "<td style=\"word-wrap:break-word;\">" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhgh"]) + "</td>\r\n";
-            tempstr += "<td style=\"word-wrap:break-word;\"><font  color=\"" + ("1" == Convert.ToString(my_dataset.Tables[0].Rows[dd]["fbsfky"]) ? "" : "red") + "\">" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhxm"]) + "</font></td>\r\n";
+            tempstr += "<td style=\"word-wrap:break-word;\">" + HttpUtility.HtmlEncode(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhgh"])) + "</td>\r\n";
+            tempstr += "<td style=\"word-wrap:break-word;\"><font  color=\"" + ("1" == Convert.ToString(my_dataset.Tables[0].Rows[dd]["fbsfky"]) ? "" : "red") + "\">" + HttpUtility.HtmlEncode(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhxm"])) + "</font></td>\r\n";
             tempstr += "<td style=\"word-wrap:break-word;\">" + TALRIMEX.TALDARIO_PUBLIC.Readfiyhlx(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fiyhlx"])) + "</td>\r\n";
 
             if (Convert.ToString(QHDEDUPAGE.IsWap()).ToLower() == "true")
