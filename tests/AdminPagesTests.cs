@@ -154,6 +154,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ImportGoesOnPastARowWithoutAName()
+        {
+            string gh1 = "n" + Guid.NewGuid().ToString("N").Substring(0, 7), gh2 = "n" + Guid.NewGuid().ToString("N").Substring(0, 7);
+            Reply r = Postback(Admin(), "dyhgl.aspx", "Buttonup", "users.xls", Xls(new[] { "序号", "ID", "工号", "姓名" }, null, new[] { "1", "", gh1 }, new[] { "2", "", gh2, "后来者" }));
+            object name1 = Site.Scalar("select fvyhxm from ta02yhmc where fvyhgh=@p0", gh1), name2 = Site.Scalar("select fvyhxm from ta02yhmc where fvyhgh=@p0", gh2);
+            Site.Exec("delete from ta02yhmc where fvyhgh in (@p0, @p1)", gh1, gh2);
+            Assert.Equal("/dyhgl.aspx", r.Location);
+            Assert.Equal("", name1);
+            Assert.Equal("后来者", name2);
+        }
+
+        [Fact]
         public void ExportsAreWorkbooksOfTheLists()
         {
             var c = Admin();

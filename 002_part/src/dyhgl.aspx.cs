@@ -399,7 +399,7 @@ public partial class dyhgl : System.Web.UI.Page
 
                                 sqlstr = "( NULL, ";
                                 sqlstr = sqlstr + " '" + MySqlHelper.EscapeString((row.GetCell(2)).ToString()) + "',  ";
-                                sqlstr = sqlstr + " '" + MySqlHelper.EscapeString((row.GetCell(3)).ToString()) + "',  ";
+                                sqlstr = sqlstr + " '" + MySqlHelper.EscapeString(Convert.ToString(row.GetCell(3))) + "',  ";
                                 string tempstr = TALRIMEX.TALDARIO_PUBLIC.GetLastStr(((row.GetCell(2)).ToString()), 4); tempstr = tempstr + tempstr;
                                 tempstr = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(tempstr);
                                 sqlstr = sqlstr + " '" + tempstr + "',  ";
