@@ -163,6 +163,23 @@ namespace Tests
         }
 
         [Fact]
+        public void MarkupInStoredNamesIsShownAsText()
+        {
+            int me;
+            string gh = User("<u>管理者</u>", out me);
+            var c = new Client();
+            Assert.Contains("登录成功", c.Login(gh, gh + gh));
+            int obj = Object(me, 1);
+            Site.Exec("update tb04dxmc set fvdxmc=@p0, fvdxsm=@p1 where id=@p2", "<b>对象" + obj + "</b>", "<i>说明</i>", obj);
+            string list = c.Get("fdxsz.aspx").Text, week = c.Get("ebzkb.aspx").Text;
+            Site.Exec("update tb04dxmc set fvdxmc=@p0 where id=@p1; update ta02yhmc set fvyhxm='管理者' where id=@p2", "对象" + obj, obj, me);
+            Assert.Contains("<td >&lt;b&gt;对象" + obj + "&lt;/b&gt;</td>", list);
+            Assert.Contains("<td >&lt;i&gt;说明&lt;/i&gt;</td>", list);
+            Assert.Contains(">&lt;b&gt;对象" + obj + "&lt;/b&gt;</h4>", week);
+            Assert.Contains("&lt;u&gt;管理者&lt;/u&gt;： ", week);
+        }
+
+        [Fact]
         public void ManagerCannotChangeAnotherManagersObject()
         {
             int me, other;

@@ -60,7 +60,7 @@ public partial class ebzkb : System.Web.UI.Page
             {
             // User type "1" sees its name and the notice stored in row id=1 of ta01xtpz; all other
             // types see the date, the weekday and Getdrkb.
-            fntzxx = " &nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + Convert.ToString(Session["qyytxfvyhxm"]) + "： " + QHDEDUMYSQL.GetIdContent("ta01xtpz", "fntzxx", " id=1");
+            fntzxx = " &nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + HttpUtility.HtmlEncode(Convert.ToString(Session["qyytxfvyhxm"])) + "： " + QHDEDUMYSQL.GetIdContent("ta01xtpz", "fntzxx", " id=1");
             }
         else
             {
@@ -87,7 +87,7 @@ public partial class ebzkb : System.Web.UI.Page
         //写班组考核情况
         for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             {
-            temptable = temptable+ " <h4 style =\"color:blue ;font-weight:bold;\">" + Convert.ToString(ds.Tables[0].Rows[i]["fvdxmc"]) + "</h4>";
+            temptable = temptable+ " <h4 style =\"color:blue ;font-weight:bold;\">" + HttpUtility.HtmlEncode(Convert.ToString(ds.Tables[0].Rows[i]["fvdxmc"])) + "</h4>";
             // Each category heading is followed by that category's results for the week starting
             // Monday.
             temptable += QHDEDUMYSQL.Getbzkb(TALRIMEX.TALDARIO_PUBLIC.GetMondayDate(), Convert.ToString(ds.Tables[0].Rows[i]["id"]));

@@ -134,12 +134,12 @@ public partial class fdxsz : System.Web.UI.Page
                 selectStr = selectStr + "<td >" + ds.Tables[0].Rows[i]["fiplsx"] + "</td>\r\n";
             }
 
-            selectStr = selectStr + "<td >" + ds.Tables[0].Rows[i]["fvdxmc"] + "</td>\r\n";
+            selectStr = selectStr + "<td >" + HttpUtility.HtmlEncode(System.Convert.ToString(ds.Tables[0].Rows[i]["fvdxmc"])) + "</td>\r\n";
 
             selectStr = selectStr + "<td >" + ds.Tables[0].Rows[i]["fidxsl"] + "</td>\r\n";
             selectStr = selectStr + "<td >" + QHDEDUMYSQL.Getftjcsz(System.Convert.ToString(ds.Tables[0].Rows[i]["ftjcsz"])) + "</td>\r\n";
 
-            selectStr = selectStr + "<td >" + ds.Tables[0].Rows[i]["fvdxsm"] + "</td>\r\n";
+            selectStr = selectStr + "<td >" + HttpUtility.HtmlEncode(System.Convert.ToString(ds.Tables[0].Rows[i]["fvdxsm"])) + "</td>\r\n";
 
 
             if (System.Convert.ToString(QHDEDUPAGE.IsWap()).ToLower() == "true")
