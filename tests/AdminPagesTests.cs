@@ -180,6 +180,20 @@ namespace Tests
         }
 
         [Fact]
+        public void UserExportKeepsItsOwnUsersFilter()
+        {
+            Client a = Admin(), b = Admin();
+            string html = a.Get("dyhgl.aspx", "fvyhgh=1001").Text;
+            b.Get("dyhgl.aspx", "fvyhgh=admin");
+            string body = "Button1=x&__VIEWSTATE=" + Q(Hidden(html, "__VIEWSTATE")) + "&__EVENTVALIDATION=" + Q(Hidden(html, "__EVENTVALIDATION"));
+            Reply r = a.Request("dyhgl.aspx", "fvyhgh=1001", "POST", Encoding.UTF8.GetBytes(body), "application/x-www-form-urlencoded", "http://localhost/dyhgl.aspx?fvyhgh=1001");
+            var sheet = new HSSFWorkbook(new MemoryStream(r.Body)).GetSheetAt(0);
+            var cells = Enumerable.Range(0, sheet.LastRowNum + 1).Select(sheet.GetRow).Where(x => x != null).SelectMany(x => x.Cells).Select(x => x.ToString()).ToList();
+            Assert.Contains("张老师", cells);
+            Assert.DoesNotContain("admin", cells);
+        }
+
+        [Fact]
         public void SavedNoticeShowsOnTheWeekPageOfAUser()
         {
             object size = Site.Scalar("select fisize from ta01xtpz where id=1");

@@ -33,7 +33,7 @@ public partial class dyhgl : System.Web.UI.Page
     public string WebAct = TALRIMEX.TALDARIO_PUBLIC.EncryptStr("dyhgledit");
     public static string webfilename1 = "";
     //条件查询
-    public static String sql = "";
+    public static String sql { get { return Convert.ToString(HttpContext.Current.Session["dyhglsql"]); } set { HttpContext.Current.Session["dyhglsql"] = value; } }
     protected void Page_Load(object sender, EventArgs e)
     {
         if (QHDEDUPAGE.PDTJSTR()) { Response.Redirect("zerror.aspx?bz=accesserr"); Response.End(); }
@@ -254,6 +254,7 @@ public partial class dyhgl : System.Web.UI.Page
             cell.CellStyle = cellstyle;
         }
 
+        if (sql == "") { flist(); }//本会话尚未生成列表时按当前条件生成查询
         string marchstr = QHDEDUMYSQL.GetConnstr();//无条件转入
         MySqlConnection conn = new MySqlConnection(marchstr);//封装好的设置
         conn.Open();//打卡数据库连接
