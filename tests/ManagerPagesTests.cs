@@ -118,6 +118,25 @@ namespace Tests
             Assert.Equal("解除批量禁用失败！", c.Ajax("fpljyedit1", "value=" + week + "&fidxid=" + obj + "&week=6"));
         }
 
+        [Fact]
+        public void TwoLabsLoadedAtOnceKeepTheirOwnSlotBoxes()
+        {
+            int m1, m2;
+            Client c1 = Manager(out m1), c2 = Manager(out m2);
+            int o1 = Object(m1, 1), o2 = Object(m2, 1);
+            Site.Exec("update tb04dxmc set ftjcsz='全天' where id=@p0", o2);
+            for (int i = 0; i < 10; i++)
+            {
+                string p1 = null;
+                var t = new System.Threading.Thread(() => p1 = c1.Get("fpljy.aspx", "dxid=" + o1).Text);
+                t.Start();
+                string p2 = c2.Get("fpljy.aspx", "dxid=" + o2).Text;
+                t.Join();
+                Assert.Equal(3, Regex.Matches(p1, "class=\"flat jsjc\"").Count);
+                Assert.Single(Regex.Matches(p2, "class=\"flat jsjc\""));
+            }
+        }
+
         static string Dash(string yyyyMMdd) { return yyyyMMdd.Substring(0, 4) + "A" + yyyyMMdd.Substring(4, 2) + "A" + yyyyMMdd.Substring(6); }
 
         [Fact]

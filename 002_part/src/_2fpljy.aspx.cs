@@ -18,9 +18,9 @@ public class fpljy : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
     public string titlestr = "";
     public string fidxid = "";
     public string id = "";
-    public static string ftjcsz = "";
-    public static int jcs = 0;
-    public static string jcjy = "";
+    public string ftjcsz = "";
+    public int jcs = 0;
+    public string jcjy = "";
     public string checkbox4 = "";
     public string checkbox6 = "";
     public string checkbox7 = "";
