@@ -180,6 +180,13 @@ namespace Tests
         }
 
         [Fact]
+        public void ObjectExportEndsWithTheWorkbook()
+        {
+            byte[] xls = Admin().PostBack("ddxsz.aspx", "", "Button1").Body;
+            Assert.Contains(xls.Skip(xls.Length - 512), b => b != 0);
+        }
+
+        [Fact]
         public void UserExportKeepsItsOwnUsersFilter()
         {
             Client a = Admin(), b = Admin();

@@ -470,7 +470,7 @@ protected void Button1_Click(object sender, EventArgs e)
 		Response.ContentType = "application/vnd.ms-excel";
 		Response.Charset = "gb2312";
 		Response.ContentEncoding = System.Text.Encoding.UTF8;
-		Response.BinaryWrite(ms.GetBuffer());
+		Response.BinaryWrite(ms.ToArray());
 		Response.Flush();
 		// Ending the response stops the page markup from being appended to the file.
 		Response.End();
