@@ -333,7 +333,7 @@ public partial class dyhgl : System.Web.UI.Page
         Response.ContentType = "application/vnd.ms-excel";
         Response.Charset = "gb2312";
         Response.ContentEncoding = System.Text.Encoding.UTF8;
-        Response.BinaryWrite(example.GetBuffer());
+        Response.BinaryWrite(example.ToArray());
         Response.Flush();
         Response.End();
 

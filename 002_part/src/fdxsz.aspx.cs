@@ -423,7 +423,7 @@ public partial class fdxsz : System.Web.UI.Page
         HttpContext.Current.Response.ContentType = "application/vnd.ms-excel";
         HttpContext.Current.Response.Charset = "gb2312";
         HttpContext.Current.Response.ContentEncoding = System.Text.Encoding.UTF8;
-        HttpContext.Current.Response.BinaryWrite(ms.GetBuffer());
+        HttpContext.Current.Response.BinaryWrite(ms.ToArray());
         HttpContext.Current.Response.Flush();
         HttpContext.Current.Response.End();
     }
