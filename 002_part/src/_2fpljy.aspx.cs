@@ -120,7 +120,8 @@ public class fpljy : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
     public static string flist(string id)
     {
         string pubconnstr = QHDEDUMYSQL.GetConnstr();
-        MySqlConnection myconn1 = new MySqlConnection(pubconnstr);
+        using (MySqlConnection myconn1 = new MySqlConnection(pubconnstr))
+        {
         myconn1.Open();
         string sqlstr = "select  * from tb05pljy where fijylx=3 and  fidxid=@fidxid order by  fvjyks asc,id desc";
         MySqlDataAdapter mydataadp1 = new MySqlDataAdapter(sqlstr, myconn1);
@@ -165,6 +166,7 @@ public class fpljy : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
         myconn1.Close();
         myconn1.Dispose();
         return str1;
+        }
     }
 
 

@@ -148,7 +148,8 @@ public partial class ddxsz : System.Web.UI.Page
 
 		string connstr = QHDEDUMYSQL.GetConnstr();
 
-		MySqlConnection conn = new MySqlConnection(connstr);
+		using (MySqlConnection conn = new MySqlConnection(connstr))
+		{
 
 
 		conn.Open();
@@ -283,6 +284,7 @@ public partial class ddxsz : System.Web.UI.Page
 		conn.Close();
 		conn.Dispose();
 		return tempstr;
+		}
 	}
 
 	
@@ -380,7 +382,8 @@ protected void Button1_Click(object sender, EventArgs e)
 	
 	string connstr = QHDEDUMYSQL.GetConnstr();
 
-		MySqlConnection conn = new MySqlConnection(connstr);
+		using (MySqlConnection conn = new MySqlConnection(connstr))
+		{
 
 
 		conn.Open();
@@ -474,6 +477,7 @@ protected void Button1_Click(object sender, EventArgs e)
 		Response.Flush();
 		// Ending the response stops the page markup from being appended to the file.
 		Response.End();
+		}
 		}
 
 }

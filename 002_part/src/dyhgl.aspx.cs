@@ -86,7 +86,8 @@ public partial class dyhgl : System.Web.UI.Page
         { id = " and  fvyhxm  like '%" + MySqlHelper.EscapeString(xm1) + "%' "; }
 
         string marchstr = QHDEDUMYSQL.GetConnstr();//无条件转入
-        MySqlConnection conn = new MySqlConnection(marchstr);//封装好的设置
+        using (MySqlConnection conn = new MySqlConnection(marchstr))//封装好的设置
+        {
         conn.Open();//打卡数据库连接
 
         sql = "select  * from ta02yhmc  where  fiyhlx<>100  " + auth + id + " order by  fiyhlx asc,id desc";
@@ -184,6 +185,7 @@ public partial class dyhgl : System.Web.UI.Page
         conn.Close();//关闭数据库连接
         conn.Dispose();
         return tempstr;//输出字符串
+        }
     }
     //以上为开始native文件的函数区
     protected void Button1_Click(object sender, EventArgs e)
@@ -256,7 +258,8 @@ public partial class dyhgl : System.Web.UI.Page
 
         if (sql == "") { flist(); }//本会话尚未生成列表时按当前条件生成查询
         string marchstr = QHDEDUMYSQL.GetConnstr();//无条件转入
-        MySqlConnection conn = new MySqlConnection(marchstr);//封装好的设置
+        using (MySqlConnection conn = new MySqlConnection(marchstr))//封装好的设置
+        {
         conn.Open();//打卡数据库连接
         MySqlDataAdapter adapter = new MySqlDataAdapter(sql, conn);
         DataSet my_dataset = new DataSet();
@@ -336,6 +339,7 @@ public partial class dyhgl : System.Web.UI.Page
         Response.BinaryWrite(example.ToArray());
         Response.Flush();
         Response.End();
+        }
 
     }
     protected void Buttonup_Click(object sender, EventArgs e)

@@ -76,7 +76,8 @@ public partial class ebzkb : System.Web.UI.Page
         temptable = "";
 
         string constr = QHDEDUMYSQL.GetConnstr();
-        MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(constr);
+        using (MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection(constr))
+        {
         conn.Open();
         // Only categories with fiplsx above zero are shown, in fiplsx order.
         string strsql = "select  * from  tb04dxmc  where    fiplsx>0   order by fiplsx";
@@ -98,6 +99,7 @@ public partial class ebzkb : System.Web.UI.Page
         filldr.Dispose();
         conn.Close();
         conn.Dispose();
+        }
        
 
     }

@@ -106,7 +106,8 @@ public partial class fdxsz : System.Web.UI.Page
 
         //连接数据库
         string connStr = QHDEDUMYSQL.GetConnstr();
-        MySqlConnection conn = new MySqlConnection(connStr);
+        using (MySqlConnection conn = new MySqlConnection(connStr))
+        {
         conn.Open();
         sql = "select  * from tb04dxmc  where figlid=@figlid order by  fiplsx asc,id desc";
         MySqlDataAdapter companyCMD = new MySqlDataAdapter(sql, conn);
@@ -221,6 +222,7 @@ public partial class fdxsz : System.Web.UI.Page
         conn.Dispose();
         //返回相应
         return selectStr;
+        }
     }
 
     public static string fidxsllist()
@@ -346,7 +348,8 @@ public partial class fdxsz : System.Web.UI.Page
         //连接数据库
         sql = "select  * from tb04dxmc  where figlid=@figlid order by  fiplsx asc,id desc";
         string connStr = QHDEDUMYSQL.GetConnstr();
-        MySqlConnection conn = new MySqlConnection(connStr);
+        using (MySqlConnection conn = new MySqlConnection(connStr))
+        {
         conn.Open();
         MySqlDataAdapter companyCMD = new MySqlDataAdapter(sql, conn);
         companyCMD.SelectCommand.Parameters.AddWithValue("@figlid", System.Convert.ToString(HttpContext.Current.Session["qyytxid"]));
@@ -426,6 +429,7 @@ public partial class fdxsz : System.Web.UI.Page
         HttpContext.Current.Response.BinaryWrite(ms.ToArray());
         HttpContext.Current.Response.Flush();
         HttpContext.Current.Response.End();
+        }
     }
 
 
