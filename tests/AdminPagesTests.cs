@@ -166,6 +166,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ImportTakesASheetWhoseFirstRowIsBlank()
+        {
+            string gh = "b" + Guid.NewGuid().ToString("N").Substring(0, 7);
+            Reply r = Postback(Admin(), "dyhgl.aspx", "Buttonup", "users.xls", Xls(null, null, new[] { "1", "", gh, "空行者" }));
+            object name = Site.Scalar("select fvyhxm from ta02yhmc where fvyhgh=@p0", gh);
+            Site.Exec("delete from ta02yhmc where fvyhgh=@p0", gh);
+            Assert.Equal("/dyhgl.aspx", r.Location);
+            Assert.Equal("空行者", name);
+        }
+
+        [Fact]
         public void ExportsAreWorkbooksOfTheLists()
         {
             var c = Admin();

@@ -379,7 +379,7 @@ public partial class dyhgl : System.Web.UI.Page
                     {
                         NPOI.SS.UserModel.IRow firstRow = sheet.GetRow(0);
                         //一行最后一个方格的编号 即总的列数
-                        totalColumn = firstRow.LastCellNum;
+                        totalColumn = firstRow == null ? 0 : firstRow.LastCellNum;
 
                         for (int j = 2; j < totalColumn; j++)
                         {
