@@ -16,6 +16,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ACaptchaServesOneAttempt()
+        {
+            var c = new Client();
+            string code = c.Captcha();
+            Assert.Equal("密码或帐号错误!", c.Ajax("checklogin", "fvyhgh=admin&fvyhmm=wrongpass&tyzm=" + code + "&auto=false"));
+            Assert.Equal("服务器无法支持Session验证码", c.Ajax("checklogin", "fvyhgh=admin&fvyhmm=adminadmin&tyzm=" + code + "&auto=false"));
+            Assert.Equal("管理员  登录成功!", c.Login("admin", "adminadmin"));
+        }
+
+        [Fact]
         public void RememberMeCookiesLogInAgainOnIndex()
         {
             var first = new Client();

@@ -67,8 +67,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
             if (string.Compare(System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxverify"]), verifycode, true) != 0)
             {
+                System.Web.HttpContext.Current.Session["qyytxverify"] = "";
                 return "验证码错误!";
             }
+            System.Web.HttpContext.Current.Session["qyytxverify"] = "";
         }
         else
         {

@@ -8,6 +8,7 @@ function XSENDAJAX(url, next, data) {
         url: url, type: data ? "POST" : "GET", data: data, cache: false, dataType: "text",
         success: function (reply) {
             var ok = /成功|完成|请进入您的邮箱/.test(reply) && reply.indexOf("不成功") < 0;
+            if (!ok) $("img[src^='Zverify.aspx']").attr("src", "Zverify.aspx?" + Math.random()); // 验证码只用一次，失败后换一张
             layer.msg(reply, { icon: ok ? 1 : 2, btn: ['确定'] }, function () {
                 if (!ok) return;
                 next = next || window.XSENDURL;
