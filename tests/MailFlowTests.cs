@@ -42,6 +42,18 @@ namespace Tests
         }
 
         [Fact]
+        public void LostPasswordOfAnAccountWithAnApostrophe()
+        {
+            string gh = "o'" + Unique(), mail = gh.Substring(2) + "@mail.example";
+            Site.Exec("INSERT INTO ta02yhmc (fvyhgh, fvyhxm, fvyhmm, fvyhyx) VALUES (@p0, 'O''Brien', MD5('oldpass11'), @p1)", gh, mail);
+            var c = new Client();
+            Assert.Contains("请进入您的邮箱修改密码", Submit(c, c.Get("zlostpass.aspx"), "fvyhgh", gh, "fvyhyx", mail));
+            string link = Regex.Match(Site.Mail(mail), "/zrepass1\\.aspx\\?([^\"]+)").Groups[1].Value;
+            Assert.Equal("成功重置密码", Submit(c, c.Get("zrepass1.aspx", link), "fvyhmm", "newpass22", "fvyhmm1", "newpass22"));
+            Assert.Contains("登录成功", new Client().Login(gh, "newpass22"));
+        }
+
+        [Fact]
         public void LostPasswordRefusesAnotherUsersMailAndExpiredLinks()
         {
             var c = new Client();
@@ -89,6 +101,19 @@ namespace Tests
             Reply page = c.Get("zreg2.aspx", "fvyhgh=" + E(gh) + "&fvyhxm=" + E("rev") + "&usertime=" + Past());
             Assert.Contains("链接无效或已经过期", page.Text);
             Assert.DoesNotContain("name=\"tyzm\"", page.Text);
+        }
+
+        [Fact]
+        public void RegistrationOfANameWithAnApostrophe()
+        {
+            // Seed settings: registration off, review on.
+            var c = new Client();
+            string gh = "o'" + Unique(), mail = gh.Substring(2) + "@mail.example";
+            string fields = "fvyhgh=" + Uri.EscapeDataString(gh) + "&fvyhxm=" + Uri.EscapeDataString("O'Brien") + "&fvyhdh=13900000002&fvyhyx=" + mail
+                + "&fvyqbm=" + E("1235A" + DateTime.Now.AddDays(1).ToString("yyyyMMddHHmmss") + "A3");
+            Assert.Equal("注册模块已经关闭！", c.Ajax("zreg1", fields + "&tyzm=" + c.Captcha()));
+            Assert.Equal("成功注册用户,请等待管理员审核！", c.Ajax("zreg2", fields + "&tyzm=" + c.Captcha()));
+            Assert.Equal("O'Brien", Site.Scalar("select fvyhxm from ta02yhmc where fvyhgh=@p0", gh));
         }
 
         [Fact]

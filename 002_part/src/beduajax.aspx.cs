@@ -108,6 +108,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
         System.IO.FileInfo fi;
         ZQHDEDUEMAIL zmail2;
         bool mailresult;
+        MySqlCommand cmd;
 
         switch (action)
         {
@@ -170,7 +171,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 str = "成功退出登录!";
                 break;
             case "zlostpass":
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhyx='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "' and fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "' ");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhyx=@fvyhyx and fvyhgh=@fvyhgh ", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n == 0)
                 {
                     str = "帐号与邮箱不匹配,申请重置密码不成功!";
@@ -186,7 +191,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 mbody = mbody + "<p>请点击下方链接。进行密码重置（10分钟内有效）</p>";
 
 
-                deleteid = QHDEDUMYSQL.GetIdContent("ta02yhmc", "id", " fvyhyx='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "' and fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "' ");
+                deleteid = System.Convert.ToString(ds.Tables[0].Rows[n - 1]["id"]);
 
 
                 mbody = mbody + "<p><a href=\"http://"
@@ -227,7 +232,9 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 break;
             case "zrepass1":
                 sql = "  fvyhmm = '" + TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhmm"])) + "'   ";
-                n = QHDEDUMYSQL.UpdateRecord("ta02yhmc", sql,  "   id=" + TALRIMEX.TALDARIO_PUBLIC.DecryptStr(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                cmd = new MySqlCommand("Update ta02yhmc set  " + sql + "  where     id=@id", conn);
+                cmd.Parameters.AddWithValue("@id", TALRIMEX.TALDARIO_PUBLIC.DecryptStr(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                n = cmd.ExecuteNonQuery();
                 if (n > 0)
                 {
                     System.Web.HttpContext.Current.Session["qyytxfvyhmm"] = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhmm"]));
@@ -247,14 +254,19 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 break;
             case "zreg1":
 
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "'");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhgh=@fvyhgh", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n > 0)
                 {
                     str = "已有相同工号!";
                     break;
                 }
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyqbm='" +
-                    System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyqbm"]) + "'");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyqbm=@fvyqbm", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyqbm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyqbm"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n > 0)
                 {
                     str = "已有相同邀请码！";
@@ -265,7 +277,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
 
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhyx='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "'");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhyx=@fvyhyx", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n > 0)
                 {
                     str = "已有相同邮箱！";
@@ -343,7 +358,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                 string fvyqbm = TALRIMEX.TALDARIO_PUBLIC.DecryptStr(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyqbm"]));
                 s = fvyqbm.Split('A');
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " id=" + s[2]);
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   id=@id", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@id", s[2]);
+                ds = new DataSet();
+                n = ad.Fill(ds);
                
                 if (n < 1)
                 {
@@ -363,13 +381,19 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     break;
                 }
 
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "'");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhgh=@fvyhgh", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n > 0)
                 {
                     str = "已有相同工号!";
                     break;
                 }
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyqbm='" + fvyqbm + "'");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyqbm=@fvyqbm", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyqbm", fvyqbm);
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n > 0)
                 {
                     str = "已有相同邀请码，请重新索取!";
@@ -380,7 +404,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
 
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhyx='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "'");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhyx=@fvyhyx", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n > 0)
                 {
                     str = "已有相同邮箱！";
@@ -388,20 +415,20 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 }
                 sql = "";
                 sql = "( NULL, ";
-                sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "',  ";
-                sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhxm"]) + "',  ";
+                sql = sql + " @fvyhgh,  ";
+                sql = sql + " @fvyhxm,  ";
                 mbody = TALRIMEX.TALDARIO_PUBLIC.GetLastStr(
                     System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]), 4);
                 mbody = mbody + mbody;
                 mbody = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(mbody);
 
                 sql = sql + " '" + mbody + "',  ";
-                sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "',  ";
-                sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "',  ";
+                sql = sql + " @fvyhdh,  ";
+                sql = sql + " @fvyhyx,  ";
 
-                sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "',  ";
+                sql = sql + " @fvyhdh,  ";
                 sql = sql + " '无说明',  ";
-                sql = sql + " '"+ fvyqbm+ "',  ";
+                sql = sql + " @fvyqbm,  ";
                 if (QHDEDUMYSQL.GetIdContent("ta01xtpz", "fbsfsh", " id=1") == "1")
                 {
                     sql = sql + "  b'0',  ";
@@ -420,7 +447,13 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
 
-                n = QHDEDUMYSQL.InsertTable1("ta02yhmc", sql);
+                cmd = new MySqlCommand("insert into ta02yhmc values  " + sql, conn);
+                cmd.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                cmd.Parameters.AddWithValue("@fvyhxm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhxm"]) ?? "");
+                cmd.Parameters.AddWithValue("@fvyhdh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) ?? "");
+                cmd.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                cmd.Parameters.AddWithValue("@fvyqbm", fvyqbm);
+                n = cmd.ExecuteNonQuery();
 
                 if (n > 0)
                 {
