@@ -97,6 +97,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ContactDetailsTakeAMailWithAnApostrophe()
+        {
+            string gh = Tag(), mail = "o'brien." + gh + "@mail.example";
+            User(gh);
+            var c = LogIn(gh);
+            Assert.Equal("此邮箱可用", c.Ajax("zzlxgfvyhyx", "fvyhyx=" + Uri.EscapeDataString(mail)));
+            Assert.Equal("成功修改资料", c.Ajax("zzlxg", "fvyhdh=13600000000&fvyhyx=" + Uri.EscapeDataString(mail)));
+            Assert.Equal(mail, Site.Scalar("select fvyhyx from ta02yhmc where fvyhgh=@p0", gh));
+        }
+
+        [Fact]
         public void Fjhb1BookingIsMineTakenForOthersAndCancelFreesIt()
         {
             string a = Tag(), b = Tag();

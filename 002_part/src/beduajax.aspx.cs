@@ -517,9 +517,13 @@ public partial class myadmin_beduajax : System.Web.UI.Page
             case "zzlxg":
                 sql = ""; 
                
-               sql = sql + "  fvyhdh = '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "',   ";
-                sql = sql + "  fvyhyx = '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "'  ";
-                n = QHDEDUMYSQL.UpdateRecord("ta02yhmc", sql, "   id=" + System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]));
+               sql = sql + "  fvyhdh = @fvyhdh,   ";
+                sql = sql + "  fvyhyx = @fvyhyx  ";
+                cmd = new MySqlCommand("Update ta02yhmc set  " + sql + "  where     id=@id", conn);
+                cmd.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]));
+                cmd.Parameters.AddWithValue("@fvyhdh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) ?? "");
+                cmd.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                n = cmd.ExecuteNonQuery();
                 if (n > 0)
                 {
                     str = "成功修改资料";
@@ -537,7 +541,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                 break;
             case "zzlxgfvyhdh":
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhdh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "' and id<>"+ System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]) + " ");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhdh=@fvyhdh and id<>@id ", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]));
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhdh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n != 0)
                 {
                     str = "此电话已经存在!";
@@ -551,7 +559,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
             case "zzlxgfvyhyx":
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhyx='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "' and id<>" + System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]) + " ");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhyx=@fvyhyx and id<>@id ", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]));
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n != 0)
                 {
                     str = "此邮箱已经存在!";
