@@ -161,6 +161,20 @@ namespace Tests
         }
 
         [Fact]
+        public void NoticeWithAnApostropheIsSaved()
+        {
+            object text = Site.Scalar("select fntzxx from ta01xtpz where id=1");
+            try
+            {
+                string act = "act=" + TALRIMEX.TALDARIO_PUBLIC.EncryptStr("dxtszedit") + "&fisize=20&fbsfzc=0&fbsfsh=1";
+                byte[] body = Encoding.UTF8.GetBytes("bigdata=" + Q("O'Brien's class moves") + "&bigdata2=");
+                Assert.Equal("成功修改系统设置", Admin().Request("beduajax.aspx", act, "POST", body, "application/x-www-form-urlencoded").Text);
+                Assert.Equal("O'Brien's class moves", Site.Scalar("select fntzxx from ta01xtpz where id=1"));
+            }
+            finally { Site.Exec("update ta01xtpz set fntzxx=@p0 where id=1", text); }
+        }
+
+        [Fact]
         public void BackupZipMailAndDeleteOfDataFiles()
         {
             var c = Admin();

@@ -975,10 +975,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 bigdata = bigdata.Replace("&bigdata2", "");
                 bigdata = HttpContext.Current.Server.UrlDecode(bigdata);
 
-                sql = " fisize =" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fisize"]) + ",  ";
-                sql = sql + " fbsfzc=b'" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fbsfzc"]) + "',  ";
-                sql = sql + " fbsfsh=b'" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fbsfsh"]) + "',  ";
-                sql = sql + " fntzxx ='" + bigdata + "'   ";
+                sql = " fisize =@fisize,  ";
+                sql = sql + " fbsfzc=@fbsfzc,  ";
+                sql = sql + " fbsfsh=@fbsfsh,  ";
+                sql = sql + " fntzxx =@fntzxx   ";
                 sreader1.Close();
                 os1.Close();
 
@@ -987,7 +987,12 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
 
-                n = QHDEDUMYSQL.UpdateRecord("ta01xtpz", sql, "  id=1");
+                cmd = new MySqlCommand("Update ta01xtpz set  " + sql + "  where    id=1", conn);
+                cmd.Parameters.AddWithValue("@fisize", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fisize"]) ?? "");
+                cmd.Parameters.AddWithValue("@fbsfzc", System.Convert.ToInt32(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fbsfzc"]), 2));
+                cmd.Parameters.AddWithValue("@fbsfsh", System.Convert.ToInt32(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fbsfsh"]), 2));
+                cmd.Parameters.AddWithValue("@fntzxx", bigdata);
+                n = cmd.ExecuteNonQuery();
                 if (n > 0)
                 {
                     str = "成功修改系统设置";
