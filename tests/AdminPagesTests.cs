@@ -175,6 +175,19 @@ namespace Tests
         }
 
         [Fact]
+        public void BackupDeleteKeepsToTheBackupFolder()
+        {
+            string name = "k" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt";
+            File.WriteAllText(Path.Combine(Site.Root, name), "kept");
+            try
+            {
+                Assert.Equal("此文件不存在，可能还没有上传", Admin().Ajax("dxtszdele", "FILENAME=" + Q("../" + name)));
+                Assert.True(File.Exists(Path.Combine(Site.Root, name)));
+            }
+            finally { File.Delete(Path.Combine(Site.Root, name)); }
+        }
+
+        [Fact]
         public void BackupZipMailAndDeleteOfDataFiles()
         {
             var c = Admin();

@@ -1073,7 +1073,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 break;
             case "dxtszdele":
 
-                string deletefilepath = "~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\" + System.Web.HttpContext.Current.Request.QueryString["FILENAME"];//文件映射路径
+                string deletefilepath = "~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\" + System.IO.Path.GetFileName(System.Web.HttpContext.Current.Request.QueryString["FILENAME"]);//文件映射路径
                 string path1 = System.Web.HttpContext.Current.Server.MapPath(deletefilepath);//文件的绝对路径
                 fi = new System.IO.FileInfo(path1);
                 if (!(fi.Exists))
@@ -1112,7 +1112,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                 mailresult = false;
 
-                filename = "~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\" + System.Web.HttpContext.Current.Request.QueryString["filename"];//文件映射路径
+                filename = "~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\" + System.IO.Path.GetFileName(System.Web.HttpContext.Current.Request.QueryString["filename"]);//文件映射路径
 
                 if (System.Web.HttpContext.Current.Request.QueryString["filename"] == "" || System.Web.HttpContext.Current.Request.QueryString["filename"] == null)
                 {
