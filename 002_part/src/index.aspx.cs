@@ -63,10 +63,16 @@ public partial class index : System.Web.UI.Page
             until.SelectCommand.Parameters.AddWithValue("@fvyhgh", fvyhgh);
             until.SelectCommand.Parameters.AddWithValue("@fvyhmm", fvyhmm);
             DataSet dsup = new DataSet();
-            until.Fill(dsup);
-            until.Dispose();
-            conn.Close();
-            conn.Dispose();
+            try
+            {
+                until.Fill(dsup);
+            }
+            finally
+            {
+                until.Dispose();
+                conn.Close();
+                conn.Dispose();
+            }
             if (dsup.Tables[0].Rows.Count > 0)
             {
                 HttpContext.Current.Session["qyytxfvyhgh"] = System.Convert.ToString(dsup.Tables[0].Rows[0]["fvyhgh"]);
