@@ -44,7 +44,7 @@ public partial class Zverify : System.Web.UI.Page
             int x2 = rnd1.Next(100);
             int y2 = rnd1.Next(40);
             Color color = c[rnd1.Next(c.Length)];
-            g.DrawLine(new Pen(color), x1, y1, x2, y2);
+            using (Pen pen = new Pen(color)) g.DrawLine(pen, x1, y1, x2, y2);
         }
         for (int i = 0; i < checkCode.Length; i++)
         {
@@ -54,6 +54,8 @@ public partial class Zverify : System.Web.UI.Page
             Font f = new System.Drawing.Font(fstyle, fsise);
             Brush b = new System.Drawing.SolidBrush(c[rnd1.Next(c.Length)]);
             g.DrawString(checkCode[i].ToString(), f, b, i * 20 + 8, 8);
+            f.Dispose();
+            b.Dispose();
         }
         for (int i = 0; i < 100; i++)
         {
