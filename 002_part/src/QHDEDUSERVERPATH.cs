@@ -20,7 +20,7 @@ public class QHDEDUSERVERPATH
         }
         catch (Exception err)
         {
-            return "";
+            throw;
         }
     }
 
