@@ -98,6 +98,26 @@ namespace Tests
         }
 
         [Fact]
+        public void UsersAndObjectsTakeNamesWithAnApostrophe()
+        {
+            var c = Admin();
+            string gh = "u" + Guid.NewGuid().ToString("N").Substring(0, 7);
+            string user = "&fvyhgh=" + gh + "&fvyhdh=13900000000&fvyhyx=" + gh + "@mail.example&fvyhsm=" + Q("Tom's tutor") + "&fbsfky=true&fiyhlx=1";
+            Assert.Equal("成功添加用户", c.Ajax("dyhgledit", "id=0&fvyhxm=" + Q("O'Brien") + user));
+            string id = Convert.ToString(Site.Scalar("select id from ta02yhmc where fvyhgh=@p0", gh));
+            Assert.Equal("成功修改用户", c.Ajax("dyhgledit", "id=" + id + "&fvyhxm=" + Q("D'Arcy") + user));
+            Assert.Equal("D'Arcy", Site.Scalar("select fvyhxm from ta02yhmc where id=@p0", id));
+            Assert.Equal("成功删除用户!", c.Ajax("dyhgldele", "id=" + id));
+
+            string name = "O'Brien's room " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Assert.Equal("成功添加预约对象", c.Ajax("ddxszedit", "id=0&fvdxmc=" + Q(name) + "&figlid=3&fvdxsm=" + Q("it's big") + "&fiplsx=1"));
+            string oid = Convert.ToString(Site.Scalar("select id from tb04dxmc where fvdxmc=@p0", name));
+            Assert.Equal("成功修改预约对象", c.Ajax("ddxszedit", "id=" + oid + "&fvdxmc=" + Q(name) + "&figlid=3&fvdxsm=" + Q("it's small") + "&fiplsx=1"));
+            Assert.Equal("it's small", Site.Scalar("select fvdxsm from tb04dxmc where id=@p0", oid));
+            Assert.Equal("成功删除预约对象!", c.Ajax("ddxszdele", "id=" + oid));
+        }
+
+        [Fact]
         public void ImportAddsUsersFromXlsAndSkipsKnownWorkNumbers()
         {
             string gh = "i" + Guid.NewGuid().ToString("N").Substring(0, 7);

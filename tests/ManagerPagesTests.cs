@@ -163,6 +163,16 @@ namespace Tests
         }
 
         [Fact]
+        public void SlotLabelsTakeAnApostrophe()
+        {
+            int me;
+            Client c = Manager(out me);
+            int obj = Object(me, 1);
+            Assert.Equal("成功修改预约对象", c.Ajax("fdxszedit", "id=" + obj + "&fidxsl=1&fipbxm=0&fixdsc=1&fixszs=3&ftjcsz=" + Uri.EscapeDataString("1 o'clockMvbNFGXM下午") + "&fvdxmc=x"));
+            Assert.EndsWith(",1 o'clock|下午", c.Ajax("fdxszget", "id=" + obj));
+        }
+
+        [Fact]
         public void ManagerCannotChangeAnotherManagersObject()
         {
             int me, other;

@@ -54,6 +54,26 @@ namespace Tests
         }
 
         [Fact]
+        public void WeekNamesAndCoursesTakeAnApostrophe()
+        {
+            var c = new Client();
+            c.Login("1001", "10011001");
+            int xh = 100000 + new Random().Next(800000);
+            Assert.Equal("成功添加周名称", c.Ajax("dzmszedit", "id=0&fitsxh=" + xh + "&fvtszm=" + Uri.EscapeDataString("Children's week")));
+            object id = Site.Scalar("select id from tb05tszm where fitsxh=@p0", xh);
+            Assert.Equal("成功修改周名称", c.Ajax("dzmszedit", "id=" + id + "&fitsxh=" + xh + "&fvtszm=" + Uri.EscapeDataString("Teachers' week")));
+            Assert.Equal(xh + "|Teachers' week", c.Ajax("dzmszget", "id=" + id));
+            Assert.Equal("成功删除周名称!", c.Ajax("dzmszdele", "id=" + id));
+
+            string kcdm = "K" + Unique(), course = "&fvxymc=xy&fvzydm=zd&fvzymc=zm&fixlcc=1&fvkcdm=" + kcdm + "&fvxsbj=bj&fixsrs=30&fizkss=40&fisyks=8&fvxxsm=sm&fvkcmc=";
+            Assert.Equal("成功添加课程信息", c.Ajax("fkcxxedit", "id=0" + course + Uri.EscapeDataString("Shakespeare's plays")));
+            object kid = Site.Scalar("select id from tb07kcxx where fvkcdm=@p0", kcdm);
+            Assert.Equal("成功修改课程信息", c.Ajax("fkcxxedit", "id=" + kid + course + Uri.EscapeDataString("Dickens' novels")));
+            Assert.Equal("Dickens' novels", Site.Scalar("select fvkcmc from tb07kcxx where id=@p0", kid));
+            Assert.Equal("成功删除课程信息!", c.Ajax("dkcxzdele", "id=" + kid));
+        }
+
+        [Fact]
         public void DocumentPinToggleAndDeleteWithItsFile()
         {
             string name = "doc" + Unique() + ".txt";

@@ -666,7 +666,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
             case "dyhgledit":
                 if (System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) == "0")
                 {
-                    n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "'");
+                    ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhgh=@fvyhgh", conn);
+                    ad.SelectCommand.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                    ds = new DataSet();
+                    n = ad.Fill(ds);
                     if (n > 0)
                     {
                         str = "已有相同工号!";
@@ -674,16 +677,16 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     }
                     sql = "";
                     sql = "( NULL, ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhxm"]) + "',  ";
+                    sql = sql + " @fvyhgh,  ";
+                    sql = sql + " @fvyhxm,  ";
 
                     fvyhmm = System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]);
                     fvyhmm = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(fvyhmm);
                     sql = sql + " '" + fvyhmm + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhsm"]) + "',  ";
+                    sql = sql + " @fvyhdh,  ";
+                    sql = sql + " @fvyhyx,  ";
+                    sql = sql + " @fvyhdh,  ";
+                    sql = sql + " @fvyhsm,  ";
                     sql = sql + " '添加2019042602A2',  ";
                     if (System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fbsfky"]) != "true")
                     {
@@ -697,7 +700,13 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fiyhlx"]) + "  ";
                     sql = sql + " )  ";
 
-                    n = QHDEDUMYSQL.InsertTable1("ta02yhmc", sql);
+                    cmd = new MySqlCommand("insert into ta02yhmc values  " + sql, conn);
+                    cmd.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhxm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhxm"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhdh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhsm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhsm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
 
                     if (n > 0)
                     {
@@ -716,7 +725,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 }
                 else
                 {
-                    n = QHDEDUMYSQL.Countrecord("ta02yhmc", " id<>" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) + " and  fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "'");
+                    ad = new MySqlDataAdapter("select  * from  ta02yhmc where   id<>@id and  fvyhgh=@fvyhgh", conn);
+                    ad.SelectCommand.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                    ad.SelectCommand.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                    ds = new DataSet();
+                    n = ad.Fill(ds);
                     if (n > 0)
                     {
                         str = "已有相同工号!";
@@ -726,11 +739,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                     sql = "";
 
-                    sql = sql + " fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "',  ";
-                    sql = sql + " fvyhxm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhxm"]) + "',  ";
-                    sql = sql + " fvyhdh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "',  ";
-                    sql = sql + " fvyhyx='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "',  ";
-                    sql = sql + " fvyhsm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhsm"]) + "',  ";
+                    sql = sql + " fvyhgh=@fvyhgh,  ";
+                    sql = sql + " fvyhxm=@fvyhxm,  ";
+                    sql = sql + " fvyhdh=@fvyhdh,  ";
+                    sql = sql + " fvyhyx=@fvyhyx,  ";
+                    sql = sql + " fvyhsm=@fvyhsm,  ";
                     if (System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fbsfky"]) != "true")
                     {
                         sql = sql + " fbsfky=b'0',  ";
@@ -747,7 +760,14 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
 
-                    n = QHDEDUMYSQL.UpdateRecord("ta02yhmc", sql, "   id=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]));
+                    cmd = new MySqlCommand("Update ta02yhmc set  " + sql + "  where     id=@id", conn);
+                    cmd.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhxm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhxm"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhdh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhsm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhsm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
                     if (n > 0)
                     {
                         str = "成功修改用户";
@@ -819,11 +839,14 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 sql = sql + " fipbxm=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fipbxm"]) + ",  ";
                 sql = sql + " fixdsc=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fixdsc"]) + ",  ";
                 sql = sql + " fixszs=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fixszs"]) + ",  ";
-                sql = sql + " ftjcsz='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["ftjcsz"])
-                    .Replace("MvbNFGXM", "|").Replace("MvbNHXGM", "-").Replace("MvbXMHGM", ":").Replace("MvbZKHGM", "(").Replace("MvbYKHGM", ")") +
-                    "'  ";
+                sql = sql + " ftjcsz=@ftjcsz  ";
 
-                n = QHDEDUMYSQL.UpdateRecord("tb04dxmc", sql, " figlid=" + System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]) + " and  id=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]));
+                cmd = new MySqlCommand("Update tb04dxmc set  " + sql + "  where   figlid=@figlid and  id=@id", conn);
+                cmd.Parameters.AddWithValue("@ftjcsz", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["ftjcsz"])
+                    .Replace("MvbNFGXM", "|").Replace("MvbNHXGM", "-").Replace("MvbXMHGM", ":").Replace("MvbZKHGM", "(").Replace("MvbYKHGM", ")"));
+                cmd.Parameters.AddWithValue("@figlid", System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]));
+                cmd.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                n = cmd.ExecuteNonQuery();
                 if (n > 0)
                 {
                     str = "成功修改预约对象";
@@ -887,7 +910,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                 if (System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) == "0")
                 {
-                    n = QHDEDUMYSQL.Countrecord("tb04dxmc", " fvdxmc='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) + "'");
+                    ad = new MySqlDataAdapter("select  * from  tb04dxmc where   fvdxmc=@fvdxmc", conn);
+                    ad.SelectCommand.Parameters.AddWithValue("@fvdxmc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) ?? "");
+                    ds = new DataSet();
+                    n = ad.Fill(ds);
                     if (n > 0)
                     {
                         str = "已有相同预约对象!";
@@ -895,8 +921,8 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     }
                     sql = "";
                     sql = "( NULL, ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxsm"]) + "',  ";
+                    sql = sql + " @fvdxmc,  ";
+                    sql = sql + " @fvdxsm,  ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fiplsx"]) + " , ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["figlid"]) + " , ";
                     sql = sql + " 1, ";
@@ -907,7 +933,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     sql = sql + " '第1-2节|第3-4节|第5-6节|第7-8节|第9-10节'  ";
                     sql = sql + " )  ";
 
-                    n = QHDEDUMYSQL.InsertTable1("tb04dxmc", sql);
+                    cmd = new MySqlCommand("insert into tb04dxmc values  " + sql, conn);
+                    cmd.Parameters.AddWithValue("@fvdxmc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvdxsm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxsm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
 
                     if (n > 0)
                     {
@@ -925,7 +954,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 }
                 else
                 {
-                    n = QHDEDUMYSQL.Countrecord("tb04dxmc", " id<>" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) + " and  fvdxmc='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) + "'");
+                    ad = new MySqlDataAdapter("select  * from  tb04dxmc where   id<>@id and  fvdxmc=@fvdxmc", conn);
+                    ad.SelectCommand.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                    ad.SelectCommand.Parameters.AddWithValue("@fvdxmc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) ?? "");
+                    ds = new DataSet();
+                    n = ad.Fill(ds);
                     if (n > 0)
                     {
                         str = "已有相同预约对象!";
@@ -935,15 +968,19 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                     sql = "";
 
-                    sql = sql + " fvdxmc='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) + "',  ";
-                    sql = sql + " fvdxsm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxsm"]) + "',  ";
+                    sql = sql + " fvdxmc=@fvdxmc,  ";
+                    sql = sql + " fvdxsm=@fvdxsm,  ";
                     
                    
                     sql = sql + " figlid=" + System.Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["figlid"]) + ",  ";
                     sql = sql + " fiplsx=" + System.Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["fiplsx"]) + "  ";
 
 
-                    n = QHDEDUMYSQL.UpdateRecord("tb04dxmc", sql, "   id=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]));
+                    cmd = new MySqlCommand("Update tb04dxmc set  " + sql + "  where     id=@id", conn);
+                    cmd.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvdxmc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvdxsm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxsm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
                     if (n > 0)
                     {
                         str = "成功修改预约对象";
@@ -1238,17 +1275,17 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     sql = "";
                     sql = "( NULL, ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]) + ",  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxymc"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzydm"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzymc"]) + "',  ";
+                    sql = sql + " @fvxymc,  ";
+                    sql = sql + " @fvzydm,  ";
+                    sql = sql + " @fvzymc,  ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fixlcc"]) + ",  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcdm"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcmc"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxsbj"]) + "',  ";
+                    sql = sql + " @fvkcdm,  ";
+                    sql = sql + " @fvkcmc,  ";
+                    sql = sql + " @fvxsbj,  ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fixsrs"]) + ",  ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fizkss"]) + ",  ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fisyks"]) + ",  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxxsm"]) + "'  ";
+                    sql = sql + " @fvxxsm  ";
 
                     sql = sql + " )  ";
 
@@ -1256,7 +1293,15 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
 
-                    n = QHDEDUMYSQL.InsertTable1("tb07kcxx", sql);
+                    cmd = new MySqlCommand("insert into tb07kcxx values  " + sql, conn);
+                    cmd.Parameters.AddWithValue("@fvxymc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxymc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvzydm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzydm"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvzymc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzymc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvkcdm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcdm"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvkcmc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcmc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvxsbj", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxsbj"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvxxsm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxxsm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
 
                     if (n > 0)
                     {
@@ -1271,21 +1316,31 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                     sql = "";
 
-                    sql = sql + " fvxymc='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxymc"]) + "',  ";
-                    sql = sql + " fvzydm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzydm"]) + "',  ";
-                    sql = sql + " fvzymc='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzymc"]) + "',  ";
+                    sql = sql + " fvxymc=@fvxymc,  ";
+                    sql = sql + " fvzydm=@fvzydm,  ";
+                    sql = sql + " fvzymc=@fvzymc,  ";
                     sql = sql + "  fixlcc=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fixlcc"]) + ",  ";
-                    sql = sql + " fvkcdm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcdm"]) + "',  ";
-                    sql = sql + " fvkcmc='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcmc"]) + "',  ";
-                    sql = sql + " fvxsbj='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxsbj"]) + "',  ";
+                    sql = sql + " fvkcdm=@fvkcdm,  ";
+                    sql = sql + " fvkcmc=@fvkcmc,  ";
+                    sql = sql + " fvxsbj=@fvxsbj,  ";
                     sql = sql + " fixsrs=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fixsrs"]) + ",  ";
                     sql = sql + " fizkss=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fizkss"]) + ",  ";
                     sql = sql + " fisyks=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fisyks"]) + ",  ";
 
 
-                    sql = sql + " fvxxsm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxxsm"]) + "'  ";
+                    sql = sql + " fvxxsm=@fvxxsm  ";
 
-                    n = QHDEDUMYSQL.UpdateRecord("tb07kcxx", sql, "  firyid= "+ System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]) + " and  id=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]));
+                    cmd = new MySqlCommand("Update tb07kcxx set  " + sql + "  where    firyid= @firyid and  id=@id", conn);
+                    cmd.Parameters.AddWithValue("@firyid", System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]));
+                    cmd.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvxymc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxymc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvzydm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzydm"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvzymc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzymc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvkcdm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcdm"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvkcmc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcmc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvxsbj", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxsbj"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvxxsm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxxsm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
                     if (n > 0)
                     {
                         str = "成功修改课程信息";
@@ -1360,13 +1415,15 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                     sql = sql + " '" + System.Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["fitsxh"]) + "',  ";
 
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvtszm"]) + "'  ";
+                    sql = sql + " @fvtszm  ";
                     sql = sql + " )  ";
 
 
 
 
-                    n = QHDEDUMYSQL.InsertTable1("tb05tszm", sql);
+                    cmd = new MySqlCommand("insert into tb05tszm values  " + sql, conn);
+                    cmd.Parameters.AddWithValue("@fvtszm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvtszm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
 
                     if (n > 0)
                     {
@@ -1397,10 +1454,13 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                     sql = sql + " fitsxh=" + System.Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["fitsxh"]) + ",  ";
 
-                    sql = sql + " fvtszm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvtszm"]) + "'  ";
+                    sql = sql + " fvtszm=@fvtszm  ";
 
 
-                    n = QHDEDUMYSQL.UpdateRecord("tb05tszm", sql, "   id=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]));
+                    cmd = new MySqlCommand("Update tb05tszm set  " + sql + "  where     id=@id", conn);
+                    cmd.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvtszm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvtszm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
                     if (n > 0)
                     {
                         str = "成功修改周名称";
