@@ -98,6 +98,26 @@ namespace Tests
         }
 
         [Fact]
+        public void UsersAndObjectsTakeNamesWithAnApostrophe()
+        {
+            var c = Admin();
+            string gh = "u" + Guid.NewGuid().ToString("N").Substring(0, 7);
+            string user = "&fvyhgh=" + gh + "&fvyhdh=13900000000&fvyhyx=" + gh + "@mail.example&fvyhsm=" + Q("Tom's tutor") + "&fbsfky=true&fiyhlx=1";
+            Assert.Equal("成功添加用户", c.Ajax("dyhgledit", "id=0&fvyhxm=" + Q("O'Brien") + user));
+            string id = Convert.ToString(Site.Scalar("select id from ta02yhmc where fvyhgh=@p0", gh));
+            Assert.Equal("成功修改用户", c.Ajax("dyhgledit", "id=" + id + "&fvyhxm=" + Q("D'Arcy") + user));
+            Assert.Equal("D'Arcy", Site.Scalar("select fvyhxm from ta02yhmc where id=@p0", id));
+            Assert.Equal("成功删除用户!", c.Ajax("dyhgldele", "id=" + id));
+
+            string name = "O'Brien's room " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            Assert.Equal("成功添加预约对象", c.Ajax("ddxszedit", "id=0&fvdxmc=" + Q(name) + "&figlid=3&fvdxsm=" + Q("it's big") + "&fiplsx=1"));
+            string oid = Convert.ToString(Site.Scalar("select id from tb04dxmc where fvdxmc=@p0", name));
+            Assert.Equal("成功修改预约对象", c.Ajax("ddxszedit", "id=" + oid + "&fvdxmc=" + Q(name) + "&figlid=3&fvdxsm=" + Q("it's small") + "&fiplsx=1"));
+            Assert.Equal("it's small", Site.Scalar("select fvdxsm from tb04dxmc where id=@p0", oid));
+            Assert.Equal("成功删除预约对象!", c.Ajax("ddxszdele", "id=" + oid));
+        }
+
+        [Fact]
         public void ImportAddsUsersFromXlsAndSkipsKnownWorkNumbers()
         {
             string gh = "i" + Guid.NewGuid().ToString("N").Substring(0, 7);
@@ -232,6 +252,33 @@ namespace Tests
                 Assert.Contains(notice, u.Get("ebzkb.aspx").Text);
             }
             finally { Site.Exec("update ta01xtpz set fisize=@p0, fbsfzc=@p1, fbsfsh=@p2, fntzxx='' where id=1", size, zc, sh); }
+        }
+
+        [Fact]
+        public void NoticeWithAnApostropheIsSaved()
+        {
+            object text = Site.Scalar("select fntzxx from ta01xtpz where id=1");
+            try
+            {
+                string act = "act=" + TALRIMEX.TALDARIO_PUBLIC.EncryptStr("dxtszedit") + "&fisize=20&fbsfzc=0&fbsfsh=1";
+                byte[] body = Encoding.UTF8.GetBytes("bigdata=" + Q("O'Brien's class moves") + "&bigdata2=");
+                Assert.Equal("成功修改系统设置", Admin().Request("beduajax.aspx", act, "POST", body, "application/x-www-form-urlencoded").Text);
+                Assert.Equal("O'Brien's class moves", Site.Scalar("select fntzxx from ta01xtpz where id=1"));
+            }
+            finally { Site.Exec("update ta01xtpz set fntzxx=@p0 where id=1", text); }
+        }
+
+        [Fact]
+        public void BackupDeleteKeepsToTheBackupFolder()
+        {
+            string name = "k" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt";
+            File.WriteAllText(Path.Combine(Site.Root, name), "kept");
+            try
+            {
+                Assert.Equal("此文件不存在，可能还没有上传", Admin().Ajax("dxtszdele", "FILENAME=" + Q("../" + name)));
+                Assert.True(File.Exists(Path.Combine(Site.Root, name)));
+            }
+            finally { File.Delete(Path.Combine(Site.Root, name)); }
         }
 
         [Fact]

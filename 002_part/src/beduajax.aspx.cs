@@ -67,8 +67,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
             if (string.Compare(System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxverify"]), verifycode, true) != 0)
             {
+                System.Web.HttpContext.Current.Session["qyytxverify"] = "";
                 return "验证码错误!";
             }
+            System.Web.HttpContext.Current.Session["qyytxverify"] = "";
         }
         else
         {
@@ -106,6 +108,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
         System.IO.FileInfo fi;
         ZQHDEDUEMAIL zmail2;
         bool mailresult;
+        MySqlCommand cmd;
 
         switch (action)
         {
@@ -168,7 +171,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 str = "成功退出登录!";
                 break;
             case "zlostpass":
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhyx='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "' and fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "' ");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhyx=@fvyhyx and fvyhgh=@fvyhgh ", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n == 0)
                 {
                     str = "帐号与邮箱不匹配,申请重置密码不成功!";
@@ -184,7 +191,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 mbody = mbody + "<p>请点击下方链接。进行密码重置（10分钟内有效）</p>";
 
 
-                deleteid = QHDEDUMYSQL.GetIdContent("ta02yhmc", "id", " fvyhyx='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "' and fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "' ");
+                deleteid = System.Convert.ToString(ds.Tables[0].Rows[n - 1]["id"]);
 
 
                 mbody = mbody + "<p><a href=\"http://"
@@ -225,7 +232,9 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 break;
             case "zrepass1":
                 sql = "  fvyhmm = '" + TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhmm"])) + "'   ";
-                n = QHDEDUMYSQL.UpdateRecord("ta02yhmc", sql,  "   id=" + TALRIMEX.TALDARIO_PUBLIC.DecryptStr(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                cmd = new MySqlCommand("Update ta02yhmc set  " + sql + "  where     id=@id", conn);
+                cmd.Parameters.AddWithValue("@id", TALRIMEX.TALDARIO_PUBLIC.DecryptStr(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"])));
+                n = cmd.ExecuteNonQuery();
                 if (n > 0)
                 {
                     System.Web.HttpContext.Current.Session["qyytxfvyhmm"] = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhmm"]));
@@ -245,14 +254,19 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 break;
             case "zreg1":
 
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "'");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhgh=@fvyhgh", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n > 0)
                 {
                     str = "已有相同工号!";
                     break;
                 }
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyqbm='" +
-                    System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyqbm"]) + "'");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyqbm=@fvyqbm", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyqbm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyqbm"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n > 0)
                 {
                     str = "已有相同邀请码！";
@@ -263,7 +277,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
 
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhyx='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "'");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhyx=@fvyhyx", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n > 0)
                 {
                     str = "已有相同邮箱！";
@@ -341,7 +358,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                 string fvyqbm = TALRIMEX.TALDARIO_PUBLIC.DecryptStr(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyqbm"]));
                 s = fvyqbm.Split('A');
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " id=" + s[2]);
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   id=@id", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@id", s[2]);
+                ds = new DataSet();
+                n = ad.Fill(ds);
                
                 if (n < 1)
                 {
@@ -361,13 +381,19 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     break;
                 }
 
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "'");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhgh=@fvyhgh", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n > 0)
                 {
                     str = "已有相同工号!";
                     break;
                 }
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyqbm='" + fvyqbm + "'");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyqbm=@fvyqbm", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyqbm", fvyqbm);
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n > 0)
                 {
                     str = "已有相同邀请码，请重新索取!";
@@ -378,7 +404,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
 
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhyx='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "'");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhyx=@fvyhyx", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n > 0)
                 {
                     str = "已有相同邮箱！";
@@ -386,20 +415,20 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 }
                 sql = "";
                 sql = "( NULL, ";
-                sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "',  ";
-                sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhxm"]) + "',  ";
+                sql = sql + " @fvyhgh,  ";
+                sql = sql + " @fvyhxm,  ";
                 mbody = TALRIMEX.TALDARIO_PUBLIC.GetLastStr(
                     System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]), 4);
                 mbody = mbody + mbody;
                 mbody = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(mbody);
 
                 sql = sql + " '" + mbody + "',  ";
-                sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "',  ";
-                sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "',  ";
+                sql = sql + " @fvyhdh,  ";
+                sql = sql + " @fvyhyx,  ";
 
-                sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "',  ";
+                sql = sql + " @fvyhdh,  ";
                 sql = sql + " '无说明',  ";
-                sql = sql + " '"+ fvyqbm+ "',  ";
+                sql = sql + " @fvyqbm,  ";
                 if (QHDEDUMYSQL.GetIdContent("ta01xtpz", "fbsfsh", " id=1") == "1")
                 {
                     sql = sql + "  b'0',  ";
@@ -418,7 +447,13 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
 
-                n = QHDEDUMYSQL.InsertTable1("ta02yhmc", sql);
+                cmd = new MySqlCommand("insert into ta02yhmc values  " + sql, conn);
+                cmd.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                cmd.Parameters.AddWithValue("@fvyhxm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhxm"]) ?? "");
+                cmd.Parameters.AddWithValue("@fvyhdh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) ?? "");
+                cmd.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                cmd.Parameters.AddWithValue("@fvyqbm", fvyqbm);
+                n = cmd.ExecuteNonQuery();
 
                 if (n > 0)
                 {
@@ -482,9 +517,13 @@ public partial class myadmin_beduajax : System.Web.UI.Page
             case "zzlxg":
                 sql = ""; 
                
-               sql = sql + "  fvyhdh = '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "',   ";
-                sql = sql + "  fvyhyx = '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "'  ";
-                n = QHDEDUMYSQL.UpdateRecord("ta02yhmc", sql, "   id=" + System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]));
+               sql = sql + "  fvyhdh = @fvyhdh,   ";
+                sql = sql + "  fvyhyx = @fvyhyx  ";
+                cmd = new MySqlCommand("Update ta02yhmc set  " + sql + "  where     id=@id", conn);
+                cmd.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]));
+                cmd.Parameters.AddWithValue("@fvyhdh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) ?? "");
+                cmd.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                n = cmd.ExecuteNonQuery();
                 if (n > 0)
                 {
                     str = "成功修改资料";
@@ -502,7 +541,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                 break;
             case "zzlxgfvyhdh":
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhdh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "' and id<>"+ System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]) + " ");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhdh=@fvyhdh and id<>@id ", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]));
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhdh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n != 0)
                 {
                     str = "此电话已经存在!";
@@ -516,7 +559,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
             case "zzlxgfvyhyx":
-                n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhyx='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "' and id<>" + System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]) + " ");
+                ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhyx=@fvyhyx and id<>@id ", conn);
+                ad.SelectCommand.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]));
+                ad.SelectCommand.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                ds = new DataSet();
+                n = ad.Fill(ds);
                 if (n != 0)
                 {
                     str = "此邮箱已经存在!";
@@ -619,7 +666,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
             case "dyhgledit":
                 if (System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) == "0")
                 {
-                    n = QHDEDUMYSQL.Countrecord("ta02yhmc", " fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "'");
+                    ad = new MySqlDataAdapter("select  * from  ta02yhmc where   fvyhgh=@fvyhgh", conn);
+                    ad.SelectCommand.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                    ds = new DataSet();
+                    n = ad.Fill(ds);
                     if (n > 0)
                     {
                         str = "已有相同工号!";
@@ -627,16 +677,16 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     }
                     sql = "";
                     sql = "( NULL, ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhxm"]) + "',  ";
+                    sql = sql + " @fvyhgh,  ";
+                    sql = sql + " @fvyhxm,  ";
 
                     fvyhmm = System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]);
                     fvyhmm = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(fvyhmm);
                     sql = sql + " '" + fvyhmm + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhsm"]) + "',  ";
+                    sql = sql + " @fvyhdh,  ";
+                    sql = sql + " @fvyhyx,  ";
+                    sql = sql + " @fvyhdh,  ";
+                    sql = sql + " @fvyhsm,  ";
                     sql = sql + " '添加2019042602A2',  ";
                     if (System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fbsfky"]) != "true")
                     {
@@ -650,7 +700,13 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fiyhlx"]) + "  ";
                     sql = sql + " )  ";
 
-                    n = QHDEDUMYSQL.InsertTable1("ta02yhmc", sql);
+                    cmd = new MySqlCommand("insert into ta02yhmc values  " + sql, conn);
+                    cmd.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhxm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhxm"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhdh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhsm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhsm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
 
                     if (n > 0)
                     {
@@ -669,7 +725,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 }
                 else
                 {
-                    n = QHDEDUMYSQL.Countrecord("ta02yhmc", " id<>" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) + " and  fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "'");
+                    ad = new MySqlDataAdapter("select  * from  ta02yhmc where   id<>@id and  fvyhgh=@fvyhgh", conn);
+                    ad.SelectCommand.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                    ad.SelectCommand.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                    ds = new DataSet();
+                    n = ad.Fill(ds);
                     if (n > 0)
                     {
                         str = "已有相同工号!";
@@ -679,11 +739,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                     sql = "";
 
-                    sql = sql + " fvyhgh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) + "',  ";
-                    sql = sql + " fvyhxm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhxm"]) + "',  ";
-                    sql = sql + " fvyhdh='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) + "',  ";
-                    sql = sql + " fvyhyx='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) + "',  ";
-                    sql = sql + " fvyhsm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhsm"]) + "',  ";
+                    sql = sql + " fvyhgh=@fvyhgh,  ";
+                    sql = sql + " fvyhxm=@fvyhxm,  ";
+                    sql = sql + " fvyhdh=@fvyhdh,  ";
+                    sql = sql + " fvyhyx=@fvyhyx,  ";
+                    sql = sql + " fvyhsm=@fvyhsm,  ";
                     if (System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fbsfky"]) != "true")
                     {
                         sql = sql + " fbsfky=b'0',  ";
@@ -700,7 +760,14 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
 
-                    n = QHDEDUMYSQL.UpdateRecord("ta02yhmc", sql, "   id=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]));
+                    cmd = new MySqlCommand("Update ta02yhmc set  " + sql + "  where     id=@id", conn);
+                    cmd.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhgh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhxm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhxm"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhdh", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhdh"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhyx", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhyx"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvyhsm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhsm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
                     if (n > 0)
                     {
                         str = "成功修改用户";
@@ -772,11 +839,14 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 sql = sql + " fipbxm=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fipbxm"]) + ",  ";
                 sql = sql + " fixdsc=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fixdsc"]) + ",  ";
                 sql = sql + " fixszs=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fixszs"]) + ",  ";
-                sql = sql + " ftjcsz='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["ftjcsz"])
-                    .Replace("MvbNFGXM", "|").Replace("MvbNHXGM", "-").Replace("MvbXMHGM", ":").Replace("MvbZKHGM", "(").Replace("MvbYKHGM", ")") +
-                    "'  ";
+                sql = sql + " ftjcsz=@ftjcsz  ";
 
-                n = QHDEDUMYSQL.UpdateRecord("tb04dxmc", sql, " figlid=" + System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]) + " and  id=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]));
+                cmd = new MySqlCommand("Update tb04dxmc set  " + sql + "  where   figlid=@figlid and  id=@id", conn);
+                cmd.Parameters.AddWithValue("@ftjcsz", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["ftjcsz"])
+                    .Replace("MvbNFGXM", "|").Replace("MvbNHXGM", "-").Replace("MvbXMHGM", ":").Replace("MvbZKHGM", "(").Replace("MvbYKHGM", ")"));
+                cmd.Parameters.AddWithValue("@figlid", System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]));
+                cmd.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                n = cmd.ExecuteNonQuery();
                 if (n > 0)
                 {
                     str = "成功修改预约对象";
@@ -840,7 +910,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                 if (System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) == "0")
                 {
-                    n = QHDEDUMYSQL.Countrecord("tb04dxmc", " fvdxmc='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) + "'");
+                    ad = new MySqlDataAdapter("select  * from  tb04dxmc where   fvdxmc=@fvdxmc", conn);
+                    ad.SelectCommand.Parameters.AddWithValue("@fvdxmc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) ?? "");
+                    ds = new DataSet();
+                    n = ad.Fill(ds);
                     if (n > 0)
                     {
                         str = "已有相同预约对象!";
@@ -848,8 +921,8 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     }
                     sql = "";
                     sql = "( NULL, ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxsm"]) + "',  ";
+                    sql = sql + " @fvdxmc,  ";
+                    sql = sql + " @fvdxsm,  ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fiplsx"]) + " , ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["figlid"]) + " , ";
                     sql = sql + " 1, ";
@@ -860,7 +933,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     sql = sql + " '第1-2节|第3-4节|第5-6节|第7-8节|第9-10节'  ";
                     sql = sql + " )  ";
 
-                    n = QHDEDUMYSQL.InsertTable1("tb04dxmc", sql);
+                    cmd = new MySqlCommand("insert into tb04dxmc values  " + sql, conn);
+                    cmd.Parameters.AddWithValue("@fvdxmc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvdxsm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxsm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
 
                     if (n > 0)
                     {
@@ -878,7 +954,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 }
                 else
                 {
-                    n = QHDEDUMYSQL.Countrecord("tb04dxmc", " id<>" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) + " and  fvdxmc='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) + "'");
+                    ad = new MySqlDataAdapter("select  * from  tb04dxmc where   id<>@id and  fvdxmc=@fvdxmc", conn);
+                    ad.SelectCommand.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                    ad.SelectCommand.Parameters.AddWithValue("@fvdxmc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) ?? "");
+                    ds = new DataSet();
+                    n = ad.Fill(ds);
                     if (n > 0)
                     {
                         str = "已有相同预约对象!";
@@ -888,15 +968,19 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                     sql = "";
 
-                    sql = sql + " fvdxmc='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) + "',  ";
-                    sql = sql + " fvdxsm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxsm"]) + "',  ";
+                    sql = sql + " fvdxmc=@fvdxmc,  ";
+                    sql = sql + " fvdxsm=@fvdxsm,  ";
                     
                    
                     sql = sql + " figlid=" + System.Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["figlid"]) + ",  ";
                     sql = sql + " fiplsx=" + System.Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["fiplsx"]) + "  ";
 
 
-                    n = QHDEDUMYSQL.UpdateRecord("tb04dxmc", sql, "   id=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]));
+                    cmd = new MySqlCommand("Update tb04dxmc set  " + sql + "  where     id=@id", conn);
+                    cmd.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvdxmc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxmc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvdxsm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvdxsm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
                     if (n > 0)
                     {
                         str = "成功修改预约对象";
@@ -928,10 +1012,10 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 bigdata = bigdata.Replace("&bigdata2", "");
                 bigdata = HttpContext.Current.Server.UrlDecode(bigdata);
 
-                sql = " fisize =" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fisize"]) + ",  ";
-                sql = sql + " fbsfzc=b'" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fbsfzc"]) + "',  ";
-                sql = sql + " fbsfsh=b'" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fbsfsh"]) + "',  ";
-                sql = sql + " fntzxx ='" + bigdata + "'   ";
+                sql = " fisize =@fisize,  ";
+                sql = sql + " fbsfzc=@fbsfzc,  ";
+                sql = sql + " fbsfsh=@fbsfsh,  ";
+                sql = sql + " fntzxx =@fntzxx   ";
                 sreader1.Close();
                 os1.Close();
 
@@ -940,7 +1024,12 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
 
-                n = QHDEDUMYSQL.UpdateRecord("ta01xtpz", sql, "  id=1");
+                cmd = new MySqlCommand("Update ta01xtpz set  " + sql + "  where    id=1", conn);
+                cmd.Parameters.AddWithValue("@fisize", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fisize"]) ?? "");
+                cmd.Parameters.AddWithValue("@fbsfzc", System.Convert.ToInt32(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fbsfzc"]), 2));
+                cmd.Parameters.AddWithValue("@fbsfsh", System.Convert.ToInt32(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fbsfsh"]), 2));
+                cmd.Parameters.AddWithValue("@fntzxx", bigdata);
+                n = cmd.ExecuteNonQuery();
                 if (n > 0)
                 {
                     str = "成功修改系统设置";
@@ -1021,7 +1110,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 break;
             case "dxtszdele":
 
-                string deletefilepath = "~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\" + System.Web.HttpContext.Current.Request.QueryString["FILENAME"];//文件映射路径
+                string deletefilepath = "~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\" + System.IO.Path.GetFileName(System.Web.HttpContext.Current.Request.QueryString["FILENAME"]);//文件映射路径
                 string path1 = System.Web.HttpContext.Current.Server.MapPath(deletefilepath);//文件的绝对路径
                 fi = new System.IO.FileInfo(path1);
                 if (!(fi.Exists))
@@ -1060,7 +1149,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                 mailresult = false;
 
-                filename = "~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\" + System.Web.HttpContext.Current.Request.QueryString["filename"];//文件映射路径
+                filename = "~/" + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\" + System.IO.Path.GetFileName(System.Web.HttpContext.Current.Request.QueryString["filename"]);//文件映射路径
 
                 if (System.Web.HttpContext.Current.Request.QueryString["filename"] == "" || System.Web.HttpContext.Current.Request.QueryString["filename"] == null)
                 {
@@ -1186,17 +1275,17 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     sql = "";
                     sql = "( NULL, ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]) + ",  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxymc"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzydm"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzymc"]) + "',  ";
+                    sql = sql + " @fvxymc,  ";
+                    sql = sql + " @fvzydm,  ";
+                    sql = sql + " @fvzymc,  ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fixlcc"]) + ",  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcdm"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcmc"]) + "',  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxsbj"]) + "',  ";
+                    sql = sql + " @fvkcdm,  ";
+                    sql = sql + " @fvkcmc,  ";
+                    sql = sql + " @fvxsbj,  ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fixsrs"]) + ",  ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fizkss"]) + ",  ";
                     sql = sql + " " + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fisyks"]) + ",  ";
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxxsm"]) + "'  ";
+                    sql = sql + " @fvxxsm  ";
 
                     sql = sql + " )  ";
 
@@ -1204,7 +1293,15 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
 
-                    n = QHDEDUMYSQL.InsertTable1("tb07kcxx", sql);
+                    cmd = new MySqlCommand("insert into tb07kcxx values  " + sql, conn);
+                    cmd.Parameters.AddWithValue("@fvxymc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxymc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvzydm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzydm"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvzymc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzymc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvkcdm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcdm"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvkcmc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcmc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvxsbj", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxsbj"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvxxsm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxxsm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
 
                     if (n > 0)
                     {
@@ -1219,21 +1316,31 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                     sql = "";
 
-                    sql = sql + " fvxymc='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxymc"]) + "',  ";
-                    sql = sql + " fvzydm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzydm"]) + "',  ";
-                    sql = sql + " fvzymc='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzymc"]) + "',  ";
+                    sql = sql + " fvxymc=@fvxymc,  ";
+                    sql = sql + " fvzydm=@fvzydm,  ";
+                    sql = sql + " fvzymc=@fvzymc,  ";
                     sql = sql + "  fixlcc=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fixlcc"]) + ",  ";
-                    sql = sql + " fvkcdm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcdm"]) + "',  ";
-                    sql = sql + " fvkcmc='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcmc"]) + "',  ";
-                    sql = sql + " fvxsbj='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxsbj"]) + "',  ";
+                    sql = sql + " fvkcdm=@fvkcdm,  ";
+                    sql = sql + " fvkcmc=@fvkcmc,  ";
+                    sql = sql + " fvxsbj=@fvxsbj,  ";
                     sql = sql + " fixsrs=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fixsrs"]) + ",  ";
                     sql = sql + " fizkss=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fizkss"]) + ",  ";
                     sql = sql + " fisyks=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fisyks"]) + ",  ";
 
 
-                    sql = sql + " fvxxsm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxxsm"]) + "'  ";
+                    sql = sql + " fvxxsm=@fvxxsm  ";
 
-                    n = QHDEDUMYSQL.UpdateRecord("tb07kcxx", sql, "  firyid= "+ System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]) + " and  id=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]));
+                    cmd = new MySqlCommand("Update tb07kcxx set  " + sql + "  where    firyid= @firyid and  id=@id", conn);
+                    cmd.Parameters.AddWithValue("@firyid", System.Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]));
+                    cmd.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvxymc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxymc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvzydm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzydm"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvzymc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvzymc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvkcdm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcdm"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvkcmc", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvkcmc"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvxsbj", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxsbj"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvxxsm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvxxsm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
                     if (n > 0)
                     {
                         str = "成功修改课程信息";
@@ -1308,13 +1415,15 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                     sql = sql + " '" + System.Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["fitsxh"]) + "',  ";
 
-                    sql = sql + " '" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvtszm"]) + "'  ";
+                    sql = sql + " @fvtszm  ";
                     sql = sql + " )  ";
 
 
 
 
-                    n = QHDEDUMYSQL.InsertTable1("tb05tszm", sql);
+                    cmd = new MySqlCommand("insert into tb05tszm values  " + sql, conn);
+                    cmd.Parameters.AddWithValue("@fvtszm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvtszm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
 
                     if (n > 0)
                     {
@@ -1345,10 +1454,13 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
                     sql = sql + " fitsxh=" + System.Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["fitsxh"]) + ",  ";
 
-                    sql = sql + " fvtszm='" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvtszm"]) + "'  ";
+                    sql = sql + " fvtszm=@fvtszm  ";
 
 
-                    n = QHDEDUMYSQL.UpdateRecord("tb05tszm", sql, "   id=" + System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]));
+                    cmd = new MySqlCommand("Update tb05tszm set  " + sql + "  where     id=@id", conn);
+                    cmd.Parameters.AddWithValue("@id", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["id"]) ?? "");
+                    cmd.Parameters.AddWithValue("@fvtszm", System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvtszm"]) ?? "");
+                    n = cmd.ExecuteNonQuery();
                     if (n > 0)
                     {
                         str = "成功修改周名称";
