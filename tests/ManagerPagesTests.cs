@@ -190,6 +190,24 @@ namespace Tests
         }
 
         [Fact]
+        public void ExportListsItsOwnObjectWhileAnotherObjectLoads()
+        {
+            int me, you;
+            Client c = Manager(out me), other = Manager(out you);
+            int obj = Object(me, 1), next = Object(you, 1);
+            Site.Exec("update tb04dxmc set fixszs=1, ftjcsz='上午|下午' where id=@p0", next);
+            Assert.Equal("成功指定!", c.Ajax("fjhb0zdjs", Slot(obj, NextWeek(0), 2) + "&firyid=" + me + "&fidxsl=1"));
+            Reply r = null;
+            var export = new System.Threading.Thread(() => r = c.PostBack("fjhb2.aspx", "dxid=" + obj, "Button1"));
+            export.Start();
+            while (export.IsAlive) other.Get("fjhb2.aspx", "dxid=" + next);
+            export.Join();
+            var row = new NPOI.HSSF.UserModel.HSSFWorkbook(new System.IO.MemoryStream(r.Body)).GetSheetAt(0).GetRow(2);
+            Assert.Equal(NextWeek(0), row.GetCell(1).StringCellValue);
+            Assert.Equal("第5-6节", row.GetCell(3).StringCellValue);
+        }
+
+        [Fact]
         public void AdministratorIsSentAwayFromFpljy()
         {
             var c = new Client();

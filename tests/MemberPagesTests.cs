@@ -182,5 +182,29 @@ namespace Tests
             Assert.Equal("第3-4节", row.GetCell(1).StringCellValue);
             Assert.Equal("用户" + a, row.GetCell(2 + days % 7).StringCellValue);
         }
+
+        [Fact]
+        public void Fjhb1AndFjhb3ExportsKeepTheirPeriodsWhileAnotherObjectLoads()
+        {
+            string a = Tag(), b = Tag();
+            string aid = User(a);
+            User(b);
+            string rid = Room("并发" + a, aid, 1);
+            Site.Exec("insert into tb04dxmc (fvdxmc, fiplsx, figlid, fixszs, ftjcsz) values (@p0, 2, @p1, 1, '上午|下午')", "另一" + a, aid);
+            string other = Convert.ToString(Site.Scalar("select id from tb04dxmc where fvdxmc=@p0", "另一" + a));
+            Client ca = LogIn(a), cb = LogIn(b);
+            foreach (string page in new[] { "fjhb1.aspx", "fjhb3.aspx" })
+            {
+                Reply r = null;
+                var export = new System.Threading.Thread(() => r = ca.PostBack(page, "dxid=" + rid, "Button1"));
+                export.Start();
+                while (export.IsAlive) cb.Get(page, "dxid=" + other);
+                export.Join();
+                var sheet = new NPOI.HSSF.UserModel.HSSFWorkbook(new MemoryStream(r.Body)).GetSheetAt(0);
+                Assert.Equal(2 + 10 * 3, sheet.LastRowNum);
+                for (int i = 0; i < 10 * 3; i++)
+                    Assert.Equal(new[] { "第1-2节", "第3-4节", "第5-6节" }[i % 3], sheet.GetRow(2 + i).GetCell(1).StringCellValue);
+            }
+        }
     }
 }

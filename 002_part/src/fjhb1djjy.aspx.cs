@@ -31,10 +31,10 @@ public partial class fjhb1 : System.Web.UI.Page
     public bool mbgly = true;
     public string WebAct = TALRIMEX.TALDARIO_PUBLIC.EncryptStr("fjhb1djjy");
     /// <summary>
-    /// Static fields shared by every request of this page. Each Page_Load assigns them before use.
+    /// Per-request fields of this page. Each Page_Load assigns them before use.
     /// </summary>
-    public static string ftjcsz = "";
-    public static int jcs = 0;
+    public string ftjcsz = "";
+    public int jcs = 0;
     protected void Page_Load(object sender, EventArgs e)
     {
 
@@ -101,8 +101,8 @@ public partial class fjhb1 : System.Web.UI.Page
         string cstr = "";
         string str = "";
 
-        // ftjcsz and jcs are static, and they are assigned here on every load. The export handlers
-        // read them and rely on this Page_Load having run earlier in the same postback.
+        // ftjcsz and jcs are assigned here on every load. The export handlers read them and rely
+        // on this Page_Load having run earlier in the same postback.
         ftjcsz = QHDEDUMYSQL.GetIdContent("tb04dxmc", "ftjcsz", " id=" + fidxid);
         jcs = QHDEDUMYSQL.Getftjcsz(ftjcsz);
 

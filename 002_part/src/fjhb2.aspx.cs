@@ -28,7 +28,7 @@ public partial class fjhb2 : System.Web.UI.Page
   
     public string fvxymc = "";
     public string tabletitle = "";
-    public static string fidxid = "", id = "";
+    public string fidxid = "", id = "";
     public static DateTime starttime = new DateTime(2017, 8, 28), endtime = new DateTime(2018, 1, 21);
    
     public string retustr = "";
@@ -45,8 +45,8 @@ public partial class fjhb2 : System.Web.UI.Page
     }
     public string WebAct = TALRIMEX.TALDARIO_PUBLIC.EncryptStr("fjhb0zdjs");
 
-    public static string ftjcsz = "";
-    public static int jcs = 0;
+    public string ftjcsz = "";
+    public int jcs = 0;
     protected void Page_Load(object sender, EventArgs e)
     {
         if (QHDEDUPAGE.PDTJSTR())

@@ -23,17 +23,16 @@ public partial class fjhb3 : System.Web.UI.Page
     public string fvxymc = ""; 
     
     /// <summary>
-    /// The button handlers reuse this static field, as well as ftjcsz and jcs, which Page_Load
-    /// sets. Page_Load runs before any click handler on the same postback, so the exports see the
-    /// values from that request's Page_Load. Because the fields are static, every request to this
-    /// page shares them.
+    /// The button handlers reuse this field, as well as ftjcsz and jcs, which Page_Load sets.
+    /// Page_Load runs before any click handler on the same postback, so the exports see the
+    /// values from that request's Page_Load. The fields belong to this request's page instance.
     /// </summary>
-    public static string id = "";
+    public string id = "";
     public string fidxid = "";
 
 
-    public static string ftjcsz = "";
-    public static int jcs = 0;
+    public string ftjcsz = "";
+    public int jcs = 0;
 
 
     public string tabletitle = "";
