@@ -206,5 +206,15 @@ namespace Tests
                     Assert.Equal(new[] { "第1-2节", "第3-4节", "第5-6节" }[i % 3], sheet.GetRow(2 + i).GetCell(1).StringCellValue);
             }
         }
+
+        [Fact]
+        public void HistoryExportsOfAnObjectWithoutBookingsAreWorkbooks()
+        {
+            string a = Tag();
+            string rid = Room("无预约" + a, User(a), 1);
+            Client c = LogIn(a);
+            foreach (string page in new[] { "fjhb1.aspx", "fjhb3.aspx", "fjhb2.aspx" })
+                Assert.Equal("application/vnd.ms-excel", c.PostBack(page, "dxid=" + rid, "Button2").ContentType.Split(';')[0]);
+        }
     }
 }

@@ -625,12 +625,13 @@ public partial class fjhb1 : System.Web.UI.Page
             cell.CellStyle = cellStyle;
         }
 
-        // The query condition orders by fvrqbm descending. The export starts at the Monday of the
-        // week containing the date returned, and ends at GetSundayDate.
+        // The query condition orders by fvrqbm descending, and GetIdContent keeps the last row it
+        // reads, so the date returned is the earliest booking ("" when there is none). The export
+        // starts at the Monday of that week, or of this week, and ends at GetSundayDate.
         string datex = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
 
 
-        DateTime monday = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
+        DateTime monday = datex == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
         DateTime endtime = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         // If that Monday is later than the end Sunday, span is negative. For example, day=-7 gives
         // weekall=0, so only the title, header and footer are written.
@@ -1002,12 +1003,12 @@ public partial class fjhb1 : System.Web.UI.Page
             cell.CellStyle = cellStyle;
         }
 
-        // The start week comes from the descending fvrqbm query, as in Button2_Click, so a later
-        // latest date can leave the export with no data rows.
+        // The start week comes from the descending fvrqbm query, as in Button2_Click: the week of
+        // the earliest booking, or this week when there is none.
         string datex = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
 
 
-        DateTime monday = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
+        DateTime monday = datex == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
         DateTime endtime = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan span = endtime.Subtract(monday);
         int ax = span.Days;

@@ -514,8 +514,8 @@ public partial class fjhb2 : System.Web.UI.Page
 
     /// <summary>
     /// This is the same sheet layout as Button1_Click, but with a different date window. It starts
-    /// at the Monday of the week holding the latest booked date and ends at the current week's
-    /// Sunday.
+    /// at the Monday of the week holding the earliest booked date (this week's when there is none)
+    /// and ends at the current week's Sunday.
     /// </summary>
     protected void Button2_Click(object sender, EventArgs e)
     {
@@ -561,11 +561,11 @@ public partial class fjhb2 : System.Web.UI.Page
             cell.CellStyle = styleZ;
         }
 
-        // Ordering by date descending makes GetIdContent return the latest booked date for this
-        // facility.
+        // GetIdContent keeps the last row it reads, so ordering by date descending makes it return
+        // the earliest booked date for this facility, or "" when there is none.
         string day = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
-        DateTime monday = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(day)));
-        // If the latest booking lies beyond this Sunday, the start is after the end. The sheet
+        DateTime monday = day == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(day)));
+        // If the earliest booking lies beyond this Sunday, the start is after the end. The sheet
         // then holds only the title, headers and footer.
         DateTime end = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
 

@@ -717,7 +717,7 @@ public partial class fjhb3 : System.Web.UI.Page
 
 
         string str = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
-        DateTime MondayDate = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(str)));
+        DateTime MondayDate = str == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(str)));
         DateTime Sunday = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan sp = Sunday.Subtract(MondayDate);
         int k = Convert.ToInt32(sp.Days.ToString());
@@ -1130,7 +1130,7 @@ public partial class fjhb3 : System.Web.UI.Page
 
 
         string str = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
-        DateTime MondayDate = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(str)));
+        DateTime MondayDate = str == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(str)));
         DateTime Sunday = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan sp = Sunday.Subtract(MondayDate);
         int k = Convert.ToInt32(sp.Days.ToString());
