@@ -175,6 +175,8 @@ namespace Tests
             Assert.Equal("成功预约!", c.Ajax("fjhb1yhyy", Slot(rid, day, 1) + "&fidxsl=1"));
             Reply r = c.PostBack("fjhb1.aspx", "dxid=" + rid, "Button1");
             Assert.Equal("application/vnd.ms-excel", r.ContentType.Split(';')[0]);
+            // The file ends with its own last sector, not with zeros of unused stream capacity.
+            Assert.NotEqual(new byte[512], r.Body.Skip(r.Body.Length - 512).ToArray());
             var sheet = new NPOI.HSSF.UserModel.HSSFWorkbook(new MemoryStream(r.Body)).GetSheetAt(0);
             Assert.Equal("预约系统导出" + a + "使用计划表", sheet.GetRow(0).GetCell(0).StringCellValue);
             int days = (DateTime.Today.AddDays(12) - TALRIMEX.TALDARIO_PUBLIC.GetMondayDate().Date).Days;

@@ -566,7 +566,7 @@ public partial class fjhb1 : System.Web.UI.Page
             Response.ContentType = "application/vnd.ms-excel";
             Response.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            Response.BinaryWrite(ms.GetBuffer());
+            Response.BinaryWrite(ms.ToArray());
             Response.Flush();
             // Response.End ends the request here, so no page markup follows the file.
             Response.End();
@@ -738,7 +738,7 @@ public partial class fjhb1 : System.Web.UI.Page
             Response.ContentType = "application/vnd.ms-excel";
             Response.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            Response.BinaryWrite(ms.GetBuffer());
+            Response.BinaryWrite(ms.ToArray());
             Response.Flush();
             Response.End();
         }
@@ -942,7 +942,7 @@ public partial class fjhb1 : System.Web.UI.Page
             Response.ContentType = "application/vnd.ms-excel";
             Response.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            Response.BinaryWrite(ms.GetBuffer());
+            Response.BinaryWrite(ms.ToArray());
             Response.Flush();
             Response.End();
         }
@@ -1151,7 +1151,7 @@ public partial class fjhb1 : System.Web.UI.Page
             Response.ContentType = "application/vnd.ms-excel";
             Response.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            Response.BinaryWrite(ms.GetBuffer());
+            Response.BinaryWrite(ms.ToArray());
             Response.Flush();
             // Response.End ends the request once the file bytes are flushed.
             Response.End();

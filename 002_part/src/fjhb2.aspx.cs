@@ -503,7 +503,7 @@ public partial class fjhb2 : System.Web.UI.Page
         Response.ContentEncoding = System.Text.Encoding.UTF8;
         // Response.End stops the page lifecycle, so the response carries only the workbook and no
         // page HTML.
-        Response.BinaryWrite(ms.GetBuffer());
+        Response.BinaryWrite(ms.ToArray());
         Response.Flush();
         Response.End();
     }
@@ -647,7 +647,7 @@ public partial class fjhb2 : System.Web.UI.Page
         Response.ContentType = "application/vnd.ms-excel";
         Response.Charset = "gb2312";
         Response.ContentEncoding = System.Text.Encoding.UTF8;
-        Response.BinaryWrite(ms.GetBuffer());
+        Response.BinaryWrite(ms.ToArray());
         Response.Flush();
         Response.End();
     }

@@ -623,7 +623,7 @@ public partial class fjhb3 : System.Web.UI.Page
             rpos.ContentType = "application/vnd.ms-excel";
             rpos.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            rpos.BinaryWrite(ms.GetBuffer());
+            rpos.BinaryWrite(ms.ToArray());
             rpos.Flush();
             rpos.End();
         }
@@ -829,7 +829,7 @@ public partial class fjhb3 : System.Web.UI.Page
             rpos.ContentType = "application/vnd.ms-excel";
             rpos.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            rpos.BinaryWrite(ms.GetBuffer());
+            rpos.BinaryWrite(ms.ToArray());
             rpos.Flush();
             rpos.End();
         }
@@ -1052,7 +1052,7 @@ public partial class fjhb3 : System.Web.UI.Page
             rpos.ContentType = "application/vnd.ms-excel";
             rpos.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            rpos.BinaryWrite(ms.GetBuffer());
+            rpos.BinaryWrite(ms.ToArray());
             rpos.Flush();
             rpos.End();
         }
@@ -1274,7 +1274,7 @@ public partial class fjhb3 : System.Web.UI.Page
             rpos.ContentType = "application/vnd.ms-excel";
             rpos.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            rpos.BinaryWrite(ms.GetBuffer());
+            rpos.BinaryWrite(ms.ToArray());
             rpos.Flush();
             rpos.End();
         }
