@@ -186,9 +186,8 @@ public partial class fjhb1 : System.Web.UI.Page
 
         MySqlDataAdapter udatatable2 = new MySqlDataAdapter(sqlcode2, conn);
         DataSet dataset2 = new DataSet();
-        udatatable2.Fill(dataset2);
-        // The connection is closed as soon as Fill has copied the rows into the DataSet.
-        conn.Close();
+        // The connection is closed as soon as Fill has copied the rows into the DataSet, or has failed.
+        try { udatatable2.Fill(dataset2); } finally { conn.Close(); }
         string aicode = "";
         String yydate, avalue;
 

@@ -177,7 +177,7 @@ public partial class fjhb2 : System.Web.UI.Page
         string sql = "select tb06yyjh.*,tb04dxmc.fidxsl  as tb04dxmcfidxsl,ta02yhmc.fvyhxm as  ta02yhmcfvyhxm  FROM tb06yyjh,tb04dxmc,ta02yhmc  where  tb06yyjh.fidxid=tb04dxmc.id and  tb06yyjh.firyid=ta02yhmc.id and fidxid=" + fidxid + " and fvrqbm>='" + TALRIMEX.TALDARIO_PUBLIC.ConDate(monday) + "' and  fvrqbm<='" + TALRIMEX.TALDARIO_PUBLIC.ConDate(end) + "'  order by fvrqbm,fijcxh";
         MySqlDataAdapter sda = new MySqlDataAdapter(sql, conn);
         DataSet ds = new DataSet();
-        sda.Fill(ds);
+        try { sda.Fill(ds); } finally { conn.Close(); }
         for (int row = 0, rows = ds.Tables[0].Rows.Count; row < rows; row++)
         {
             

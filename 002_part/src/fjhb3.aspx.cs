@@ -194,8 +194,7 @@ public partial class fjhb3 : System.Web.UI.Page
         MySql.Data.MySqlClient.MySqlDataAdapter mda = new MySql.Data.MySqlClient.MySqlDataAdapter(sql, conn);
         mda.SelectCommand.Parameters.AddWithValue("@fidxid", fidxid);
         DataSet ds = new DataSet();
-        mda.Fill(ds);
-        conn.Close();
+        try { mda.Fill(ds); } finally { conn.Close(); }
 
         int jxszrows = ds.Tables[0].Rows.Count;
         string vfe = "";
