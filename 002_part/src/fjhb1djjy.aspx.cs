@@ -288,9 +288,9 @@ public partial class fjhb1 : System.Web.UI.Page
                 }
 
                 // Field 3 holds either one name or several "name(count)" entries joined by
-                // GroupData. The current user matches an exact name or any "name(" occurrence, and
-                // a match always overrides the fill class with "jsmy".
-                if (aarr[3] == Convert.ToString(System.Web.HttpContext.Current.Session["qyytxfvyhxm"]) || aarr[3].IndexOf(Convert.ToString(System.Web.HttpContext.Current.Session["qyytxfvyhxm"]) + "(") > -1)
+                // GroupData. The current user matches an exact name or any "name(" entry (at the
+                // start or after a "<br/>"), and a match always overrides the fill class with "jsmy".
+                if (aarr[3] == Convert.ToString(System.Web.HttpContext.Current.Session["qyytxfvyhxm"]) || ("<br/>" + aarr[3]).IndexOf("<br/>" + Convert.ToString(System.Web.HttpContext.Current.Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     classname = "jsmy";
                 }

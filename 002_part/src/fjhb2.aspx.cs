@@ -246,9 +246,9 @@ public partial class fjhb2 : System.Web.UI.Page
 
 
                 // The current user owns the slot if the name field equals their name exactly, or
-                // contains their name followed by "(", as written by the suffix above. Ownership
-                // overrides the fill state.
-                if (jy1[3] == System.Convert.ToString(HttpContext.Current.Session["qyytxfvyhxm"]) || jy1[3].IndexOf(System.Convert.ToString(HttpContext.Current.Session["qyytxfvyhxm"]) + "(") > -1)
+                // holds an entry of their name followed by "(", as written by the suffix above (at
+                // the start or after GroupData's "<br/>"). Ownership overrides the fill state.
+                if (jy1[3] == System.Convert.ToString(HttpContext.Current.Session["qyytxfvyhxm"]) || ("<br/>" + jy1[3]).IndexOf("<br/>" + System.Convert.ToString(HttpContext.Current.Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     yhz = "jsmy";
                 }

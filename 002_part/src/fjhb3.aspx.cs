@@ -307,9 +307,9 @@ public partial class fjhb3 : System.Web.UI.Page
                     class_no = "jshas_use";
                 }
                 // The user's own booking wins over the usage class. It matches either the whole
-                // names field or "name(" inside a merged list, so a name that is only a prefix of
-                // another person's name does not match.
-                if (classsplit[3] == Convert.ToString(Session["qyytxfvyhxm"]) || classsplit[3].IndexOf(Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
+                // names field or a "name(" entry of a merged list (at the start or after a "<br/>"),
+                // so a name that is only a prefix or suffix of another person's name does not match.
+                if (classsplit[3] == Convert.ToString(Session["qyytxfvyhxm"]) || ("<br/>" + classsplit[3]).IndexOf("<br/>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     class_no = "jsmy";
                 }
@@ -838,7 +838,8 @@ public partial class fjhb3 : System.Web.UI.Page
     }
     /// <summary>
     /// This exports the fixed fixszs-week range like Button1. A day cell is written only when its
-    /// Getfvyhxm text contains the session user's name, so cells of other users stay empty.
+    /// Getfvyhxm text holds the session user's name as a whole entry ("name" or "name(n)", at the
+    /// start or after a "<br>"), so cells of other users stay empty.
     /// </summary>
     protected void Button3_Click(object sender, EventArgs e)
     {
@@ -933,8 +934,8 @@ public partial class fjhb3 : System.Web.UI.Page
                 cell.CellStyle = style;
 
                 //星期一
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent)), "EXCEL")
-                    .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent)), "EXCEL") + "(")
+                    .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(2);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -942,8 +943,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期二
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 1)), "EXCEL")
-                 .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 1)), "EXCEL") + "(")
+                 .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(3);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -951,8 +952,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期三
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 2)), "EXCEL")
-                  .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 2)), "EXCEL") + "(")
+                  .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(4);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -960,8 +961,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期四
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 3)), "EXCEL")
-                    .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 3)), "EXCEL") + "(")
+                    .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(5);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -969,8 +970,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期五
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 4)), "EXCEL")
-                    .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 4)), "EXCEL") + "(")
+                    .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(6);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -978,8 +979,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期六
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 5)), "EXCEL")
-                    .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 5)), "EXCEL") + "(")
+                    .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(7);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -988,8 +989,8 @@ public partial class fjhb3 : System.Web.UI.Page
                 }
 
                 //星期日
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6)), "EXCEL")
-                    .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6)), "EXCEL") + "(")
+                    .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(8);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1152,8 +1153,8 @@ public partial class fjhb3 : System.Web.UI.Page
                 cell.CellStyle = style;
 
                 //星期一
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent)), "EXCEL")
-                       .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent)), "EXCEL") + "(")
+                       .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(2);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1161,8 +1162,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期二
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 1)), "EXCEL")
-                 .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 1)), "EXCEL") + "(")
+                 .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(3);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1170,8 +1171,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期三
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 2)), "EXCEL")
- .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 2)), "EXCEL") + "(")
+ .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(4);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1179,8 +1180,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期四
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 3)), "EXCEL")
-                       .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 3)), "EXCEL") + "(")
+                       .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(5);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1188,8 +1189,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期五
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 4)), "EXCEL")
-                    .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 4)), "EXCEL") + "(")
+                    .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(6);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1197,8 +1198,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期六
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 5)), "EXCEL")
-                     .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 5)), "EXCEL") + "(")
+                     .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(7);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1207,8 +1208,8 @@ public partial class fjhb3 : System.Web.UI.Page
                 }
 
                 //星期日
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6)), "EXCEL")
-               .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6)), "EXCEL") + "(")
+               .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(8);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
