@@ -426,6 +426,9 @@ public partial class fjhb1 : System.Web.UI.Page
         int i;
         for (i = 0; i < addcol.Count; i++)
         {
+            cell = rowHead.CreateCell(i);
+            cell.SetCellValue(addcol[i]);
+            cell.CellStyle = cellStyle;
             try
             {
                 // If AutoSizeColumn throws, the fixed width from colwidth is used instead. The
@@ -436,11 +439,6 @@ public partial class fjhb1 : System.Web.UI.Page
             {
                 sheet.SetColumnWidth(i, Convert.ToInt32(colwidth[i]) * 256);
             }
-
-
-            cell = rowHead.CreateCell(i);
-            cell.SetCellValue(addcol[i]);
-            cell.CellStyle = cellStyle;
         }
         DateTime monday = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate();
         DateTime endtime = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate().AddDays(Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fixszs", " id=" + fidxid)) * 7 - 1);
@@ -610,6 +608,9 @@ public partial class fjhb1 : System.Web.UI.Page
         int i;
         for (i = 0; i < addcol.Count; i++)
         {
+            cell = rowHead.CreateCell(i);
+            cell.SetCellValue(addcol[i]);
+            cell.CellStyle = cellStyle;
             try
             {
                 sheet.AutoSizeColumn(i, true);
@@ -618,10 +619,6 @@ public partial class fjhb1 : System.Web.UI.Page
             {
                 sheet.SetColumnWidth(i, Convert.ToInt32(colwidth[i]) * 256);
             }
-
-            cell = rowHead.CreateCell(i);
-            cell.SetCellValue(addcol[i]);
-            cell.CellStyle = cellStyle;
         }
 
         // The query condition orders by fvrqbm descending, and GetIdContent keeps the last row it
@@ -784,6 +781,10 @@ public partial class fjhb1 : System.Web.UI.Page
         int i;
         for (i = 0; i < addcol.Count; i++)
         {
+            cell = rowHead.CreateCell(i);
+
+            cell.SetCellValue(addcol[i]);
+            cell.CellStyle = cellStyle;
             try
             {
                 sheet.AutoSizeColumn(i, true);
@@ -792,12 +793,6 @@ public partial class fjhb1 : System.Web.UI.Page
             {
                 sheet.SetColumnWidth(i, Convert.ToInt32(colwidth[i]) * 256);
             }
-
-
-            cell = rowHead.CreateCell(i);
-
-            cell.SetCellValue(addcol[i]);
-            cell.CellStyle = cellStyle;
         }
 
 
@@ -988,6 +983,9 @@ public partial class fjhb1 : System.Web.UI.Page
         int i;
         for (i = 0; i < addcol.Count; i++)
         {
+            cell = rowHead.CreateCell(i);
+            cell.SetCellValue(addcol[i]);
+            cell.CellStyle = cellStyle;
             try
             {
                 sheet.AutoSizeColumn(i, true);
@@ -996,10 +994,6 @@ public partial class fjhb1 : System.Web.UI.Page
             {
                 sheet.SetColumnWidth(i, Convert.ToInt32(colwidth[i]) * 256);
             }
-
-            cell = rowHead.CreateCell(i);
-            cell.SetCellValue(addcol[i]);
-            cell.CellStyle = cellStyle;
         }
 
         // The start week comes from the descending fvrqbm query, as in Button2_Click: the week of

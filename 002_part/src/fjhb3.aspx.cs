@@ -694,6 +694,9 @@ public partial class fjhb3 : System.Web.UI.Page
         IRow rw = ws.CreateRow(1);
         for (int i = 0; i < ls.Count; i++)
         {
+            cell = rw.CreateCell(i);
+            cell.SetCellValue(ls[i]);
+            cell.CellStyle = style;
             try
             {
                 // AutoSizeColumn can throw, for instance when font metrics are unavailable on the
@@ -705,9 +708,6 @@ public partial class fjhb3 : System.Web.UI.Page
             {
                 ws.SetColumnWidth(i, Convert.ToInt32(lw[i]) * 256);
             }
-            cell = rw.CreateCell(i);
-            cell.SetCellValue(ls[i]);
-            cell.CellStyle = style;
         }
 
 
