@@ -31,10 +31,10 @@ public partial class fjhb1 : System.Web.UI.Page
     public bool mbgly = true;
     public string WebAct = TALRIMEX.TALDARIO_PUBLIC.EncryptStr("fjhb1djjy");
     /// <summary>
-    /// Static fields shared by every request of this page. Each Page_Load assigns them before use.
+    /// Per-request fields of this page. Each Page_Load assigns them before use.
     /// </summary>
-    public static string ftjcsz = "";
-    public static int jcs = 0;
+    public string ftjcsz = "";
+    public int jcs = 0;
     protected void Page_Load(object sender, EventArgs e)
     {
 
@@ -101,8 +101,8 @@ public partial class fjhb1 : System.Web.UI.Page
         string cstr = "";
         string str = "";
 
-        // ftjcsz and jcs are static, and they are assigned here on every load. The export handlers
-        // read them and rely on this Page_Load having run earlier in the same postback.
+        // ftjcsz and jcs are assigned here on every load. The export handlers read them and rely
+        // on this Page_Load having run earlier in the same postback.
         ftjcsz = QHDEDUMYSQL.GetIdContent("tb04dxmc", "ftjcsz", " id=" + fidxid);
         jcs = QHDEDUMYSQL.Getftjcsz(ftjcsz);
 
@@ -186,9 +186,8 @@ public partial class fjhb1 : System.Web.UI.Page
 
         MySqlDataAdapter udatatable2 = new MySqlDataAdapter(sqlcode2, conn);
         DataSet dataset2 = new DataSet();
-        udatatable2.Fill(dataset2);
-        // The connection is closed as soon as Fill has copied the rows into the DataSet.
-        conn.Close();
+        // The connection is closed as soon as Fill has copied the rows into the DataSet, or has failed.
+        try { udatatable2.Fill(dataset2); } finally { conn.Close(); }
         string aicode = "";
         String yydate, avalue;
 
@@ -289,9 +288,9 @@ public partial class fjhb1 : System.Web.UI.Page
                 }
 
                 // Field 3 holds either one name or several "name(count)" entries joined by
-                // GroupData. The current user matches an exact name or any "name(" occurrence, and
-                // a match always overrides the fill class with "jsmy".
-                if (aarr[3] == Convert.ToString(System.Web.HttpContext.Current.Session["qyytxfvyhxm"]) || aarr[3].IndexOf(Convert.ToString(System.Web.HttpContext.Current.Session["qyytxfvyhxm"]) + "(") > -1)
+                // GroupData. The current user matches an exact name or any "name(" entry (at the
+                // start or after a "<br/>"), and a match always overrides the fill class with "jsmy".
+                if (aarr[3] == Convert.ToString(System.Web.HttpContext.Current.Session["qyytxfvyhxm"]) || ("<br/>" + aarr[3]).IndexOf("<br/>" + Convert.ToString(System.Web.HttpContext.Current.Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     classname = "jsmy";
                 }
@@ -427,6 +426,9 @@ public partial class fjhb1 : System.Web.UI.Page
         int i;
         for (i = 0; i < addcol.Count; i++)
         {
+            cell = rowHead.CreateCell(i);
+            cell.SetCellValue(addcol[i]);
+            cell.CellStyle = cellStyle;
             try
             {
                 // If AutoSizeColumn throws, the fixed width from colwidth is used instead. The
@@ -437,11 +439,6 @@ public partial class fjhb1 : System.Web.UI.Page
             {
                 sheet.SetColumnWidth(i, Convert.ToInt32(colwidth[i]) * 256);
             }
-
-
-            cell = rowHead.CreateCell(i);
-            cell.SetCellValue(addcol[i]);
-            cell.CellStyle = cellStyle;
         }
         DateTime monday = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate();
         DateTime endtime = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate().AddDays(Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fixszs", " id=" + fidxid)) * 7 - 1);
@@ -566,7 +563,7 @@ public partial class fjhb1 : System.Web.UI.Page
             Response.ContentType = "application/vnd.ms-excel";
             Response.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            Response.BinaryWrite(ms.GetBuffer());
+            Response.BinaryWrite(ms.ToArray());
             Response.Flush();
             // Response.End ends the request here, so no page markup follows the file.
             Response.End();
@@ -611,6 +608,9 @@ public partial class fjhb1 : System.Web.UI.Page
         int i;
         for (i = 0; i < addcol.Count; i++)
         {
+            cell = rowHead.CreateCell(i);
+            cell.SetCellValue(addcol[i]);
+            cell.CellStyle = cellStyle;
             try
             {
                 sheet.AutoSizeColumn(i, true);
@@ -619,18 +619,15 @@ public partial class fjhb1 : System.Web.UI.Page
             {
                 sheet.SetColumnWidth(i, Convert.ToInt32(colwidth[i]) * 256);
             }
-
-            cell = rowHead.CreateCell(i);
-            cell.SetCellValue(addcol[i]);
-            cell.CellStyle = cellStyle;
         }
 
-        // The query condition orders by fvrqbm descending. The export starts at the Monday of the
-        // week containing the date returned, and ends at GetSundayDate.
+        // The query condition orders by fvrqbm descending, and GetIdContent keeps the last row it
+        // reads, so the date returned is the earliest booking ("" when there is none). The export
+        // starts at the Monday of that week, or of this week, and ends at GetSundayDate.
         string datex = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
 
 
-        DateTime monday = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
+        DateTime monday = datex == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
         DateTime endtime = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         // If that Monday is later than the end Sunday, span is negative. For example, day=-7 gives
         // weekall=0, so only the title, header and footer are written.
@@ -737,7 +734,7 @@ public partial class fjhb1 : System.Web.UI.Page
             Response.ContentType = "application/vnd.ms-excel";
             Response.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            Response.BinaryWrite(ms.GetBuffer());
+            Response.BinaryWrite(ms.ToArray());
             Response.Flush();
             Response.End();
         }
@@ -784,6 +781,10 @@ public partial class fjhb1 : System.Web.UI.Page
         int i;
         for (i = 0; i < addcol.Count; i++)
         {
+            cell = rowHead.CreateCell(i);
+
+            cell.SetCellValue(addcol[i]);
+            cell.CellStyle = cellStyle;
             try
             {
                 sheet.AutoSizeColumn(i, true);
@@ -792,12 +793,6 @@ public partial class fjhb1 : System.Web.UI.Page
             {
                 sheet.SetColumnWidth(i, Convert.ToInt32(colwidth[i]) * 256);
             }
-
-
-            cell = rowHead.CreateCell(i);
-
-            cell.SetCellValue(addcol[i]);
-            cell.CellStyle = cellStyle;
         }
 
 
@@ -941,7 +936,7 @@ public partial class fjhb1 : System.Web.UI.Page
             Response.ContentType = "application/vnd.ms-excel";
             Response.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            Response.BinaryWrite(ms.GetBuffer());
+            Response.BinaryWrite(ms.ToArray());
             Response.Flush();
             Response.End();
         }
@@ -988,6 +983,9 @@ public partial class fjhb1 : System.Web.UI.Page
         int i;
         for (i = 0; i < addcol.Count; i++)
         {
+            cell = rowHead.CreateCell(i);
+            cell.SetCellValue(addcol[i]);
+            cell.CellStyle = cellStyle;
             try
             {
                 sheet.AutoSizeColumn(i, true);
@@ -996,18 +994,14 @@ public partial class fjhb1 : System.Web.UI.Page
             {
                 sheet.SetColumnWidth(i, Convert.ToInt32(colwidth[i]) * 256);
             }
-
-            cell = rowHead.CreateCell(i);
-            cell.SetCellValue(addcol[i]);
-            cell.CellStyle = cellStyle;
         }
 
-        // The start week comes from the descending fvrqbm query, as in Button2_Click, so a later
-        // latest date can leave the export with no data rows.
+        // The start week comes from the descending fvrqbm query, as in Button2_Click: the week of
+        // the earliest booking, or this week when there is none.
         string datex = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
 
 
-        DateTime monday = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
+        DateTime monday = datex == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
         DateTime endtime = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan span = endtime.Subtract(monday);
         int ax = span.Days;
@@ -1150,7 +1144,7 @@ public partial class fjhb1 : System.Web.UI.Page
             Response.ContentType = "application/vnd.ms-excel";
             Response.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            Response.BinaryWrite(ms.GetBuffer());
+            Response.BinaryWrite(ms.ToArray());
             Response.Flush();
             // Response.End ends the request once the file bytes are flushed.
             Response.End();

@@ -28,7 +28,7 @@ public partial class fjhb2 : System.Web.UI.Page
   
     public string fvxymc = "";
     public string tabletitle = "";
-    public static string fidxid = "", id = "";
+    public string fidxid = "", id = "";
     public static DateTime starttime = new DateTime(2017, 8, 28), endtime = new DateTime(2018, 1, 21);
    
     public string retustr = "";
@@ -45,8 +45,8 @@ public partial class fjhb2 : System.Web.UI.Page
     }
     public string WebAct = TALRIMEX.TALDARIO_PUBLIC.EncryptStr("fjhb0zdjs");
 
-    public static string ftjcsz = "";
-    public static int jcs = 0;
+    public string ftjcsz = "";
+    public int jcs = 0;
     protected void Page_Load(object sender, EventArgs e)
     {
         if (QHDEDUPAGE.PDTJSTR())
@@ -177,7 +177,7 @@ public partial class fjhb2 : System.Web.UI.Page
         string sql = "select tb06yyjh.*,tb04dxmc.fidxsl  as tb04dxmcfidxsl,ta02yhmc.fvyhxm as  ta02yhmcfvyhxm  FROM tb06yyjh,tb04dxmc,ta02yhmc  where  tb06yyjh.fidxid=tb04dxmc.id and  tb06yyjh.firyid=ta02yhmc.id and fidxid=" + fidxid + " and fvrqbm>='" + TALRIMEX.TALDARIO_PUBLIC.ConDate(monday) + "' and  fvrqbm<='" + TALRIMEX.TALDARIO_PUBLIC.ConDate(end) + "'  order by fvrqbm,fijcxh";
         MySqlDataAdapter sda = new MySqlDataAdapter(sql, conn);
         DataSet ds = new DataSet();
-        sda.Fill(ds);
+        try { sda.Fill(ds); } finally { conn.Close(); }
         for (int row = 0, rows = ds.Tables[0].Rows.Count; row < rows; row++)
         {
             
@@ -246,9 +246,9 @@ public partial class fjhb2 : System.Web.UI.Page
 
 
                 // The current user owns the slot if the name field equals their name exactly, or
-                // contains their name followed by "(", as written by the suffix above. Ownership
-                // overrides the fill state.
-                if (jy1[3] == System.Convert.ToString(HttpContext.Current.Session["qyytxfvyhxm"]) || jy1[3].IndexOf(System.Convert.ToString(HttpContext.Current.Session["qyytxfvyhxm"]) + "(") > -1)
+                // holds an entry of their name followed by "(", as written by the suffix above (at
+                // the start or after GroupData's "<br/>"). Ownership overrides the fill state.
+                if (jy1[3] == System.Convert.ToString(HttpContext.Current.Session["qyytxfvyhxm"]) || ("<br/>" + jy1[3]).IndexOf("<br/>" + System.Convert.ToString(HttpContext.Current.Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     yhz = "jsmy";
                 }
@@ -503,7 +503,7 @@ public partial class fjhb2 : System.Web.UI.Page
         Response.ContentEncoding = System.Text.Encoding.UTF8;
         // Response.End stops the page lifecycle, so the response carries only the workbook and no
         // page HTML.
-        Response.BinaryWrite(ms.GetBuffer());
+        Response.BinaryWrite(ms.ToArray());
         Response.Flush();
         Response.End();
     }
@@ -514,8 +514,8 @@ public partial class fjhb2 : System.Web.UI.Page
 
     /// <summary>
     /// This is the same sheet layout as Button1_Click, but with a different date window. It starts
-    /// at the Monday of the week holding the latest booked date and ends at the current week's
-    /// Sunday.
+    /// at the Monday of the week holding the earliest booked date (this week's when there is none)
+    /// and ends at the current week's Sunday.
     /// </summary>
     protected void Button2_Click(object sender, EventArgs e)
     {
@@ -561,11 +561,11 @@ public partial class fjhb2 : System.Web.UI.Page
             cell.CellStyle = styleZ;
         }
 
-        // Ordering by date descending makes GetIdContent return the latest booked date for this
-        // facility.
+        // GetIdContent keeps the last row it reads, so ordering by date descending makes it return
+        // the earliest booked date for this facility, or "" when there is none.
         string day = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
-        DateTime monday = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(day)));
-        // If the latest booking lies beyond this Sunday, the start is after the end. The sheet
+        DateTime monday = day == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(day)));
+        // If the earliest booking lies beyond this Sunday, the start is after the end. The sheet
         // then holds only the title, headers and footer.
         DateTime end = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
 
@@ -647,7 +647,7 @@ public partial class fjhb2 : System.Web.UI.Page
         Response.ContentType = "application/vnd.ms-excel";
         Response.Charset = "gb2312";
         Response.ContentEncoding = System.Text.Encoding.UTF8;
-        Response.BinaryWrite(ms.GetBuffer());
+        Response.BinaryWrite(ms.ToArray());
         Response.Flush();
         Response.End();
     }

@@ -23,17 +23,16 @@ public partial class fjhb3 : System.Web.UI.Page
     public string fvxymc = ""; 
     
     /// <summary>
-    /// The button handlers reuse this static field, as well as ftjcsz and jcs, which Page_Load
-    /// sets. Page_Load runs before any click handler on the same postback, so the exports see the
-    /// values from that request's Page_Load. Because the fields are static, every request to this
-    /// page shares them.
+    /// The button handlers reuse this field, as well as ftjcsz and jcs, which Page_Load sets.
+    /// Page_Load runs before any click handler on the same postback, so the exports see the
+    /// values from that request's Page_Load. The fields belong to this request's page instance.
     /// </summary>
-    public static string id = "";
+    public string id = "";
     public string fidxid = "";
 
 
-    public static string ftjcsz = "";
-    public static int jcs = 0;
+    public string ftjcsz = "";
+    public int jcs = 0;
 
 
     public string tabletitle = "";
@@ -195,8 +194,7 @@ public partial class fjhb3 : System.Web.UI.Page
         MySql.Data.MySqlClient.MySqlDataAdapter mda = new MySql.Data.MySqlClient.MySqlDataAdapter(sql, conn);
         mda.SelectCommand.Parameters.AddWithValue("@fidxid", fidxid);
         DataSet ds = new DataSet();
-        mda.Fill(ds);
-        conn.Close();
+        try { mda.Fill(ds); } finally { conn.Close(); }
 
         int jxszrows = ds.Tables[0].Rows.Count;
         string vfe = "";
@@ -309,9 +307,9 @@ public partial class fjhb3 : System.Web.UI.Page
                     class_no = "jshas_use";
                 }
                 // The user's own booking wins over the usage class. It matches either the whole
-                // names field or "name(" inside a merged list, so a name that is only a prefix of
-                // another person's name does not match.
-                if (classsplit[3] == Convert.ToString(Session["qyytxfvyhxm"]) || classsplit[3].IndexOf(Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
+                // names field or a "name(" entry of a merged list (at the start or after a "<br/>"),
+                // so a name that is only a prefix or suffix of another person's name does not match.
+                if (classsplit[3] == Convert.ToString(Session["qyytxfvyhxm"]) || ("<br/>" + classsplit[3]).IndexOf("<br/>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     class_no = "jsmy";
                 }
@@ -624,7 +622,7 @@ public partial class fjhb3 : System.Web.UI.Page
             rpos.ContentType = "application/vnd.ms-excel";
             rpos.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            rpos.BinaryWrite(ms.GetBuffer());
+            rpos.BinaryWrite(ms.ToArray());
             rpos.Flush();
             rpos.End();
         }
@@ -696,6 +694,9 @@ public partial class fjhb3 : System.Web.UI.Page
         IRow rw = ws.CreateRow(1);
         for (int i = 0; i < ls.Count; i++)
         {
+            cell = rw.CreateCell(i);
+            cell.SetCellValue(ls[i]);
+            cell.CellStyle = style;
             try
             {
                 // AutoSizeColumn can throw, for instance when font metrics are unavailable on the
@@ -707,9 +708,6 @@ public partial class fjhb3 : System.Web.UI.Page
             {
                 ws.SetColumnWidth(i, Convert.ToInt32(lw[i]) * 256);
             }
-            cell = rw.CreateCell(i);
-            cell.SetCellValue(ls[i]);
-            cell.CellStyle = style;
         }
 
 
@@ -718,7 +716,7 @@ public partial class fjhb3 : System.Web.UI.Page
 
 
         string str = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
-        DateTime MondayDate = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(str)));
+        DateTime MondayDate = str == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(str)));
         DateTime Sunday = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan sp = Sunday.Subtract(MondayDate);
         int k = Convert.ToInt32(sp.Days.ToString());
@@ -830,7 +828,7 @@ public partial class fjhb3 : System.Web.UI.Page
             rpos.ContentType = "application/vnd.ms-excel";
             rpos.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            rpos.BinaryWrite(ms.GetBuffer());
+            rpos.BinaryWrite(ms.ToArray());
             rpos.Flush();
             rpos.End();
         }
@@ -840,7 +838,8 @@ public partial class fjhb3 : System.Web.UI.Page
     }
     /// <summary>
     /// This exports the fixed fixszs-week range like Button1. A day cell is written only when its
-    /// Getfvyhxm text contains the session user's name, so cells of other users stay empty.
+    /// Getfvyhxm text holds the session user's name as a whole entry ("name" or "name(n)", at the
+    /// start or after a "<br>"), so cells of other users stay empty.
     /// </summary>
     protected void Button3_Click(object sender, EventArgs e)
     {
@@ -935,8 +934,8 @@ public partial class fjhb3 : System.Web.UI.Page
                 cell.CellStyle = style;
 
                 //星期一
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent)), "EXCEL")
-                    .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent)), "EXCEL") + "(")
+                    .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(2);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -944,8 +943,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期二
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 1)), "EXCEL")
-                 .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 1)), "EXCEL") + "(")
+                 .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(3);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -953,8 +952,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期三
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 2)), "EXCEL")
-                  .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 2)), "EXCEL") + "(")
+                  .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(4);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -962,8 +961,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期四
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 3)), "EXCEL")
-                    .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 3)), "EXCEL") + "(")
+                    .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(5);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -971,8 +970,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期五
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 4)), "EXCEL")
-                    .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 4)), "EXCEL") + "(")
+                    .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(6);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -980,8 +979,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期六
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 5)), "EXCEL")
-                    .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 5)), "EXCEL") + "(")
+                    .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(7);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -990,8 +989,8 @@ public partial class fjhb3 : System.Web.UI.Page
                 }
 
                 //星期日
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6)), "EXCEL")
-                    .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6)), "EXCEL") + "(")
+                    .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(8);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1053,7 +1052,7 @@ public partial class fjhb3 : System.Web.UI.Page
             rpos.ContentType = "application/vnd.ms-excel";
             rpos.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            rpos.BinaryWrite(ms.GetBuffer());
+            rpos.BinaryWrite(ms.ToArray());
             rpos.Flush();
             rpos.End();
         }
@@ -1131,7 +1130,7 @@ public partial class fjhb3 : System.Web.UI.Page
 
 
         string str = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
-        DateTime MondayDate = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(str)));
+        DateTime MondayDate = str == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(str)));
         DateTime Sunday = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan sp = Sunday.Subtract(MondayDate);
         int k = Convert.ToInt32(sp.Days.ToString());
@@ -1154,8 +1153,8 @@ public partial class fjhb3 : System.Web.UI.Page
                 cell.CellStyle = style;
 
                 //星期一
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent)), "EXCEL")
-                       .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent)), "EXCEL") + "(")
+                       .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(2);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1163,8 +1162,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期二
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 1)), "EXCEL")
-                 .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 1)), "EXCEL") + "(")
+                 .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(3);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1172,8 +1171,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期三
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 2)), "EXCEL")
- .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 2)), "EXCEL") + "(")
+ .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(4);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1181,8 +1180,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期四
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 3)), "EXCEL")
-                       .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 3)), "EXCEL") + "(")
+                       .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(5);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1190,8 +1189,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期五
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 4)), "EXCEL")
-                    .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 4)), "EXCEL") + "(")
+                    .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(6);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1199,8 +1198,8 @@ public partial class fjhb3 : System.Web.UI.Page
                     cell.CellStyle = style;
                 }
                 //星期六
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 5)), "EXCEL")
-                     .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 5)), "EXCEL") + "(")
+                     .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(7);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1209,8 +1208,8 @@ public partial class fjhb3 : System.Web.UI.Page
                 }
 
                 //星期日
-                if (QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6)), "EXCEL")
-               .IndexOf(Convert.ToString(Session["qyytxfvyhxm"])) > -1)
+                if (("<br>" + QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6)), "EXCEL") + "(")
+               .IndexOf("<br>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
                     cell = rw.CreateCell(8);
                     cell.SetCellValue(TALRIMEX.TALDARIO_PUBLIC.ZEduSub(Convert.ToString(QHDEDUMYSQL.Getfvyhxm(id, Convert.ToString(weeks_int % jcs), TALRIMEX.TALDARIO_PUBLIC.ConDate(
@@ -1275,7 +1274,7 @@ public partial class fjhb3 : System.Web.UI.Page
             rpos.ContentType = "application/vnd.ms-excel";
             rpos.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            rpos.BinaryWrite(ms.GetBuffer());
+            rpos.BinaryWrite(ms.ToArray());
             rpos.Flush();
             rpos.End();
         }
