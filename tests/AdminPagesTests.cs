@@ -193,6 +193,27 @@ namespace Tests
         }
 
         [Fact]
+        public void DataBackupReadsBackTextWithAnApostrophe()
+        {
+            object old = Site.Scalar("select fntzxx from ta01xtpz where id=1");
+            try
+            {
+                string notice = "It's in C:\\notes";
+                Site.Exec("update ta01xtpz set fntzxx=@p0 where id=1", notice);
+                Assert.Equal("备份成功！qhdeduwggl.sql", Admin().Ajax("dxtszsjbf1"));
+                string insert = Regex.Match(File.ReadAllText(Path.Combine(AppData, "qhdeduwggl.sql")), "INSERT INTO `ta01xtpz`.*?;(?=\r\n\r\n)", RegexOptions.Singleline).Value;
+                using (var conn = new MySql.Data.MySqlClient.MySqlConnection(Site.Conn))
+                {
+                    conn.Open();
+                    new MySql.Data.MySqlClient.MySqlCommand("CREATE TEMPORARY TABLE readback LIKE ta01xtpz", conn).ExecuteNonQuery();
+                    new MySql.Data.MySqlClient.MySqlCommand(insert.Replace("`ta01xtpz`", "readback"), conn).ExecuteNonQuery();
+                    Assert.Equal(notice, new MySql.Data.MySqlClient.MySqlCommand("select fntzxx from readback where id=1", conn).ExecuteScalar());
+                }
+            }
+            finally { Site.Exec("update ta01xtpz set fntzxx=@p0 where id=1", old); }
+        }
+
+        [Fact]
         public void LoginsAreLoggedAndTickedRowsDeleted()
         {
             var c = Admin();

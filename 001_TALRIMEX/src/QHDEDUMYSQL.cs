@@ -315,7 +315,11 @@ public class QHDEDUMYSQL
             temps = "";
             for (int j = 0; j < zds; j++)
             {
-                if (temp1[j].IndexOf("int") > -1)
+                if (sdr.IsDBNull(j))
+                {
+                    temps = temps + ",NULL";
+                }
+                else if (temp1[j].IndexOf("int") > -1)
                 {
                     temps = temps + "," + sdr.GetValue(j);
 
@@ -326,7 +330,7 @@ public class QHDEDUMYSQL
                 }
                 else
                 {
-                    temps = temps + ",'" + sdr.GetValue(j) + "'";
+                    temps = temps + ",'" + MySqlHelper.EscapeString(Convert.ToString(sdr.GetValue(j))) + "'";
 
                 }
 
