@@ -170,8 +170,8 @@ namespace Tests
             string dump = c.Ajax("dxtszsjbf2");
             Assert.StartsWith("备份成功！BD_", dump);
             string dumpfile = Path.Combine(AppData, dump.Substring("备份成功！".Length));
-            for (int i = 0; i < 100 && !(File.Exists(dumpfile) && File.ReadAllText(dumpfile).Contains("-- Dump completed")); i++) System.Threading.Thread.Sleep(100);
             Assert.Contains("INSERT INTO `ta02yhmc`", File.ReadAllText(dumpfile));
+            Assert.Contains("-- Dump completed", File.ReadAllText(dumpfile));
 
             string kept = "f" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt";
             File.WriteAllText(Path.Combine(AppData, "myfiles", kept), "file");

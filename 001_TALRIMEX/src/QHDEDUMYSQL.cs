@@ -372,17 +372,25 @@ public class QHDEDUMYSQL
     public static int BackupData(string fileName)
     {
         int iRet = 0;
-        string Filestr = "mysqldump --quick --host={0} --default-character-set=utf8 --lock-all-tables --port=3306 --user={1} --password={2} --databases {3} -R >" + fileName;
+        string Filestr = "--quick --host=\"{0}\" --default-character-set=utf8 --lock-all-tables --port=3306 --user=\"{1}\" --databases \"{2}\" -R --result-file=\"{3}\"";
         string StrBF = "", mysqlpath = "";
-        StrBF = string.Format(Filestr, GetMysqlIp(), GetuserSaName(), GetPassword(), GetMysqlName());
+        StrBF = string.Format(Filestr, GetMysqlIp().Replace("\"", "\\\""), GetuserSaName().Replace("\"", "\\\""), GetMysqlName().Replace("\"", "\\\""), fileName.Replace("\"", "\\\""));
 
         mysqlpath = GetMysqlPath();
 
 
         try
         {
-            StartCmd(mysqlpath, StrBF);
-            iRet = 1;
+            Process p = new Process();
+            p.StartInfo.FileName = (mysqlpath == "linux" ? "" : mysqlpath) + "mysqldump";
+            p.StartInfo.Arguments = StrBF;
+            p.StartInfo.UseShellExecute = false;
+            p.StartInfo.CreateNoWindow = true;
+            p.StartInfo.EnvironmentVariables["MYSQL_PWD"] = GetPassword();
+            p.Start();
+            p.WaitForExit();
+            iRet = p.ExitCode == 0 ? 1 : 0;
+            p.Close();
         }
         catch (Exception e5)
         {
@@ -398,13 +406,27 @@ public class QHDEDUMYSQL
         try
         {
            
-                string Filestr = "mysql --host={0} --default-character-set=utf8 --port=3306 --user={1} --password={2} {3}<{4}";
+                string Filestr = "--host=\"{0}\" --default-character-set=utf8 --port=3306 --user=\"{1}\" \"{2}\"";
                 string StrBF = "", mysqlpath = "";
-                StrBF = string.Format(Filestr, GetMysqlIp(), GetuserSaName(), GetPassword(), GetMysqlName(), fileName);
+                StrBF = string.Format(Filestr, GetMysqlIp().Replace("\"", "\\\""), GetuserSaName().Replace("\"", "\\\""), GetMysqlName().Replace("\"", "\\\""));
             mysqlpath = GetMysqlPath();
 
-            StartCmd(mysqlpath, StrBF);
-            iRet = 1;
+            Process p = new Process();
+            p.StartInfo.FileName = (mysqlpath == "linux" ? "" : mysqlpath) + "mysql";
+            p.StartInfo.Arguments = StrBF;
+            p.StartInfo.UseShellExecute = false;
+            p.StartInfo.RedirectStandardInput = true;
+            p.StartInfo.CreateNoWindow = true;
+            p.StartInfo.EnvironmentVariables["MYSQL_PWD"] = GetPassword();
+            using (System.IO.FileStream fs = System.IO.File.OpenRead(fileName))
+            {
+                p.Start();
+                fs.CopyTo(p.StandardInput.BaseStream);
+                p.StandardInput.Close();
+            }
+            p.WaitForExit();
+            iRet = p.ExitCode == 0 ? 1 : 0;
+            p.Close();
 
         }
         catch (Exception e5)
@@ -428,6 +450,8 @@ public class QHDEDUMYSQL
         p.Start();
         p.StandardInput.WriteLine(command);
         p.StandardInput.WriteLine("exit");
+        p.WaitForExit();
+        p.Close();
     }
 
     public static void Startshell(string shell)
@@ -442,6 +466,8 @@ public class QHDEDUMYSQL
         p.Start();
         p.StandardInput.WriteLine(shell);
         p.StandardInput.WriteLine("exit");
+        p.WaitForExit();
+        p.Close();
     }
 
 
