@@ -178,7 +178,7 @@ namespace Tests
             string zip = c.Ajax("dxtszzip");
             Assert.StartsWith("压缩成功!AU_", zip);
             using (var a = new ZipArchive(File.OpenRead(Path.Combine(AppData, zip.Substring("压缩成功!".Length)))))
-                Assert.Contains(a.Entries, e => e.FullName.EndsWith(kept) && new StreamReader(e.Open()).ReadToEnd() == "file");
+                Assert.Contains(a.Entries, e => e.FullName == kept && new StreamReader(e.Open()).ReadToEnd() == "file");
 
             string sent = "m" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt";
             File.WriteAllText(Path.Combine(AppData, sent), "backup");
