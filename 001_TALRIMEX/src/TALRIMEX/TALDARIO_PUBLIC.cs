@@ -231,7 +231,7 @@ namespace TALRIMEX
         {
             string resultStr = "";
             string Ajax_Str = "";
-            if (errStr.IndexOf(",") > 0)
+            if (errStr.IndexOf("|") > 0)
             {
                 string[] errStrArray;
                 errStrArray = errStr.Split(',');
@@ -1107,7 +1107,7 @@ namespace TALRIMEX
         public static string DateToFileName(string filename1, string BZ)
         {
             string filename = "";
-            filename = System.DateTime.Now.ToString("yyyyMMddHHmmss") + filename1.Substring(filename1.IndexOf("."));
+            filename = System.DateTime.Now.ToString("yyyyMMddHHmmss") + Path.GetExtension(filename1);
             return BZ + "_" + filename;
         }
         /// <summary>
