@@ -1082,13 +1082,15 @@ namespace TALRIMEX
             int iOK = 0;
             try
             {
-                FileStream fs1 = new FileStream(filename, FileMode.Create);
-                StreamWriter sw = new StreamWriter(fs1);
-                sw.Write(filestr);
-                sw.Flush();
+                using (FileStream fs1 = new FileStream(filename, FileMode.Create))
+                {
+                    StreamWriter sw = new StreamWriter(fs1);
+                    sw.Write(filestr);
+                    sw.Flush();
 
-                sw.Close();
-                fs1.Close();
+                    sw.Close();
+                    fs1.Close();
+                }
                 iOK = 1;
             }
             catch
@@ -1150,10 +1152,16 @@ namespace TALRIMEX
             if (strFile[strFile.Length - 1] != Path.DirectorySeparatorChar)
                 strFile += Path.DirectorySeparatorChar;
             ZipOutputStream s = new ZipOutputStream(File.Create(strZip));
-            s.SetLevel(6);
-            zip(strFile, s, strFile);
-            s.Finish();
-            s.Close();
+            try
+            {
+                s.SetLevel(6);
+                zip(strFile, s, strFile);
+                s.Finish();
+            }
+            finally
+            {
+                s.Close();
+            }
             return "";
         }
         public static string zip(string strFile, ZipOutputStream s, string staticFile)
