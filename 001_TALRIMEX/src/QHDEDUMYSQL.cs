@@ -127,6 +127,7 @@ public class QHDEDUMYSQL
         string StrConn = GetConnstr();
         MySqlConnection sqlConn = new MySqlConnection(StrConn);  //实例化SqlConnection
         sqlConn.Open();
+        try {
         string StrSql = "SHOW TABLES FROM  " + GetMysqlName();
 
         MySqlCommand cmd = new MySqlCommand(StrSql, sqlConn);  //实例化SqlCommand
@@ -144,6 +145,7 @@ public class QHDEDUMYSQL
         //关闭SqlDataReader
         sqlConn.Close();
         sqlConn.Close();
+        } finally { sqlConn.Close(); }
         if (strRet.Length > 2)
         {
             strRet = strRet.Substring(1, strRet.Length - 1);
@@ -533,7 +535,8 @@ public class QHDEDUMYSQL
         catch
         {
             iRet = -1;
-
+            sqlConn.Close();
+            sqlConn.Dispose();
         }
         return iRet;
     }
