@@ -291,15 +291,15 @@ namespace Tests
             string dump = c.Ajax("dxtszsjbf2");
             Assert.StartsWith("备份成功！BD_", dump);
             string dumpfile = Path.Combine(AppData, dump.Substring("备份成功！".Length));
-            for (int i = 0; i < 100 && !(File.Exists(dumpfile) && File.ReadAllText(dumpfile).Contains("-- Dump completed")); i++) System.Threading.Thread.Sleep(100);
             Assert.Contains("INSERT INTO `ta02yhmc`", File.ReadAllText(dumpfile));
+            Assert.Contains("-- Dump completed", File.ReadAllText(dumpfile));
 
             string kept = "f" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt";
             File.WriteAllText(Path.Combine(AppData, "myfiles", kept), "file");
             string zip = c.Ajax("dxtszzip");
             Assert.StartsWith("压缩成功!AU_", zip);
             using (var a = new ZipArchive(File.OpenRead(Path.Combine(AppData, zip.Substring("压缩成功!".Length)))))
-                Assert.Contains(a.Entries, e => e.FullName.EndsWith(kept) && new StreamReader(e.Open()).ReadToEnd() == "file");
+                Assert.Contains(a.Entries, e => e.FullName == kept && new StreamReader(e.Open()).ReadToEnd() == "file");
 
             string sent = "m" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt";
             File.WriteAllText(Path.Combine(AppData, sent), "backup");
@@ -311,6 +311,27 @@ namespace Tests
             Assert.Equal("删除成功", c.Ajax("dxtszdele", "FILENAME=" + sent));
             Assert.False(File.Exists(Path.Combine(AppData, sent)));
             Assert.Equal("此文件不存在，可能还没有上传", c.Ajax("dxtszdele", "FILENAME=" + sent));
+        }
+
+        [Fact]
+        public void DataBackupReadsBackTextWithAnApostrophe()
+        {
+            object old = Site.Scalar("select fntzxx from ta01xtpz where id=1");
+            try
+            {
+                string notice = "It's in C:\\notes";
+                Site.Exec("update ta01xtpz set fntzxx=@p0 where id=1", notice);
+                Assert.Equal("备份成功！qhdeduwggl.sql", Admin().Ajax("dxtszsjbf1"));
+                string insert = Regex.Match(File.ReadAllText(Path.Combine(AppData, "qhdeduwggl.sql")), "INSERT INTO `ta01xtpz`.*?;(?=\r\n\r\n)", RegexOptions.Singleline).Value;
+                using (var conn = new MySql.Data.MySqlClient.MySqlConnection(Site.Conn))
+                {
+                    conn.Open();
+                    new MySql.Data.MySqlClient.MySqlCommand("CREATE TEMPORARY TABLE readback LIKE ta01xtpz", conn).ExecuteNonQuery();
+                    new MySql.Data.MySqlClient.MySqlCommand(insert.Replace("`ta01xtpz`", "readback"), conn).ExecuteNonQuery();
+                    Assert.Equal(notice, new MySql.Data.MySqlClient.MySqlCommand("select fntzxx from readback where id=1", conn).ExecuteScalar());
+                }
+            }
+            finally { Site.Exec("update ta01xtpz set fntzxx=@p0 where id=1", old); }
         }
 
         [Fact]

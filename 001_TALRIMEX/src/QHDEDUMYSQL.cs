@@ -127,6 +127,7 @@ public class QHDEDUMYSQL
         string StrConn = GetConnstr();
         MySqlConnection sqlConn = new MySqlConnection(StrConn);  //实例化SqlConnection
         sqlConn.Open();
+        try {
         string StrSql = "SHOW TABLES FROM  " + GetMysqlName();
 
         MySqlCommand cmd = new MySqlCommand(StrSql, sqlConn);  //实例化SqlCommand
@@ -144,6 +145,7 @@ public class QHDEDUMYSQL
         //关闭SqlDataReader
         sqlConn.Close();
         sqlConn.Close();
+        } finally { sqlConn.Close(); }
         if (strRet.Length > 2)
         {
             strRet = strRet.Substring(1, strRet.Length - 1);
@@ -315,7 +317,11 @@ public class QHDEDUMYSQL
             temps = "";
             for (int j = 0; j < zds; j++)
             {
-                if (temp1[j].IndexOf("int") > -1)
+                if (sdr.IsDBNull(j))
+                {
+                    temps = temps + ",NULL";
+                }
+                else if (temp1[j].IndexOf("int") > -1)
                 {
                     temps = temps + "," + sdr.GetValue(j);
 
@@ -326,7 +332,7 @@ public class QHDEDUMYSQL
                 }
                 else
                 {
-                    temps = temps + ",'" + sdr.GetValue(j) + "'";
+                    temps = temps + ",'" + MySqlHelper.EscapeString(Convert.ToString(sdr.GetValue(j))) + "'";
 
                 }
 
@@ -368,17 +374,25 @@ public class QHDEDUMYSQL
     public static int BackupData(string fileName)
     {
         int iRet = 0;
-        string Filestr = "mysqldump --quick --host={0} --default-character-set=utf8 --lock-all-tables --port=3306 --user={1} --password={2} --databases {3} -R >" + fileName;
+        string Filestr = "--quick --host=\"{0}\" --default-character-set=utf8 --lock-all-tables --port=3306 --user=\"{1}\" --databases \"{2}\" -R --result-file=\"{3}\"";
         string StrBF = "", mysqlpath = "";
-        StrBF = string.Format(Filestr, GetMysqlIp(), GetuserSaName(), GetPassword(), GetMysqlName());
+        StrBF = string.Format(Filestr, GetMysqlIp().Replace("\"", "\\\""), GetuserSaName().Replace("\"", "\\\""), GetMysqlName().Replace("\"", "\\\""), fileName.Replace("\"", "\\\""));
 
         mysqlpath = GetMysqlPath();
 
 
         try
         {
-            StartCmd(mysqlpath, StrBF);
-            iRet = 1;
+            Process p = new Process();
+            p.StartInfo.FileName = (mysqlpath == "linux" ? "" : mysqlpath) + "mysqldump";
+            p.StartInfo.Arguments = StrBF;
+            p.StartInfo.UseShellExecute = false;
+            p.StartInfo.CreateNoWindow = true;
+            p.StartInfo.EnvironmentVariables["MYSQL_PWD"] = GetPassword();
+            p.Start();
+            p.WaitForExit();
+            iRet = p.ExitCode == 0 ? 1 : 0;
+            p.Close();
         }
         catch (Exception e5)
         {
@@ -394,13 +408,27 @@ public class QHDEDUMYSQL
         try
         {
            
-                string Filestr = "mysql --host={0} --default-character-set=utf8 --port=3306 --user={1} --password={2} {3}<{4}";
+                string Filestr = "--host=\"{0}\" --default-character-set=utf8 --port=3306 --user=\"{1}\" \"{2}\"";
                 string StrBF = "", mysqlpath = "";
-                StrBF = string.Format(Filestr, GetMysqlIp(), GetuserSaName(), GetPassword(), GetMysqlName(), fileName);
+                StrBF = string.Format(Filestr, GetMysqlIp().Replace("\"", "\\\""), GetuserSaName().Replace("\"", "\\\""), GetMysqlName().Replace("\"", "\\\""));
             mysqlpath = GetMysqlPath();
 
-            StartCmd(mysqlpath, StrBF);
-            iRet = 1;
+            Process p = new Process();
+            p.StartInfo.FileName = (mysqlpath == "linux" ? "" : mysqlpath) + "mysql";
+            p.StartInfo.Arguments = StrBF;
+            p.StartInfo.UseShellExecute = false;
+            p.StartInfo.RedirectStandardInput = true;
+            p.StartInfo.CreateNoWindow = true;
+            p.StartInfo.EnvironmentVariables["MYSQL_PWD"] = GetPassword();
+            using (System.IO.FileStream fs = System.IO.File.OpenRead(fileName))
+            {
+                p.Start();
+                fs.CopyTo(p.StandardInput.BaseStream);
+                p.StandardInput.Close();
+            }
+            p.WaitForExit();
+            iRet = p.ExitCode == 0 ? 1 : 0;
+            p.Close();
 
         }
         catch (Exception e5)
@@ -424,6 +452,8 @@ public class QHDEDUMYSQL
         p.Start();
         p.StandardInput.WriteLine(command);
         p.StandardInput.WriteLine("exit");
+        p.WaitForExit();
+        p.Close();
     }
 
     public static void Startshell(string shell)
@@ -438,6 +468,8 @@ public class QHDEDUMYSQL
         p.Start();
         p.StandardInput.WriteLine(shell);
         p.StandardInput.WriteLine("exit");
+        p.WaitForExit();
+        p.Close();
     }
 
 
@@ -503,7 +535,8 @@ public class QHDEDUMYSQL
         catch
         {
             iRet = -1;
-
+            sqlConn.Close();
+            sqlConn.Dispose();
         }
         return iRet;
     }

@@ -231,7 +231,7 @@ namespace TALRIMEX
         {
             string resultStr = "";
             string Ajax_Str = "";
-            if (errStr.IndexOf(",") > 0)
+            if (errStr.IndexOf("|") > 0)
             {
                 string[] errStrArray;
                 errStrArray = errStr.Split(',');
@@ -1082,13 +1082,15 @@ namespace TALRIMEX
             int iOK = 0;
             try
             {
-                FileStream fs1 = new FileStream(filename, FileMode.Create);
-                StreamWriter sw = new StreamWriter(fs1);
-                sw.Write(filestr);
-                sw.Flush();
+                using (FileStream fs1 = new FileStream(filename, FileMode.Create))
+                {
+                    StreamWriter sw = new StreamWriter(fs1);
+                    sw.Write(filestr);
+                    sw.Flush();
 
-                sw.Close();
-                fs1.Close();
+                    sw.Close();
+                    fs1.Close();
+                }
                 iOK = 1;
             }
             catch
@@ -1107,7 +1109,7 @@ namespace TALRIMEX
         public static string DateToFileName(string filename1, string BZ)
         {
             string filename = "";
-            filename = System.DateTime.Now.ToString("yyyyMMddHHmmss") + filename1.Substring(filename1.IndexOf("."));
+            filename = System.DateTime.Now.ToString("yyyyMMddHHmmss") + Path.GetExtension(filename1);
             return BZ + "_" + filename;
         }
         /// <summary>
@@ -1150,10 +1152,16 @@ namespace TALRIMEX
             if (strFile[strFile.Length - 1] != Path.DirectorySeparatorChar)
                 strFile += Path.DirectorySeparatorChar;
             ZipOutputStream s = new ZipOutputStream(File.Create(strZip));
-            s.SetLevel(6);
-            zip(strFile, s, strFile);
-            s.Finish();
-            s.Close();
+            try
+            {
+                s.SetLevel(6);
+                zip(strFile, s, strFile);
+                s.Finish();
+            }
+            finally
+            {
+                s.Close();
+            }
             return "";
         }
         public static string zip(string strFile, ZipOutputStream s, string staticFile)
@@ -1175,7 +1183,7 @@ namespace TALRIMEX
                     FileStream fs = File.OpenRead(file);
                     byte[] buffer = new byte[fs.Length];
                     fs.Read(buffer, 0, buffer.Length);
-                    string tempfile = file.Substring(staticFile.LastIndexOf("\\") + 1);
+                    string tempfile = file.Substring(staticFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                     ZipEntry entry = new ZipEntry(tempfile);
                     entry.DateTime = DateTime.Now;
                     entry.Size = fs.Length;
