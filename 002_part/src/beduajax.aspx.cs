@@ -1053,12 +1053,11 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
                     cmsg = HttpContext.Current.Server.MapPath("/") + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "\\" + filename;
-                    str = QHDEDUMYSQL.GetMysqlPath() + "mysqldump -u " + QHDEDUMYSQL.GetuserSaName() + "  -p" + QHDEDUMYSQL.GetPassword() + "    " + QHDEDUMYSQL.GetMysqlName() + "  >" + cmsg;
-                    QHDEDUMYSQL.StartCmd("", str);
+                    n = QHDEDUMYSQL.BackupData(cmsg);
 
 
-                    str = "备份成功！" + filename;
-                    cmsg = "备份成功！" + filename;
+                    str = n == 1 ? "备份成功！" + filename : "备份数据失败！";
+                    cmsg = n == 1 ? "备份成功！" + filename : "";
 
 
 
@@ -1069,12 +1068,9 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
                     cmsg = HttpContext.Current.Server.MapPath("/") + System.Configuration.ConfigurationManager.AppSettings["mnpath"].ToString() + "/" + filename;
-                    str = "mysqldump -u " + QHDEDUMYSQL.GetuserSaName() + "  -p" + QHDEDUMYSQL.GetPassword() + "    " + QHDEDUMYSQL.GetMysqlName() + "  >" + cmsg;
-
-
-                    QHDEDUMYSQL.Startshell(str);
-                    str = "备份成功！" + filename;
-                    cmsg = "备份成功！" + filename;
+                    n = QHDEDUMYSQL.BackupData(cmsg);
+                    str = n == 1 ? "备份成功！" + filename : "备份数据失败！";
+                    cmsg = n == 1 ? "备份成功！" + filename : "";
 
                 }
                 break;
