@@ -4,7 +4,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 top=$PWD
-web=$top/002_part/src
+web=$top/src
 run=$top/.run
 export MONO_IOMAP=all
 mkdir -p "$run"
@@ -40,7 +40,7 @@ CREATE USER 'yuyue'@'127.0.0.1' IDENTIFIED BY 'yuyue';
 GRANT ALL ON *.* TO 'yuyue'@'localhost';
 GRANT ALL ON *.* TO 'yuyue'@'127.0.0.1';
 SQL
-  mariadb --socket="$sock" -uroot yuyue < 002_part/sql/schema.sql
+  mariadb --socket="$sock" -uroot yuyue < sql/schema.sql
 fi
 
 # Stand-in mail server: a local SMTP sink that keeps every mail in .run/maildir/new

@@ -177,7 +177,7 @@ namespace Tests
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "site.csproj"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
             Repo = dir;
-            string web = Path.Combine(Repo, "002_part", "src");
+            string web = Path.Combine(Repo, "src");
             Root = Path.Combine(Path.GetTempPath(), "site-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
             Copy(web, Root);
             File.Copy(typeof(Host).Assembly.Location, Path.Combine(Root, "bin", "tests.dll"), true);
@@ -198,7 +198,7 @@ namespace Tests
             {
                 conn.Open();
                 new MySqlCommand("DROP DATABASE IF EXISTS " + c[4] + "; CREATE DATABASE " + c[4] + " DEFAULT CHARSET utf8; USE " + c[4] + ";", conn).ExecuteNonQuery();
-                new MySqlCommand(File.ReadAllText(Path.Combine(Repo, "002_part", "sql", "schema.sql")), conn).ExecuteNonQuery();
+                new MySqlCommand(File.ReadAllText(Path.Combine(Repo, "sql", "schema.sql")), conn).ExecuteNonQuery();
             }
             Conn += "database=" + c[4] + ";";
 
