@@ -100,7 +100,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
         String deleteid;
-        String ss;
+        String seleid;
         string[] s;
         int i;
 
@@ -584,8 +584,8 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
             case "drzjldele":
                 
-                     ss = System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["SELEID"]);
-                     s = ss.Split('|');
+                     seleid = System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["SELEID"]);
+                     s = seleid.Split('|');
                      i = 0;
                      while (i < s.Length)
                      {
