@@ -417,12 +417,12 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 sql = "( NULL, ";
                 sql = sql + " @fvyhgh,  ";
                 sql = sql + " @fvyhxm,  ";
-                mbody = TALRIMEX.TALDARIO_PUBLIC.GetLastStr(
+                fvyhmm = TALRIMEX.TALDARIO_PUBLIC.GetLastStr(
                     System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]), 4);
-                mbody = mbody + mbody;
-                mbody = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(mbody);
+                fvyhmm = fvyhmm + fvyhmm;
+                fvyhmm = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(fvyhmm);
 
-                sql = sql + " '" + mbody + "',  ";
+                sql = sql + " '" + fvyhmm + "',  ";
                 sql = sql + " @fvyhdh,  ";
                 sql = sql + " @fvyhyx,  ";
 
