@@ -1002,12 +1002,12 @@ public partial class myadmin_beduajax : System.Web.UI.Page
             case "dxtszedit":
 
 
-                Stream os1 = HttpContext.Current.Request.InputStream;   //取出流
-                StreamReader sreader1 = new StreamReader(os1);
-                string body11 = sreader1.ReadToEnd();
+                Stream instream = HttpContext.Current.Request.InputStream;   //取出流
+                StreamReader sreader = new StreamReader(instream);
+                string body = sreader.ReadToEnd();
 
-                string[] arr11 = body11.Split('=');
-                bigdata = arr11[1];
+                string[] arr = body.Split('=');
+                bigdata = arr[1];
 
                 bigdata = bigdata.Replace("&bigdata2", "");
                 bigdata = HttpContext.Current.Server.UrlDecode(bigdata);
@@ -1016,8 +1016,8 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 sql = sql + " fbsfzc=@fbsfzc,  ";
                 sql = sql + " fbsfsh=@fbsfsh,  ";
                 sql = sql + " fntzxx =@fntzxx   ";
-                sreader1.Close();
-                os1.Close();
+                sreader.Close();
+                instream.Close();
 
                
 
