@@ -94,7 +94,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
         string cmsg = "";
         string mbody = "";
         string fvyhmm = "";
-        Boolean dlbs = false;
+        Boolean ok = false;
 
         ZQHDEDUEMAIL zmail;
 
@@ -213,8 +213,8 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     "", "admin@mail.example"
                    
                     );
-                dlbs = zmail.Send();
-                if (dlbs)
+                ok = zmail.Send();
+                if (ok)
                 {
                     {
                         str = "重置密码申请发送成功!";
@@ -336,8 +336,8 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                     "", "admin@mail.example"
                    
                     );
-                dlbs = zmail.Send();
-                if (dlbs)
+                ok = zmail.Send();
+                if (ok)
                 {
                     {
                         str = "注册申请发送成功!";
@@ -2013,7 +2013,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                 break;
 
         }
-        if (cmsg != "") { dlbs = QHDEDUMYSQL.Writeta03rzjl(cmsg); }
+        if (cmsg != "") { ok = QHDEDUMYSQL.Writeta03rzjl(cmsg); }
         //关闭和释放ds
         ds.Dispose();
         ad.Dispose();
