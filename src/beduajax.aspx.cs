@@ -19,8 +19,8 @@ public partial class myadmin_beduajax : System.Web.UI.Page
         if (System.Web.HttpContext.Current.Request.ServerVariables["SERVER_NAME"] == null) { return "A不允许从非本站页面进行提交SERVER_NAME"; }
         if (System.Web.HttpContext.Current.Request.ServerVariables["HTTP_REFERER"] == null) { return "B不允许从非本站页面进行提交HTTP_REFERER"; }
 
-        string server_str = System.Convert.ToString(System.Web.HttpContext.Current.Request.ServerVariables["SERVER_NAME"]);
-        string referer_str = System.Convert.ToString(System.Web.HttpContext.Current.Request.ServerVariables["HTTP_REFERER"]);
+        string server_str = System.Web.HttpContext.Current.Request.ServerVariables["SERVER_NAME"];
+        string referer_str = System.Web.HttpContext.Current.Request.ServerVariables["HTTP_REFERER"];
         string repoxy = System.Configuration.ConfigurationManager.AppSettings["repoxy"].ToString();
         string httpstr = System.Configuration.ConfigurationManager.AppSettings["httpstr"].ToString();
 
@@ -195,7 +195,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
                 mbody = mbody + "<p><a href=\"http://"
-                    + System.Convert.ToString(System.Web.HttpContext.Current.Request.Url.Host) +
+                    + System.Web.HttpContext.Current.Request.Url.Host +
                     "/zrepass1.aspx?fvyhgh=" + TALRIMEX.TALDARIO_PUBLIC.EncryptStr(System.Convert.ToString(System.Web.HttpContext.Current.Request.QueryString["fvyhgh"]))
                     + "&usertime=" + TALRIMEX.TALDARIO_PUBLIC.EncryptStr(System.Convert.ToString(System.DateTime.Now.AddMinutes(10)))
 
@@ -1089,7 +1089,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
                
                
                
-                n = (TALRIMEX.TALDARIO_PUBLIC.WriteFile(cmsg, str));
+                n = TALRIMEX.TALDARIO_PUBLIC.WriteFile(cmsg, str);
                 if (n == 1)
                 {
                     str = "备份成功！qhdeduwggl.sql";
@@ -1160,7 +1160,7 @@ public partial class myadmin_beduajax : System.Web.UI.Page
 
 
                 zmail2 = new ZQHDEDUEMAIL("backup@mail.example", "示例科技", "示例科技预约天下系统备份文件",
-                    "邮件内容:示例科技预约天下系统备份文件，ASPX发送邮件:" + System.Convert.ToString(System.Web.HttpContext.Current.Request.ServerVariables["HTTP_REFERER"]),
+                    "邮件内容:示例科技预约天下系统备份文件，ASPX发送邮件:" + System.Web.HttpContext.Current.Request.ServerVariables["HTTP_REFERER"],
                     path, "admin@mail.example"
                     );
                 mailresult = zmail2.Send();
