@@ -997,21 +997,21 @@ public class QHDEDUMYSQL
     /// <returns></returns>
     public static bool Getpbxm(string fidxid,string firyid,string fipbxm)
     {
-        bool strret = true;
+        bool bRet = true;
         if (fipbxm == "0")
         {
-            strret = false;
+            bRet = false;
         }else if (firyid == Convert.ToString(HttpContext.Current.Session["qyytxid"]))
         {
-            strret = false;
+            bRet = false;
         }else if (Convert.ToString(HttpContext.Current.Session["qyytxfiyhlx"]) == "0")
         {
-            strret = false;
+            bRet = false;
         }else if (Countrecord("tb04dxmc"," id="+ fidxid + " and  figlid="+Convert.ToString(HttpContext.Current.Session["qyytxid"])) >0)
         {
-            strret = false;
+            bRet = false;
         }
-            return strret;
+            return bRet;
     }
 
     /// <summary>
