@@ -774,10 +774,10 @@ public class QHDEDUMYSQL
         for (int i1 = 0; i1 < ds.Tables[0].Rows.Count; i1++)
         {
 
-            int errcode = Countrecord("tb06yyjh", " fidxid= " + Convert.ToString(ds.Tables[0].Rows[i1]["id"]) + "  and  fvrqbm='" + TALRIMEX.TALDARIO_PUBLIC.ConDate(DateTime.Today) + "'");
-            nos = nos + errcode;
+            int yycount = Countrecord("tb06yyjh", " fidxid= " + Convert.ToString(ds.Tables[0].Rows[i1]["id"]) + "  and  fvrqbm='" + TALRIMEX.TALDARIO_PUBLIC.ConDate(DateTime.Today) + "'");
+            nos = nos + yycount;
 
-            if (errcode > 0)
+            if (yycount > 0)
             {
                 strret = strret + "&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;" + Convert.ToString(ds.Tables[0].Rows[i1]["fvdxmc"]) + " : ";
                 strret = strret + Getdrkb1(Convert.ToString(ds.Tables[0].Rows[i1]["id"])) + "<br/><br/>";
