@@ -1358,8 +1358,8 @@ public class QHDEDUMYSQL
         int Scount3 = Countrecord("tb05pljy", " fijylx=2  and fidxid=" + fidxid + " and fijyxh=" + fijyxh + "");
         int Scount4 = Countrecord("tb05pljy", " fijylx=4  and fidxid=" + fidxid + " and fvjyks='" + Datetimestr + "' and fvjyjs='" + fijyxh + "'");
         int Scount5 = Countrecord("tb05pljy", " fijylx=5  and fidxid=" + fidxid + " and fvjyks='" + Datetimestr + "' and fvjyjs='" + fijyxh + "'");
-        System.Globalization.CultureInfo daycode = System.Globalization.CultureInfo.InvariantCulture;
-        DateTime dt = DateTime.ParseExact(Datetimestr, "yyyyMMdd", daycode);
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.InvariantCulture;
+        DateTime dt = DateTime.ParseExact(Datetimestr, "yyyyMMdd", culture);
         int iweek = Convert.ToInt32(dt.DayOfWeek);
         if (fijyxh == 4 && pljy4 > 0)
         {
