@@ -603,16 +603,16 @@ public class QHDEDUMYSQL
         StrSqls = "select  * from  " + TableName + " where  " + StrSql;
         MySqlCommand cmd = new MySqlCommand(StrSqls, sqlConn);  //实例化SqlCommand
         MySqlDataReader sdr = cmd.ExecuteReader();  //实例化SqlDataReader
-        int irow = 0;
+        int isum = 0;
         while (sdr.Read())
         {
-            irow = Convert.ToInt32(irow) + Convert.ToInt32(sdr.GetString(Filed));
+            isum = isum + Convert.ToInt32(sdr.GetString(Filed));
         }
         sdr.Close();
         cmd.Dispose();
         sqlConn.Close();
         sqlConn.Dispose();
-        return irow;
+        return isum;
     }
 
 
