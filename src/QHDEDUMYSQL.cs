@@ -1312,7 +1312,7 @@ public class QHDEDUMYSQL
         string temp = "";
         while (sdr.Read())
         {
-            if (System.Convert.ToString(sdr.GetString("id")) == SeleID)
+            if (sdr.GetString("id") == SeleID)
             {
                 temp = " selected=\"selected\" ";
             }
@@ -1322,11 +1322,11 @@ public class QHDEDUMYSQL
             }
             if (STable.ToLower() == "ta02yhmc" && SField.ToLower() == "fvyhxm")
             {
-                StrRet += "<option value =\"" + System.Convert.ToString(System.Convert.ToString(sdr.GetString("id"))) + "\"  " + temp + ">" + System.Convert.ToString(System.Convert.ToString(sdr.GetString(SField))) + "--" + System.Convert.ToString(System.Convert.ToString(sdr.GetString("fvyhgh"))) + "</option>";
+                StrRet += "<option value =\"" + sdr.GetString("id") + "\"  " + temp + ">" + sdr.GetString(SField) + "--" + sdr.GetString("fvyhgh") + "</option>";
             }
             else
             {
-                StrRet += "<option value =\"" + System.Convert.ToString(System.Convert.ToString(sdr.GetString("id"))) + "\"  " + temp + ">" + System.Convert.ToString(System.Convert.ToString(sdr.GetString(SField))) + "</option>";
+                StrRet += "<option value =\"" + sdr.GetString("id") + "\"  " + temp + ">" + sdr.GetString(SField) + "</option>";
             }
 
         }
