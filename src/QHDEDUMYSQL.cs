@@ -1026,7 +1026,7 @@ public class QHDEDUMYSQL
     {
         string strret = "";
         string firyid = "";
-        string fipbxm = Convert.ToString(GetIdContent("tb04dxmc", "fipbxm", " id=" + fidxid));
+        string fipbxm = GetIdContent("tb04dxmc", "fipbxm", " id=" + fidxid);
         if (Countrecord("tb06yyjh", " fidxid=" + fidxid + " and fijcxh=" + fijcxh + " and fvrqbm='" + fvrqbm + "'") > 0)
         {
             if (Countrecord("tb06yyjh", " fidxid=" + fidxid + " and fijcxh=" + fijcxh + " and fvrqbm='" + fvrqbm + "'") > 1)
@@ -1074,7 +1074,7 @@ public class QHDEDUMYSQL
                 }
                 else
                 {
-                    firyid = Convert.ToString(GetIdContent("tb06yyjh", "firyid", " fidxid=" + fidxid + " and fijcxh=" + fijcxh + " and fvrqbm='" + fvrqbm + "'"));
+                    firyid = GetIdContent("tb06yyjh", "firyid", " fidxid=" + fidxid + " and fijcxh=" + fijcxh + " and fvrqbm='" + fvrqbm + "'");
                     if (Getpbxm(fidxid, firyid, fipbxm))
                     {
                         strret = "****";
@@ -1101,7 +1101,7 @@ public class QHDEDUMYSQL
 
                 if (bz == "WEB")
                 {
-                    if (Convert.ToString(GetIdContent("tb06yyjh", "firyid", " fidxid=" + fidxid + " and fijcxh=" + fijcxh + " and fvrqbm='" + fvrqbm + "'")) == Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]))
+                    if (GetIdContent("tb06yyjh", "firyid", " fidxid=" + fidxid + " and fijcxh=" + fijcxh + " and fvrqbm='" + fvrqbm + "'") == Convert.ToString(System.Web.HttpContext.Current.Session["qyytxid"]))
                     {
                         strret = "<font style =\"color:rgb(0,0,255) ;font-weight:bold;\">" + strret + "</font>";
                     }
