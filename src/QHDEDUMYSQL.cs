@@ -740,9 +740,7 @@ public class QHDEDUMYSQL
     public static int Getftjcsz(string ftjcsz)
     {
 
-        string sx = ftjcsz;
-
-        string[] temp = sx.Split('|');
+        string[] temp = ftjcsz.Split('|');
 
         return temp.Length;
     }
@@ -751,9 +749,7 @@ public class QHDEDUMYSQL
     {
         string strret = "";
 
-        string sx = ftjcsz;
-
-        string[] temp = sx.Split('|');
+        string[] temp = ftjcsz.Split('|');
 
         strret = temp[fijcxh];
         return strret;
