@@ -248,28 +248,28 @@ public class QHDEDUMYSQL
 
         MySqlDataReader sdr = cmd.ExecuteReader();  //实例化SqlDataReader
 
-        int irow = 0;
+        int zds = 0;
         string temps = "";
-        string temp = "";
+        string zdlxs = "";
         while (sdr.Read())
         {
-            temp = temp + "|" + sdr.GetString(1);
+            zdlxs = zdlxs + "|" + sdr.GetString(1);
             temps = temps + ",`" + sdr.GetString(0)+"`";
-            irow++;
+            zds++;
         }
 
         sdr.Close();
         //关闭SqlDataReader
         sqlConn.Close();
         sqlConn.Close();
-        if (temp.Length > 2)
+        if (zdlxs.Length > 2)
         {
-            temp = temp.Substring(1, temp.Length - 1);
+            zdlxs = zdlxs.Substring(1, zdlxs.Length - 1);
 
         }
         else
         {
-            temp = "";
+            zdlxs = "";
         }
         strRet = temps;
         if (strRet.Length > 2)
@@ -284,7 +284,7 @@ public class QHDEDUMYSQL
 
         if (Countrecord(TabelName, sqlstr) > 0)
         {
-            strRet = "# DATA  " + TabelName.ToLower() + "\r\n\r\n"+"INSERT INTO `" + TabelName.ToLower() + "` (" + strRet + ") VALUES  " +CreateSql3(TabelName, irow, temp, sqlstr) + ";";
+            strRet = "# DATA  " + TabelName.ToLower() + "\r\n\r\n"+"INSERT INTO `" + TabelName.ToLower() + "` (" + strRet + ") VALUES  " +CreateSql3(TabelName, zds, zdlxs, sqlstr) + ";";
         }
         else
         {
