@@ -249,12 +249,12 @@ public class QHDEDUMYSQL
         MySqlDataReader sdr = cmd.ExecuteReader();  //实例化SqlDataReader
 
         int zds = 0;
-        string temps = "";
+        string zdms = "";
         string zdlxs = "";
         while (sdr.Read())
         {
             zdlxs = zdlxs + "|" + sdr.GetString(1);
-            temps = temps + ",`" + sdr.GetString(0)+"`";
+            zdms = zdms + ",`" + sdr.GetString(0)+"`";
             zds++;
         }
 
@@ -271,7 +271,7 @@ public class QHDEDUMYSQL
         {
             zdlxs = "";
         }
-        strRet = temps;
+        strRet = zdms;
         if (strRet.Length > 2)
         {
             strRet = strRet.Substring(1, strRet.Length - 1);
