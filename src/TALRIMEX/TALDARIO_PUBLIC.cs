@@ -1227,16 +1227,16 @@ namespace TALRIMEX
         /// </summary>
         /// <param name="strName">name</param>
         /// <param name="strValue">value</param>
-        /// <param name="strDay">day</param>
+        /// <param name="iDay">day</param>
         /// <returns></returns>
-        public static string SetCookies(string strName, string strValue, int strDay)
+        public static string SetCookies(string strName, string strValue, int iDay)
         {
             HttpCookie aCookie;
             string flagStr;
             try
             {
                 aCookie = new HttpCookie(strName);
-                aCookie.Expires = System.DateTime.Now.AddDays(strDay);
+                aCookie.Expires = System.DateTime.Now.AddDays(iDay);
                 aCookie.Value = strValue;
                 HttpContext.Current.Response.Cookies.Add(aCookie);
                 flagStr = "true";
