@@ -1164,7 +1164,7 @@ namespace TALRIMEX
             }
             return "";
         }
-        public static string zip(string strFile, ZipOutputStream s, string staticFile)
+        public static string zip(string strFile, ZipOutputStream s, string strRoot)
         {
             if (strFile[strFile.Length - 1] != Path.DirectorySeparatorChar)
                 strFile += Path.DirectorySeparatorChar;
@@ -1174,7 +1174,7 @@ namespace TALRIMEX
             {
                 if (Directory.Exists(file))
                 {
-                    zip(file, s, staticFile);
+                    zip(file, s, strRoot);
                 }
 
                 else // 否则直接压缩文件
@@ -1183,8 +1183,8 @@ namespace TALRIMEX
                     FileStream fs = File.OpenRead(file);
                     byte[] buffer = new byte[fs.Length];
                     fs.Read(buffer, 0, buffer.Length);
-                    string tempfile = file.Substring(staticFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
-                    ZipEntry entry = new ZipEntry(tempfile);
+                    string entryName = file.Substring(strRoot.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+                    ZipEntry entry = new ZipEntry(entryName);
                     entry.DateTime = DateTime.Now;
                     entry.Size = fs.Length;
                     fs.Close();
