@@ -1103,13 +1103,13 @@ namespace TALRIMEX
         /// <summary>
         /// 返回系统文件目录名称
         /// </summary>
-        /// <param name="filename1">原生文件路径</param>
+        /// <param name="srcFilename">原生文件路径</param>
         /// <param name="BZ">批次系统</param>
         /// <returns></returns>
-        public static string DateToFileName(string filename1, string BZ)
+        public static string DateToFileName(string srcFilename, string BZ)
         {
             string filename = "";
-            filename = System.DateTime.Now.ToString("yyyyMMddHHmmss") + Path.GetExtension(filename1);
+            filename = System.DateTime.Now.ToString("yyyyMMddHHmmss") + Path.GetExtension(srcFilename);
             return BZ + "_" + filename;
         }
         /// <summary>
