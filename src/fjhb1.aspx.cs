@@ -154,11 +154,11 @@ public partial class fjhb1 : System.Web.UI.Page
         }
            
         
-        int kwibcc = Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fidxsl", " id=" + fidxid));
+        int pljy4 = Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fidxsl", " id=" + fidxid));
 
-        int ibxb4 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" + fidxid + " and fijyxh=4");
-        int ibxb6 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=6");
-        int ibxb7 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=7");
+        int pljyxh4 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" + fidxid + " and fijyxh=4");
+        int pljy6 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=6");
+        int pljy7 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=7");
         classname = "";
         for (int j = 0; j <= day; j++)
         {
@@ -169,8 +169,8 @@ public partial class fjhb1 : System.Web.UI.Page
                 str = cstr + i;
                 // The per-slot count replaces the fidxsl value read above, so each slot's initial
                 // class depends on its own period.
-                kwibcc = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" + fidxid + " and fijyxh=" + i);
-                classname = QHDEDUMYSQL.NewClass1(cstr, fidxid, i, kwibcc, ibxb6, ibxb7);
+                pljy4 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" + fidxid + " and fijyxh=" + i);
+                classname = QHDEDUMYSQL.NewClass1(cstr, fidxid, i, pljy4, pljy6, pljy7);
                 pclasslist[str] = classname;
             }
 
