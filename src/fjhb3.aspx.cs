@@ -155,9 +155,9 @@ public partial class fjhb3 : System.Web.UI.Page
         int fidxsl = Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fidxsl", " id=" + fidxid));
 
 
-        int hasxcount = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" + fidxid + " and fijyxh=4");
-        int lyyglcount = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=6");
-        int yyjkcount = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=7");
+        int pljy4 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" + fidxid + " and fijyxh=4");
+        int pljy6 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=6");
+        int pljy7 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=7");
 
         string class_no = "";
         //设置class
@@ -171,9 +171,9 @@ public partial class fjhb3 : System.Web.UI.Page
                     strget = strstc + j;
 
                     //被限制了
-                    hasxcount = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" +
+                    pljy4 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" +
                         fidxid + " and fijyxh=" + j);
-                    class_no = QHDEDUMYSQL.NewClass1(strstc, fidxid, j, hasxcount, lyyglcount, yyjkcount);
+                    class_no = QHDEDUMYSQL.NewClass1(strstc, fidxid, j, pljy4, pljy6, pljy7);
 
                     dict[strget] = class_no;
                 }
