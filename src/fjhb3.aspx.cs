@@ -141,11 +141,11 @@ public partial class fjhb3 : System.Web.UI.Page
         // The default cutoff is yesterday. Cells dated on or before the cutoff are drawn as
         // "jsred" instead of their booking class. fixdsc=1 moves the cutoff to today and fixdsc=7
         // to this week's Sunday. Any other value keeps yesterday.
-        string wucaifuwutheend = TALRIMEX.TALDARIO_PUBLIC.ConDate(dtp.AddDays(-1));
+        string dkx = TALRIMEX.TALDARIO_PUBLIC.ConDate(dtp.AddDays(-1));
         switch (fixdsc)
         {
-            case 1: wucaifuwutheend = TALRIMEX.TALDARIO_PUBLIC.ConDate(DateTime.Now); break;
-            case 7: wucaifuwutheend = TALRIMEX.TALDARIO_PUBLIC.ConDate(TALRIMEX.TALDARIO_PUBLIC.GetSundayDate()); break;
+            case 1: dkx = TALRIMEX.TALDARIO_PUBLIC.ConDate(DateTime.Now); break;
+            case 7: dkx = TALRIMEX.TALDARIO_PUBLIC.ConDate(TALRIMEX.TALDARIO_PUBLIC.GetSundayDate()); break;
             case 0: break;
             default:
                 break;
@@ -350,28 +350,28 @@ public partial class fjhb3 : System.Web.UI.Page
 
                 // Dates are compared as integers, so ConDate must return digits only, in an order
                 // where a later date gives a larger number.
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(wucaifuwutheend) ?
+                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
                     QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
                 retustr = retustr + "<td class='" + date_title + "' week='1' class_no='" + Convert.ToString(j) + "'  title ='" + class_name + "'>"
                     + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
 
                 class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 1));
 
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(wucaifuwutheend) ?
+                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
                     QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
                 retustr = retustr + "<td class='" + date_title + "' week='2' class_no='" + Convert.ToString(j) + "'  title ='" + class_name + "'>"
                     + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
 
                 class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 2));
 
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(wucaifuwutheend) ?
+                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
                     QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
                 retustr = retustr + "<td class='" + date_title + "' week='3' class_no='" + Convert.ToString(j) + "'  title ='" + class_name + "'>"
                     + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
 
                 class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 3));
 
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(wucaifuwutheend) ?
+                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
                     QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
                 retustr = retustr + "<td class='" + date_title + "' week='4' class_no='" + Convert.ToString(j) + "'" +
                     " title ='" + class_name + "'>"
@@ -379,21 +379,21 @@ public partial class fjhb3 : System.Web.UI.Page
 
                 class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 4));
 
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(wucaifuwutheend) ?
+                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
                     QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
                 retustr = retustr + "<td class='" + date_title + "' week='5' class_no='" + Convert.ToString(j) + "' title ='" + class_name + "'>"
                     + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
 
                 class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 5));
 
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(wucaifuwutheend) ?
+                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
                     QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
                 retustr = retustr + "<td class='" + date_title + "' week='6' class_no='" + Convert.ToString(j) + "' title ='" + class_name + "'>"
                     + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
 
                 class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6));
 
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(wucaifuwutheend) ?
+                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
                     QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
                 retustr = retustr + "<td class='" + date_title + "' week='7' class_no='" + Convert.ToString(j) + "' title ='" + class_name + "'>"
                     + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
