@@ -94,9 +94,8 @@ public partial class fjhb1 : System.Web.UI.Page
         // lookup.
         DateTime endtime = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate().AddDays(Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fixszs", " id=" + fidxid)) * 7 - 1);
         TimeSpan span = endtime.Subtract(monday);
-        int ax = span.Days;
 
-        int day = Convert.ToInt32(ax.ToString());
+        int day = span.Days;
 
         string cstr = "";
         string str = "";
@@ -443,9 +442,8 @@ public partial class fjhb1 : System.Web.UI.Page
         DateTime monday = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate();
         DateTime endtime = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate().AddDays(Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fixszs", " id=" + fidxid)) * 7 - 1);
         TimeSpan span = endtime.Subtract(monday);
-        int ax = span.Days;
 
-        int day = Convert.ToInt32(ax.ToString());
+        int day = span.Days;
 
         String filename = "";
         filename = tabletitle;
@@ -632,9 +630,8 @@ public partial class fjhb1 : System.Web.UI.Page
         // If that Monday is later than the end Sunday, span is negative. For example, day=-7 gives
         // weekall=0, so only the title, header and footer are written.
         TimeSpan span = endtime.Subtract(monday);
-        int ax = span.Days;
 
-        int day = Convert.ToInt32(ax.ToString());
+        int day = span.Days;
 
         String filename = "";
         filename = tabletitle;
@@ -799,9 +796,8 @@ public partial class fjhb1 : System.Web.UI.Page
         DateTime monday = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate();
         DateTime endtime = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate().AddDays(Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fixszs", " id=" + fidxid)) * 7 - 1);
         TimeSpan span = endtime.Subtract(monday);
-        int ax = span.Days;
 
-        int day = Convert.ToInt32(ax.ToString());
+        int day = span.Days;
 
         String filename = "";
         filename = tabletitle;
@@ -1004,9 +1000,8 @@ public partial class fjhb1 : System.Web.UI.Page
         DateTime monday = datex == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
         DateTime endtime = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan span = endtime.Subtract(monday);
-        int ax = span.Days;
 
-        int day = Convert.ToInt32(ax.ToString());
+        int day = span.Days;
 
         String filename = "";
         filename = tabletitle;

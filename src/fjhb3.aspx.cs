@@ -104,7 +104,7 @@ public partial class fjhb3 : System.Web.UI.Page
         DateTime Sunday = MondayDate.AddDays((Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fixszs", " id=" + fidxid) )) * 7 - 1);
 
         TimeSpan sp = Sunday.Subtract(MondayDate);
-        int k = Convert.ToInt32(sp.Days.ToString());
+        int k = sp.Days;
         string strget = "";
         string strstc = "";
 
@@ -491,7 +491,7 @@ public partial class fjhb3 : System.Web.UI.Page
         //设置为固定周数开始
         DateTime Sunday = MondayDate.AddDays((Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fixszs", " id=" + fidxid))) * 7 - 1);
         TimeSpan sp = Sunday.Subtract(MondayDate);
-        int k = Convert.ToInt32(sp.Days.ToString());
+        int k = sp.Days;
 
         // Unlike Page_Load, weeks here is a count. For k=27 it gives 4, so the loop writes 4*jcs
         // grid rows.
@@ -719,7 +719,7 @@ public partial class fjhb3 : System.Web.UI.Page
         DateTime MondayDate = str == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(str)));
         DateTime Sunday = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan sp = Sunday.Subtract(MondayDate);
-        int k = Convert.ToInt32(sp.Days.ToString());
+        int k = sp.Days;
 
         // With k=27, weeks is 4. If the start date falls after this week's Sunday, k is negative.
         // Integer division truncates toward zero, so k from -1 to -6 still yields one week.
@@ -912,7 +912,7 @@ public partial class fjhb3 : System.Web.UI.Page
         //设置为固定周数开始
         DateTime Sunday = MondayDate.AddDays((Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fixszs", " id=" + fidxid))) * 7 - 1);
         TimeSpan sp = Sunday.Subtract(MondayDate);
-        int k = Convert.ToInt32(sp.Days.ToString());
+        int k = sp.Days;
 
         int weeks = k / 7 + 1;
         int weeks_int = 1;
@@ -1133,7 +1133,7 @@ public partial class fjhb3 : System.Web.UI.Page
         DateTime MondayDate = str == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(str)));
         DateTime Sunday = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan sp = Sunday.Subtract(MondayDate);
-        int k = Convert.ToInt32(sp.Days.ToString());
+        int k = sp.Days;
 
         int weeks = k / 7 + 1;
         int weeks_int = 1;
