@@ -159,7 +159,7 @@ public partial class fjhb3 : System.Web.UI.Page
         int pljy6 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=6");
         int pljy7 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=7");
 
-        string class_no = "";
+        string classname = "";
         //设置class
         {
             for (int i = 0; i <= k; i++)
@@ -173,9 +173,9 @@ public partial class fjhb3 : System.Web.UI.Page
                     //被限制了
                     pljy4 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" +
                         fidxid + " and fijyxh=" + j);
-                    class_no = QHDEDUMYSQL.NewClass1(strstc, fidxid, j, pljy4, pljy6, pljy7);
+                    classname = QHDEDUMYSQL.NewClass1(strstc, fidxid, j, pljy4, pljy6, pljy7);
 
-                    dict[strget] = class_no;
+                    dict[strget] = classname;
                 }
             }
         }
@@ -196,17 +196,17 @@ public partial class fjhb3 : System.Web.UI.Page
         DataSet ds = new DataSet();
         try { mda.Fill(ds); } finally { conn.Close(); }
 
-        int jxszrows = ds.Tables[0].Rows.Count;
-        string vfe = "";
+        int acount = ds.Tables[0].Rows.Count;
+        string yydate = "";
         // Each booking row is folded into its grid cell. Afterwards the cell value has the form
         // "booked|booked|capacity|names|class", which GetFromArray reads by the "class" and "name"
         // parts.
-        for (int i = 0; i < jxszrows; i++)
+        for (int i = 0; i < acount; i++)
         {
             // The key must match the seeding format: the date string followed by the period index.
             // A booking whose fijcxh is not below jcs has no key, and the indexer at the next read
             // throws.
-            vfe = Convert.ToString(ds.Tables[0].Rows[i]["fvrqbm"]) + Convert.ToString(ds.Tables[0].Rows[i]["fijcxh"]);
+            yydate = Convert.ToString(ds.Tables[0].Rows[i]["fvrqbm"]) + Convert.ToString(ds.Tables[0].Rows[i]["fijcxh"]);
             // fidxsl "0" on the booking row is handled separately. The class depends only on
             // whether the booker's display name equals the session user's name.
             if (Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) == "0")
@@ -214,11 +214,11 @@ public partial class fjhb3 : System.Web.UI.Page
                 if (Convert.ToString(Session["qyytxfvyhxm"]) ==
                     Convert.ToString(ds.Tables[0].Rows[i]["ta02yhmcfvyhxm"]))
                 {
-                    class_no = "jsmy";
+                    classname = "jsmy";
                 }
                 else
                 {
-                    class_no = "jshas_use";
+                    classname = "jshas_use";
                 }
 
 
@@ -228,14 +228,14 @@ public partial class fjhb3 : System.Web.UI.Page
                 // text.
                 if (QHDEDUMYSQL.Getpbxm(Convert.ToString(ds.Tables[0].Rows[i]["fidxid"]), Convert.ToString(ds.Tables[0].Rows[i]["firyid"]), Convert.ToString(ds.Tables[0].Rows[i]["tb04dxmcfipbxm"])))
                 {
-                    dict[vfe] = Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"])
-                        + "|" + Convert.ToString(ds.Tables[0].Rows[i]["tb04dxmcfidxsl"]) + "|****|" + class_no;
+                    dict[yydate] = Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"])
+                        + "|" + Convert.ToString(ds.Tables[0].Rows[i]["tb04dxmcfidxsl"]) + "|****|" + classname;
                 }
                 else
                 {
-                    dict[vfe] = Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"])
+                    dict[yydate] = Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"])
                         + "|" + Convert.ToString(ds.Tables[0].Rows[i]["tb04dxmcfidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["ta02yhmcfvyhxm"])
-                        + "|" + class_no;
+                        + "|" + classname;
                 }
             }
             else
@@ -243,29 +243,29 @@ public partial class fjhb3 : System.Web.UI.Page
                 // A '|' means an earlier booking already filled this cell. The new booking is then
                 // merged via GroupData. Otherwise the cell still holds the class string from
                 // NewClass1 and is overwritten.
-                if (dict[vfe].IndexOf('|') > -1)
+                if (dict[yydate].IndexOf('|') > -1)
                 {
-                    string ttt = "";
+                    string aicode = "";
                     // Here each name carries its booked amount in parentheses, e.g. "Name(3)". The
                     // own-booking check below relies on that "name(" shape.
                     if (QHDEDUMYSQL.Getpbxm(Convert.ToString(ds.Tables[0].Rows[i]["fidxid"]), Convert.ToString(ds.Tables[0].Rows[i]["firyid"]), Convert.ToString(ds.Tables[0].Rows[i]["tb04dxmcfipbxm"])))
                     {
-                        ttt = Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"])
+                        aicode = Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"])
                        + "|" + Convert.ToString(ds.Tables[0].Rows[i]["tb04dxmcfidxsl"]) +
                       "|****(" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + ")";
                     }
                     else
                     {
-                        ttt = Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"])
+                        aicode = Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"])
                      + "|" + Convert.ToString(ds.Tables[0].Rows[i]["tb04dxmcfidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["ta02yhmcfvyhxm"])
                      + "(" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + ")";
                     }
 
 
 
-                    dict[vfe] =
-                        QHDEDUMYSQL.GroupData(dict[vfe],
-                        ttt);
+                    dict[yydate] =
+                        QHDEDUMYSQL.GroupData(dict[yydate],
+                        aicode);
                 }
                 else
                 {
@@ -274,19 +274,19 @@ public partial class fjhb3 : System.Web.UI.Page
 
                     if (QHDEDUMYSQL.Getpbxm(Convert.ToString(ds.Tables[0].Rows[i]["fidxid"]), Convert.ToString(ds.Tables[0].Rows[i]["firyid"]), Convert.ToString(ds.Tables[0].Rows[i]["tb04dxmcfipbxm"])))
                     {
-                        dict[vfe] = Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["tb04dxmcfidxsl"])
+                        dict[yydate] = Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["tb04dxmcfidxsl"])
                     + "|****(" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + ")";
                     }
                     else
                     {
-                        dict[vfe] = Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["tb04dxmcfidxsl"])
+                        dict[yydate] = Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + "|" + Convert.ToString(ds.Tables[0].Rows[i]["tb04dxmcfidxsl"])
                         + "|" + Convert.ToString(ds.Tables[0].Rows[i]["ta02yhmcfvyhxm"]) + "(" + Convert.ToString(ds.Tables[0].Rows[i]["fidxsl"]) + ")";
                     }
                 }
 
                 // The split indices are [1] booked amount, [2] capacity and [3] names. Both
                 // numbers must parse as integers, otherwise Convert.ToInt32 throws.
-                string[] classsplit = dict[vfe].Split('|');
+                string[] classsplit = dict[yydate].Split('|');
                 // Booked below capacity gives "jshas1_use" (partly used), for example 3 of 10.
                 // Booked above capacity gives "jsuse", and booked equal to capacity gives
                 // "jshas_use".
@@ -295,27 +295,27 @@ public partial class fjhb3 : System.Web.UI.Page
 
                     if (Convert.ToInt32(classsplit[1]) < Convert.ToInt32(classsplit[2]))
                     {
-                        class_no = "jshas1_use";
+                        classname = "jshas1_use";
                     }
                     else
                     {
-                        class_no = "jsuse";
+                        classname = "jsuse";
                     }
                 }
                 else
                 {
-                    class_no = "jshas_use";
+                    classname = "jshas_use";
                 }
                 // The user's own booking wins over the usage class. It matches either the whole
                 // names field or a "name(" entry of a merged list (at the start or after a "<br/>"),
                 // so a name that is only a prefix or suffix of another person's name does not match.
                 if (classsplit[3] == Convert.ToString(Session["qyytxfvyhxm"]) || ("<br/>" + classsplit[3]).IndexOf("<br/>" + Convert.ToString(Session["qyytxfvyhxm"]) + "(") > -1)
                 {
-                    class_no = "jsmy";
+                    classname = "jsmy";
                 }
                 // The class is appended last so that GetFromArray can read it from the final
                 // field.
-                dict[vfe] = dict[vfe] + "|" + class_no;
+                dict[yydate] = dict[yydate] + "|" + classname;
             }
         }
 
