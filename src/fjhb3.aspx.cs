@@ -321,8 +321,8 @@ public partial class fjhb3 : System.Web.UI.Page
 
 
         //绑定数据
-        string class_name = "";
-        string date_title = "";
+        string datea = "";
+        string avalue = "";
 
         //绑定数据
         for (weeks_int = 0; weeks_int <= weeks; weeks_int++)
@@ -334,7 +334,7 @@ public partial class fjhb3 : System.Web.UI.Page
 
                 // weeks_int_curent is the day offset of this week's Monday. It goes 0, 7, 14, and
                 // so on, and the seven cells use offsets +0..+6.
-                class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent));
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent));
 
                 retustr = retustr + "<tr week_no='" + j + "'>\r\n";
                 if (j == 0)
@@ -343,60 +343,60 @@ public partial class fjhb3 : System.Web.UI.Page
                     // four characters of each ConDate string for the visible label. The anchor
                     // name "trN_0" lets the page jump to week N.
                     retustr = retustr + " <td class='jsweekname' rowspan='" + jcs + "'  style='vertical- " +
-                        "align: middle'  title ='" + class_name + "--" + TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6)) + "'>" + QHDEDUMYSQL.ReadWeek(Convert.ToString(weeks_int), "<br/>" +
-                     class_name.Substring(4) + "-" + TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6)).Substring(4)) + "<a name='tr" + weeks_int + "_0' id='tr" + weeks_int + "_0'></a></td>\r\n";
+                        "align: middle'  title ='" + datea + "--" + TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6)) + "'>" + QHDEDUMYSQL.ReadWeek(Convert.ToString(weeks_int), "<br/>" +
+                     datea.Substring(4) + "-" + TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6)).Substring(4)) + "<a name='tr" + weeks_int + "_0' id='tr" + weeks_int + "_0'></a></td>\r\n";
                 }
                 retustr = retustr + "<td  >" + QHDEDUMYSQL.Getfijcxhnew(j, ftjcsz) + "</td>\r\n";
 
                 // Dates are compared as integers, so ConDate must return digits only, in an order
                 // where a later date gives a larger number.
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
-                    QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
-                retustr = retustr + "<td class='" + date_title + "' week='1' class_no='" + Convert.ToString(j) + "'  title ='" + class_name + "'>"
-                    + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
+                avalue = Convert.ToInt32(datea) > Convert.ToInt32(dkx) ?
+                    QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "class") : "jsred";
+                retustr = retustr + "<td class='" + avalue + "' week='1' class_no='" + Convert.ToString(j) + "'  title ='" + datea + "'>"
+                    + QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "name") + "</td>\r\n";
 
-                class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 1));
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 1));
 
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
-                    QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
-                retustr = retustr + "<td class='" + date_title + "' week='2' class_no='" + Convert.ToString(j) + "'  title ='" + class_name + "'>"
-                    + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
+                avalue = Convert.ToInt32(datea) > Convert.ToInt32(dkx) ?
+                    QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "class") : "jsred";
+                retustr = retustr + "<td class='" + avalue + "' week='2' class_no='" + Convert.ToString(j) + "'  title ='" + datea + "'>"
+                    + QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "name") + "</td>\r\n";
 
-                class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 2));
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 2));
 
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
-                    QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
-                retustr = retustr + "<td class='" + date_title + "' week='3' class_no='" + Convert.ToString(j) + "'  title ='" + class_name + "'>"
-                    + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
+                avalue = Convert.ToInt32(datea) > Convert.ToInt32(dkx) ?
+                    QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "class") : "jsred";
+                retustr = retustr + "<td class='" + avalue + "' week='3' class_no='" + Convert.ToString(j) + "'  title ='" + datea + "'>"
+                    + QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "name") + "</td>\r\n";
 
-                class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 3));
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 3));
 
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
-                    QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
-                retustr = retustr + "<td class='" + date_title + "' week='4' class_no='" + Convert.ToString(j) + "'" +
-                    " title ='" + class_name + "'>"
-                    + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
+                avalue = Convert.ToInt32(datea) > Convert.ToInt32(dkx) ?
+                    QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "class") : "jsred";
+                retustr = retustr + "<td class='" + avalue + "' week='4' class_no='" + Convert.ToString(j) + "'" +
+                    " title ='" + datea + "'>"
+                    + QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "name") + "</td>\r\n";
 
-                class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 4));
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 4));
 
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
-                    QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
-                retustr = retustr + "<td class='" + date_title + "' week='5' class_no='" + Convert.ToString(j) + "' title ='" + class_name + "'>"
-                    + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
+                avalue = Convert.ToInt32(datea) > Convert.ToInt32(dkx) ?
+                    QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "class") : "jsred";
+                retustr = retustr + "<td class='" + avalue + "' week='5' class_no='" + Convert.ToString(j) + "' title ='" + datea + "'>"
+                    + QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "name") + "</td>\r\n";
 
-                class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 5));
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 5));
 
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
-                    QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
-                retustr = retustr + "<td class='" + date_title + "' week='6' class_no='" + Convert.ToString(j) + "' title ='" + class_name + "'>"
-                    + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
+                avalue = Convert.ToInt32(datea) > Convert.ToInt32(dkx) ?
+                    QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "class") : "jsred";
+                retustr = retustr + "<td class='" + avalue + "' week='6' class_no='" + Convert.ToString(j) + "' title ='" + datea + "'>"
+                    + QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "name") + "</td>\r\n";
 
-                class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6));
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(weeks_int_curent + 6));
 
-                date_title = Convert.ToInt32(class_name) > Convert.ToInt32(dkx) ?
-                    QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "class") : "jsred";
-                retustr = retustr + "<td class='" + date_title + "' week='7' class_no='" + Convert.ToString(j) + "' title ='" + class_name + "'>"
-                    + QHDEDUMYSQL.GetFromArray(dict[class_name + Convert.ToString(j)], "name") + "</td>\r\n";
+                avalue = Convert.ToInt32(datea) > Convert.ToInt32(dkx) ?
+                    QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "class") : "jsred";
+                retustr = retustr + "<td class='" + avalue + "' week='7' class_no='" + Convert.ToString(j) + "' title ='" + datea + "'>"
+                    + QHDEDUMYSQL.GetFromArray(dict[datea + Convert.ToString(j)], "name") + "</td>\r\n";
 
 
 
