@@ -62,12 +62,12 @@ public partial class fjhb3 : System.Web.UI.Page
         }
 
         //验证当前账户是否有权限操作
-        string str = QHDEDUPAGE.ScanAdmin("A");
+        string adminurl = QHDEDUPAGE.ScanAdmin("A");
         // ScanAdmin returns a redirect target when access is refused. Any result longer than one
         // character is treated as a URL.
-        if (str.Length > 1)
+        if (adminurl.Length > 1)
         {
-            Response.Redirect(str);
+            Response.Redirect(adminurl);
             Response.End();
         }
 
@@ -715,8 +715,8 @@ public partial class fjhb3 : System.Web.UI.Page
 
 
 
-        string str = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
-        DateTime MondayDate = str == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(str)));
+        string datex = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
+        DateTime MondayDate = datex == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
         DateTime Sunday = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan sp = Sunday.Subtract(MondayDate);
         int k = sp.Days;
@@ -1129,8 +1129,8 @@ public partial class fjhb3 : System.Web.UI.Page
         //生成表格
 
 
-        string str = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
-        DateTime MondayDate = str == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(str)));
+        string datex = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
+        DateTime MondayDate = datex == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
         DateTime Sunday = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan sp = Sunday.Subtract(MondayDate);
         int k = sp.Days;
