@@ -622,7 +622,7 @@ public partial class fjhb1 : System.Web.UI.Page
         // The query condition orders by fvrqbm descending, and GetIdContent keeps the last row it
         // reads, so the date returned is the earliest booking ("" when there is none). The export
         // starts at the Monday of that week, or of this week, and ends at GetSundayDate.
-        string datex = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
+        string datex = QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc");
 
 
         DateTime monday = datex == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
@@ -994,7 +994,7 @@ public partial class fjhb1 : System.Web.UI.Page
 
         // The start week comes from the descending fvrqbm query, as in Button2_Click: the week of
         // the earliest booking, or this week when there is none.
-        string datex = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
+        string datex = QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc");
 
 
         DateTime monday = datex == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));

@@ -715,7 +715,7 @@ public partial class fjhb3 : System.Web.UI.Page
 
 
 
-        string datex = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
+        string datex = QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc");
         DateTime MondayDate = datex == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
         DateTime Sunday = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan sp = Sunday.Subtract(MondayDate);
@@ -1129,7 +1129,7 @@ public partial class fjhb3 : System.Web.UI.Page
         //生成表格
 
 
-        string datex = Convert.ToString(QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc"));
+        string datex = QHDEDUMYSQL.GetIdContent("tb06yyjh", "fvrqbm", " fidxid=" + fidxid + " order by fvrqbm  desc");
         DateTime MondayDate = datex == "" ? TALRIMEX.TALDARIO_PUBLIC.GetMondayDate() : TALRIMEX.TALDARIO_PUBLIC.GetMondayDate1(Convert.ToDateTime(TALRIMEX.TALDARIO_PUBLIC.YMdtodate(datex)));
         DateTime Sunday = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
         TimeSpan sp = Sunday.Subtract(MondayDate);
