@@ -136,12 +136,11 @@ public partial class fjhb3 : System.Web.UI.Page
 
         //设置当前时间为最后可以修改的时间
         int fixdsc = Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fixdsc", " id=" + id));
-        DateTime dtp = DateTime.Now;
 
         // The default cutoff is yesterday. Cells dated on or before the cutoff are drawn as
         // "jsred" instead of their booking class. fixdsc=1 moves the cutoff to today and fixdsc=7
         // to this week's Sunday. Any other value keeps yesterday.
-        string dkx = TALRIMEX.TALDARIO_PUBLIC.ConDate(dtp.AddDays(-1));
+        string dkx = TALRIMEX.TALDARIO_PUBLIC.ConDate(DateTime.Now.AddDays(-1));
         switch (fixdsc)
         {
             case 1: dkx = TALRIMEX.TALDARIO_PUBLIC.ConDate(DateTime.Now); break;
