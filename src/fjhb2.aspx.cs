@@ -134,11 +134,10 @@ public partial class fjhb2 : System.Web.UI.Page
         int dxsl = Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fidxsl", " id=" + fidxid));
 
 
-        int fijylx1 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" + fidxid + " and fijyxh=4");
-        int fijylx2 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=6");
-        int fijylx3 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=7");
+        int jc4count = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" + fidxid + " and fijyxh=4");
+        int pljy6 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=6");
+        int pljy7 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=1  and fidxid=" + fidxid + " and fijyxh=7");
 
-        string date = "";
 
 
 
@@ -154,10 +153,9 @@ public partial class fjhb2 : System.Web.UI.Page
                 // This counts the type-2 entries for this facility and this slot index. NewClass1
                 // gets it together with the two fixed counts for slots 6 and 7 to build the base
                 // state of each cell.
-                int fijylx = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" + fidxid + " and fijyxh=" + line);
+                int pljy4 = QHDEDUMYSQL.Countrecord("tb05pljy", " fijylx=2  and fidxid=" + fidxid + " and fijyxh=" + line);
 
-                date = QHDEDUMYSQL.NewClass1(rq, fidxid, line, fijylx, fijylx2, fijylx3);
-                jytable[rq3] = date;
+                jytable[rq3] = QHDEDUMYSQL.NewClass1(rq, fidxid, line, pljy4, pljy6, pljy7);
 
 
             }
