@@ -83,7 +83,7 @@ public partial class fjhb2 : System.Web.UI.Page
 
         // day1 is the inclusive day offset of the last day. With 20 weeks it is 139, so the loops
         // below run over 140 days.
-        int day1 = Convert.ToInt32(ts.Days.ToString());
+        int day1 = ts.Days;
         string rq3 = "", yhz = "";
         ftjcsz = QHDEDUMYSQL.GetIdContent("tb04dxmc", "ftjcsz", " id=" + fidxid);
         jcs = QHDEDUMYSQL.Getftjcsz(ftjcsz);
