@@ -208,9 +208,9 @@ public partial class fjhb2 : System.Web.UI.Page
                 {
                     // The user name gets a "(amount)" suffix. This lets several partial bookers
                     // share one cell and be told apart. The ownership test below relies on it.
-                    string fidxsl = System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["tb04dxmcfidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["ta02yhmcfvyhxm"]) + "(" + System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + ")";
+                    string newstr = System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["tb04dxmcfidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["ta02yhmcfvyhxm"]) + "(" + System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + ")";
 
-                    jytable[rq1] = QHDEDUMYSQL.GroupData(jytable[rq1], fidxsl);
+                    jytable[rq1] = QHDEDUMYSQL.GroupData(jytable[rq1], newstr);
                 }
                 else
                 {
