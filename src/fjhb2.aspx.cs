@@ -414,11 +414,11 @@ public partial class fjhb2 : System.Web.UI.Page
         DateTime end = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate().AddDays(Convert.ToInt32(QHDEDUMYSQL.GetIdContent("tb04dxmc", "fixszs", " id=" + fidxid)) * 7 - 1);
 
         // Within one date and slot, id desc lists the newest booking first.
-        string sqlssss = "select  * from tb06yyjh  where  fidxid=" + id + "  and fvrqbm>= " + monday.ToString("yyyyMMdd") + "  and fvrqbm<= " + end.ToString("yyyyMMdd") + "  order by  fvrqbm asc,fijcxh asc,id desc";
+        string sql = "select  * from tb06yyjh  where  fidxid=" + id + "  and fvrqbm>= " + monday.ToString("yyyyMMdd") + "  and fvrqbm<= " + end.ToString("yyyyMMdd") + "  order by  fvrqbm asc,fijcxh asc,id desc";
         string argstr = QHDEDUMYSQL.GetConnstr();
         MySqlConnection c = new MySqlConnection(argstr);
         c.Open();
-        MySqlDataAdapter a = new MySqlDataAdapter(sqlssss, c);
+        MySqlDataAdapter a = new MySqlDataAdapter(sql, c);
         DataSet d = new DataSet();
         a.Fill(d);
         int rs = d.Tables[0].Rows.Count;
@@ -567,11 +567,11 @@ public partial class fjhb2 : System.Web.UI.Page
         // then holds only the title, headers and footer.
         DateTime end = TALRIMEX.TALDARIO_PUBLIC.GetSundayDate();
 
-        string sqlssss = "select  * from tb06yyjh  where  fidxid=" + id + "  and fvrqbm>= " + monday.ToString("yyyyMMdd") + "  and fvrqbm<= " + end.ToString("yyyyMMdd") + "  order by  fvrqbm asc,fijcxh asc,id desc";
+        string sql = "select  * from tb06yyjh  where  fidxid=" + id + "  and fvrqbm>= " + monday.ToString("yyyyMMdd") + "  and fvrqbm<= " + end.ToString("yyyyMMdd") + "  order by  fvrqbm asc,fijcxh asc,id desc";
         string argstr = QHDEDUMYSQL.GetConnstr();
         MySqlConnection c = new MySqlConnection(argstr);
         c.Open();
-        MySqlDataAdapter a = new MySqlDataAdapter(sqlssss, c);
+        MySqlDataAdapter a = new MySqlDataAdapter(sql, c);
         DataSet d = new DataSet();
         a.Fill(d);
         int rs = d.Tables[0].Rows.Count;
