@@ -432,8 +432,7 @@ public partial class fjhb2 : System.Web.UI.Page
             rowlist.Add(Convert.ToString(r + 1));
             rowlist.Add(System.Convert.ToString(d.Tables[0].Rows[r]["fvrqbm"]));
             rowlist.Add(ReadWeek(System.Convert.ToString(d.Tables[0].Rows[r]["fvrqbm"]), "1"));
-            string fngnc = QHDEDUMYSQL.Getfijcxhnew(Convert.ToInt32(d.Tables[0].Rows[r]["fijcxh"]), ftjcsz);
-            rowlist.Add(fngnc);
+            rowlist.Add(QHDEDUMYSQL.Getfijcxhnew(Convert.ToInt32(d.Tables[0].Rows[r]["fijcxh"]), ftjcsz));
             rowlist.Add(Convert.ToString(QHDEDUMYSQL.GetIdContent("ta02yhmc", "fvyhgh", " id=" + System.Convert.ToString(d.Tables[0].Rows[r]["firyid"]))) + "--" + Convert.ToString(QHDEDUMYSQL.GetIdContent("ta02yhmc", "fvyhxm", " id=" + System.Convert.ToString(d.Tables[0].Rows[r]["firyid"]))));
             // A fidxsl of 0 means the whole facility, which is shown as 全部. Any other value is
             // printed as the booked amount.
@@ -584,8 +583,7 @@ public partial class fjhb2 : System.Web.UI.Page
             rowlist.Add(Convert.ToString(r + 1));
             rowlist.Add(System.Convert.ToString(d.Tables[0].Rows[r]["fvrqbm"]));
             rowlist.Add(ReadWeek(System.Convert.ToString(d.Tables[0].Rows[r]["fvrqbm"]), "1"));
-            string fngnc = QHDEDUMYSQL.Getfijcxhnew(Convert.ToInt32(d.Tables[0].Rows[r]["fijcxh"]), ftjcsz);
-            rowlist.Add(fngnc);
+            rowlist.Add(QHDEDUMYSQL.Getfijcxhnew(Convert.ToInt32(d.Tables[0].Rows[r]["fijcxh"]), ftjcsz));
             rowlist.Add(Convert.ToString(QHDEDUMYSQL.GetIdContent("ta02yhmc", "fvyhgh", " id=" + System.Convert.ToString(d.Tables[0].Rows[r]["firyid"]))) + "--" + Convert.ToString(QHDEDUMYSQL.GetIdContent("ta02yhmc", "fvyhxm", " id=" + System.Convert.ToString(d.Tables[0].Rows[r]["firyid"]))));
             if (Convert.ToString(d.Tables[0].Rows[r]["fidxsl"]) == "0")
             {
