@@ -488,13 +488,13 @@ public partial class fjhb2 : System.Web.UI.Page
         cell = rows.CreateCell(0);
         cell.SetCellValue("生成时间：" + DateTime.Now.ToString("yyyy年MM月dd日 HH:mm:ss"));
         cell.CellStyle = styleZ;
-        string fvxymc = tabletitle;
+        string savename = tabletitle;
         MemoryStream ms = new MemoryStream();
         hssfworkbook.Write(ms);
         // The stream is rewound before it is sent.
         ms.Seek(0, SeekOrigin.Begin);
         Response.Clear();
-        Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(fvxymc + ".xls"));
+        Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(savename + ".xls"));
         Response.ContentType = "application/vnd.ms-excel";
         Response.Charset = "gb2312";
         Response.ContentEncoding = System.Text.Encoding.UTF8;
@@ -634,12 +634,12 @@ public partial class fjhb2 : System.Web.UI.Page
         cell = rows.CreateCell(0);
         cell.SetCellValue("生成时间：" + DateTime.Now.ToString("yyyy年MM月dd日 HH:mm:ss"));
         cell.CellStyle = styleZ;
-        string fvxymc = tabletitle;
+        string savename = tabletitle;
         MemoryStream ms = new MemoryStream();
         hssfworkbook.Write(ms);
         ms.Seek(0, SeekOrigin.Begin);
         Response.Clear();
-        Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(fvxymc + ".xls"));
+        Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(savename + ".xls"));
         Response.ContentType = "application/vnd.ms-excel";
         Response.Charset = "gb2312";
         Response.ContentEncoding = System.Text.Encoding.UTF8;
