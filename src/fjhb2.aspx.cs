@@ -338,11 +338,11 @@ public partial class fjhb2 : System.Web.UI.Page
         string typestr = "";
 
         DateTime monday = TALRIMEX.TALDARIO_PUBLIC.GetMondayDate();
-        int r1 = Convert.ToInt32(fvrqbm.Substring(0, 4));
-        int r2 = Convert.ToInt32(fvrqbm.Substring(4, 2));
-        int r3 = Convert.ToInt32(fvrqbm.Substring(6, 2));
-        DateTime r4 = new DateTime(r1, r2, r3);
-        TimeSpan ts1 = new TimeSpan(r4.Ticks);
+        int year = Convert.ToInt32(fvrqbm.Substring(0, 4));
+        int month = Convert.ToInt32(fvrqbm.Substring(4, 2));
+        int day = Convert.ToInt32(fvrqbm.Substring(6, 2));
+        DateTime date = new DateTime(year, month, day);
+        TimeSpan ts1 = new TimeSpan(date.Ticks);
         TimeSpan ts2 = new TimeSpan(monday.Ticks);
         TimeSpan ts = ts1.Subtract(ts2);
         if (bz == "0")
@@ -353,7 +353,7 @@ public partial class fjhb2 : System.Web.UI.Page
         }
         else
         {
-            typestr = r4.ToString("dddd", new System.Globalization.CultureInfo("zh-cn"));
+            typestr = date.ToString("dddd", new System.Globalization.CultureInfo("zh-cn"));
         }
         return typestr;
     }
