@@ -130,8 +130,8 @@ public class fpljy : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
         DataSet mydataset = new DataSet();
         mydataadp1.Fill(mydataset);
         string str1 = "";
-        int rw = mydataset.Tables[0].Rows.Count;
-        for (int i = 0; i < rw; i++)
+        int rs = mydataset.Tables[0].Rows.Count;
+        for (int i = 0; i < rs; i++)
         {
             str1 = str1 + "<tr  bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
             // The first column is a 1-based running number; the second is the record id that the
@@ -156,7 +156,7 @@ public class fpljy : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
         str1 = str1 + " <tr  bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">\r\n";
         // colspan 6 matches the six cells of each data row and must change with them.
         str1 = str1 + "<td  colspan =\"6\" >\r\n";
-        str1 = str1 + "共" + rw + " 条记录&nbsp;&nbsp;&nbsp;&nbsp;";
+        str1 = str1 + "共" + rs + " 条记录&nbsp;&nbsp;&nbsp;&nbsp;";
         // Id '0' tells the dialog to add a new date range rather than edit one.
         str1 = str1 + "&nbsp;&nbsp;<input name=\"button3\" type=\"button\"  class=\"btn btn-primary\" onclick=\"addUser('添加日期段','0')\" value=\"添加\" /></br>\r\n";
         str1 = str1 + "</td>\r\n";
