@@ -54,10 +54,10 @@ public partial class fjhb2 : System.Web.UI.Page
             Response.Redirect("zerror.aspx?bz=accesserr");
             Response.End();
         }
-        string do1 = QHDEDUPAGE.ScanAdmin("1");
-        if (do1.Length > 1)
+        string scanadminstr = QHDEDUPAGE.ScanAdmin("1");
+        if (scanadminstr.Length > 1)
         {
-            Response.Redirect(do1);
+            Response.Redirect(scanadminstr);
             Response.End();
         }
         tempnavmenu = TALRIMEX.TALDARIO_PUBLIC.NavMenu(Convert.ToString(HttpContext.Current.Session["qyytxfiyhlx"]));
