@@ -36,10 +36,10 @@ public class fpljy : System.Web.UI.Page, System.Web.SessionState.IRequiresSessio
             // on a rejected query string.
             Response.Redirect("zerror.aspx?bz=accesserr"); Response.End();//拦截错误查询参数
         }
-        string tstr = QHDEDUPAGE.ScanAdmin("1");
-        if (tstr.Length > 1)
+        string scanadminstr = QHDEDUPAGE.ScanAdmin("1");
+        if (scanadminstr.Length > 1)
         {
-            Response.Redirect(tstr);
+            Response.Redirect(scanadminstr);
             Response.End();
         }
         if (!IsPostBack)
