@@ -106,10 +106,10 @@ public partial class ddxsz : System.Web.UI.Page
 
 
 
-		// The configured default page size is kept in recordCount. From here on recordCount is
+		// The configured default page size is kept in defaultpagesize. From here on defaultpagesize is
 		// only the fallback value, not a row count.
 		int pageSize = System.Convert.ToInt32( QHDEDUMYSQL.GetIdContent("ta01xtpz", "fisize", " id=1" ));//默认
-		int recordCount = pageSize, recordIndex = 1;
+		int defaultpagesize = pageSize, recordIndex = 1;
 
 		try
 		{
@@ -120,7 +120,7 @@ public partial class ddxsz : System.Web.UI.Page
 			if (pageSize == 0)
 				pageSize = Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["PageSize"]);
 			if (pageSize == 0)
-				pageSize = recordCount;
+				pageSize = defaultpagesize;
 
 			recordIndex = Convert.ToInt32(System.Web.HttpContext.Current.Request.Form["PageIndex"]);
 			if (recordIndex == 0)
@@ -132,7 +132,7 @@ public partial class ddxsz : System.Web.UI.Page
 		}
 		catch
 		{
-			pageSize = recordCount;
+			pageSize = defaultpagesize;
 			recordIndex = 1;
 		}
 		finally
@@ -141,7 +141,7 @@ public partial class ddxsz : System.Web.UI.Page
 			// keeps the later offset non-negative and keeps the division by pageSize from hitting
 			// zero.
 			if (pageSize < 1)
-				pageSize = recordCount;
+				pageSize = defaultpagesize;
 			if (recordIndex < 1)
 				recordIndex = 1;
 		}
