@@ -231,15 +231,15 @@ public partial class ddxsz : System.Web.UI.Page
 		// The navigation row appears only when there is more than one page.
 		if (recordcount > pageSize)
 		{
-			string hrchref = "", hrchrefs = "", hrchrefx = "", hrchrefw = "";
-			hrchref = webfilename + "?PageSize=" + pageSize + "&PageIndex=1";
-			hrchrefx = webfilename + "?PageSize=" + pageSize + "&PageIndex=" + (recordIndex - 1);
-			hrchrefw = webfilename + "?PageSize=" + pageSize + "&PageIndex=" + (recordIndex + 1);
-			hrchrefs = webfilename + "?PageSize=" + pageSize + "&PageIndex=" + recordpagecount;
+			string StrFirst = "", StrEnd = "", StrPrevious = "", StrNext = "";
+			StrFirst = webfilename + "?PageSize=" + pageSize + "&PageIndex=1";
+			StrPrevious = webfilename + "?PageSize=" + pageSize + "&PageIndex=" + (recordIndex - 1);
+			StrNext = webfilename + "?PageSize=" + pageSize + "&PageIndex=" + (recordIndex + 1);
+			StrEnd = webfilename + "?PageSize=" + pageSize + "&PageIndex=" + recordpagecount;
 
 			tempstr = tempstr + "<tr bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
 			tempstr = tempstr + "<td id=\"cstd\" colspan =\"10\">";
-			tempstr = tempstr + "<div class=\"navzxz\">&nbsp;&nbsp;&nbsp;&nbsp;共" + recordcount + " 条记录    共 " + recordpagecount + " 页   当前为   " + recordIndex + "   页 &nbsp;&nbsp;&nbsp;&nbsp;<a href='" + hrchref + "'>首页</a>  ";
+			tempstr = tempstr + "<div class=\"navzxz\">&nbsp;&nbsp;&nbsp;&nbsp;共" + recordcount + " 条记录    共 " + recordpagecount + " 页   当前为   " + recordIndex + "   页 &nbsp;&nbsp;&nbsp;&nbsp;<a href='" + StrFirst + "'>首页</a>  ";
 			if (recordIndex <= 1)
 			{
 				tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;上一页";
@@ -247,7 +247,7 @@ public partial class ddxsz : System.Web.UI.Page
 			else
 			{
 
-				tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + hrchrefx + "'>上一页</a>  ";
+				tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + StrPrevious + "'>上一页</a>  ";
 			}
 			if (recordIndex == recordpagecount)
 			{
@@ -255,10 +255,10 @@ public partial class ddxsz : System.Web.UI.Page
 			}
 			else
 			{
-				tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + hrchrefw + "'>下一页</a>  ";
+				tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + StrNext + "'>下一页</a>  ";
 			}
 
-			tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + hrchrefs + "'>尾页</a> ";
+			tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + StrEnd + "'>尾页</a> ";
 			tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;每页<input id=\"Text2\"  name=\"PageSize\" style=\"width: 28px\" type=\"text\" value=\"" + pageSize + "\"/>  条记录     转到：";
 			// Choosing a page posts the form, so PageSize and PageIndex arrive through
 			// Request.Form and take priority over the query string.
