@@ -95,7 +95,7 @@ public partial class dyhgl : System.Web.UI.Page
 
         DataSet my_dataset = new DataSet(); DataSet _dataset = new DataSet();
         adapter.Fill(_dataset); //总记录数
-        string strsql = "";
+        string StrFirst = "";
         int totalRecord = _dataset.Tables[0].Rows.Count;
         int k = ysize * (ypage - 1);
         adapter.Fill(my_dataset, k, ysize, "TEMP");
@@ -137,7 +137,7 @@ public partial class dyhgl : System.Web.UI.Page
         tempstr += "</td>\r\n";
         tempstr += " </tr>\r\n";
 
-        string strName = TALRIMEX.TALDARIO_PUBLIC.GetFileName(webfilename1);
+        string webfilename = TALRIMEX.TALDARIO_PUBLIC.GetFileName(webfilename1);
 
         int totalPage;
         if (totalRecord % ysize == 0) { totalPage = totalRecord / ysize; } else { totalPage = totalRecord / ysize + 1; }
@@ -146,25 +146,25 @@ public partial class dyhgl : System.Web.UI.Page
         {
             string ghparam = HttpUtility.UrlEncode(gh1 ?? "");
             string xmparam = HttpUtility.UrlEncode(xm1 ?? "");
-            strsql = strName + "?fvyhgh=" + ghparam + "&fvyhxm=" + xmparam + "&PageSize=" + ysize + "&PageIndex=1";
-            string prevpage = strName + "?fvyhgh=" + ghparam + "&fvyhxm=" + xmparam + "&PageSize=" + ysize + "&PageIndex=" + (ypage - 1);
-            string nextpage = strName + "?fvyhgh=" + ghparam + "&fvyhxm=" + xmparam + "&PageSize=" + ysize + "&PageIndex=" + (ypage + 1);
-            string examplepage = strName + "?fvyhgh=" + ghparam + "&fvyhxm=" + xmparam + "&PageSize=" + ysize + "&PageIndex=" + totalPage;
+            StrFirst = webfilename + "?fvyhgh=" + ghparam + "&fvyhxm=" + xmparam + "&PageSize=" + ysize + "&PageIndex=1";
+            string StrPrevious = webfilename + "?fvyhgh=" + ghparam + "&fvyhxm=" + xmparam + "&PageSize=" + ysize + "&PageIndex=" + (ypage - 1);
+            string StrNext = webfilename + "?fvyhgh=" + ghparam + "&fvyhxm=" + xmparam + "&PageSize=" + ysize + "&PageIndex=" + (ypage + 1);
+            string StrEnd = webfilename + "?fvyhgh=" + ghparam + "&fvyhxm=" + xmparam + "&PageSize=" + ysize + "&PageIndex=" + totalPage;
 
             tempstr = tempstr + "<tr bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
-            tempstr += "<td id=\"cstd\" colspan =\"8\"><div class=\"navzxz\">&nbsp;&nbsp;&nbsp;&nbsp;共" + totalRecord + " 条记录    共 " + totalPage + " 页   当前为   " + ypage + "   页 &nbsp;&nbsp;&nbsp;&nbsp;<a href='" + strsql + "'>首页</a>  ";
+            tempstr += "<td id=\"cstd\" colspan =\"8\"><div class=\"navzxz\">&nbsp;&nbsp;&nbsp;&nbsp;共" + totalRecord + " 条记录    共 " + totalPage + " 页   当前为   " + ypage + "   页 &nbsp;&nbsp;&nbsp;&nbsp;<a href='" + StrFirst + "'>首页</a>  ";
 
             if (ypage <= 1)
             { tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;上一页"; }
             else
-            { tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + prevpage + "'>上一页</a>  "; }
+            { tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + StrPrevious + "'>上一页</a>  "; }
 
             if (ypage == totalPage)
             { tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;下一页"; }
             else
-            { tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + nextpage + "'>下一页</a>  "; }
+            { tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + StrNext + "'>下一页</a>  "; }
 
-            tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + examplepage + "'>尾页</a> ";
+            tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + StrEnd + "'>尾页</a> ";
             tempstr += "&nbsp;&nbsp;&nbsp;&nbsp;每页<input id=\"Text2\"  name=\"PageSize\" style=\"width: 28px\" type=\"text\" value=\"" + ysize + "\"/>  条记录     转到：";
             tempstr += "<select name=\"PageIndex\" onchange =\"javascript: form1.submit();\">";
             for (int i = 1; i <= totalPage; i++)
