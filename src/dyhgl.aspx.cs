@@ -74,23 +74,23 @@ public partial class dyhgl : System.Web.UI.Page
         string gh1 = Convert.ToString(HttpContext.Current.Request.QueryString["fvyhgh"]);
         string xm1 = Convert.ToString(HttpContext.Current.Request.QueryString["fvyhxm"]);
 
-        String auth = "";
+        String ghwhere = "";
         if (gh1 == "" || gh1 == null)
-        { auth = ""; }
+        { ghwhere = ""; }
         else
-        { auth = " and   fvyhgh  like '%" + MySqlHelper.EscapeString(gh1) + "%' "; }
-        String id = "";
+        { ghwhere = " and   fvyhgh  like '%" + MySqlHelper.EscapeString(gh1) + "%' "; }
+        String xmwhere = "";
         if (xm1 == "" || xm1 == null)
-        { id = ""; }
+        { xmwhere = ""; }
         else
-        { id = " and  fvyhxm  like '%" + MySqlHelper.EscapeString(xm1) + "%' "; }
+        { xmwhere = " and  fvyhxm  like '%" + MySqlHelper.EscapeString(xm1) + "%' "; }
 
         string marchstr = QHDEDUMYSQL.GetConnstr();//无条件转入
         using (MySqlConnection conn = new MySqlConnection(marchstr))//封装好的设置
         {
         conn.Open();//打卡数据库连接
 
-        sql = "select  * from ta02yhmc  where  fiyhlx<>100  " + auth + id + " order by  fiyhlx asc,id desc";
+        sql = "select  * from ta02yhmc  where  fiyhlx<>100  " + ghwhere + xmwhere + " order by  fiyhlx asc,id desc";
         MySqlDataAdapter adapter = new MySqlDataAdapter(sql, conn);
 
         DataSet my_dataset = new DataSet(); DataSet _dataset = new DataSet();
