@@ -97,10 +97,10 @@ public partial class dyhgl : System.Web.UI.Page
         adapter.Fill(_dataset); //总记录数
         string StrFirst = "";
         int totalRecord = _dataset.Tables[0].Rows.Count;
-        int k = ysize * (ypage - 1);
-        adapter.Fill(my_dataset, k, ysize, "TEMP");
+        int firstindex = ysize * (ypage - 1);
+        adapter.Fill(my_dataset, firstindex, ysize, "TEMP");
 
-        for (int i = my_dataset.Tables["TEMP"].Rows.Count, dd = 0; dd < i; dd++)
+        for (int count = my_dataset.Tables["TEMP"].Rows.Count, dd = 0; dd < count; dd++)
         {            string test = TALRIMEX.TALDARIO_PUBLIC.GetLastStr(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhgh"]), 4); test = test + test;
             test = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(test);
             tempstr += "<tr title=\"" + HttpUtility.HtmlEncode(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhdh"])) + "\r\n" + HttpUtility.HtmlEncode(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhyx"])) + "\r\n" +
