@@ -165,8 +165,8 @@ public partial class ddxsz : System.Web.UI.Page
 		int recordcount = ds0.Tables[0].Rows.Count;
 		// Zero-based offset of the first row on this page. Example: pageSize 20 and page 3 gives
 		// offset 40, so the serial numbers shown run 41..60.
-		int recordindex1 = pageSize * (recordIndex - 1);
-		da.Fill(ds, recordindex1, pageSize, "TEMP");
+		int firstindex = pageSize * (recordIndex - 1);
+		da.Fill(ds, firstindex, pageSize, "TEMP");
 		int rowCount = ds.Tables["TEMP"].Rows.Count;
 		for (int i = 0; i < rowCount; i++)
 
