@@ -110,15 +110,15 @@ public partial class fdxsz : System.Web.UI.Page
         {
         conn.Open();
         sql = "select  * from tb04dxmc  where figlid=@figlid order by  fiplsx asc,id desc";
-        MySqlDataAdapter companyCMD = new MySqlDataAdapter(sql, conn);
-        companyCMD.SelectCommand.Parameters.AddWithValue("@figlid", System.Convert.ToString(HttpContext.Current.Session["qyytxid"]));
+        MySqlDataAdapter da = new MySqlDataAdapter(sql, conn);
+        da.SelectCommand.Parameters.AddWithValue("@figlid", System.Convert.ToString(HttpContext.Current.Session["qyytxid"]));
         DataSet ds = new DataSet();
         DataSet ds1 = new DataSet();
-        companyCMD.Fill(ds1);
+        da.Fill(ds1);
         string selectStr = "";//列表初始化***
         int rowcount = ds1.Tables[0].Rows.Count;
         int firstindex = pageSize * (pageIndex - 1);
-        companyCMD.Fill(ds, firstindex, pageSize, "TEMP");
+        da.Fill(ds, firstindex, pageSize, "TEMP");
         for (int i = 0, count = ds.Tables["TEMP"].Rows.Count; i < count; i++)
         {
 
@@ -217,7 +217,7 @@ public partial class fdxsz : System.Web.UI.Page
         }
         ds.Dispose();
         ds1.Dispose();
-        companyCMD.Dispose();
+        da.Dispose();
         conn.Close();
         conn.Dispose();
         //返回相应
@@ -351,10 +351,10 @@ public partial class fdxsz : System.Web.UI.Page
         using (MySqlConnection conn = new MySqlConnection(connStr))
         {
         conn.Open();
-        MySqlDataAdapter companyCMD = new MySqlDataAdapter(sql, conn);
-        companyCMD.SelectCommand.Parameters.AddWithValue("@figlid", System.Convert.ToString(HttpContext.Current.Session["qyytxid"]));
+        MySqlDataAdapter da = new MySqlDataAdapter(sql, conn);
+        da.SelectCommand.Parameters.AddWithValue("@figlid", System.Convert.ToString(HttpContext.Current.Session["qyytxid"]));
         DataSet ds = new DataSet();
-        companyCMD.Fill(ds);
+        da.Fill(ds);
         int rowcount = ds.Tables[0].Rows.Count;
         //添加列表中的列
         for (int k = 0; k < rowcount; k++)
@@ -394,7 +394,7 @@ public partial class fdxsz : System.Web.UI.Page
 
         //关闭数据库连接
         ds.Dispose();
-        companyCMD.Dispose();
+        da.Dispose();
         conn.Close();
         conn.Dispose();
 
