@@ -417,12 +417,12 @@ public partial class fdxsz : System.Web.UI.Page
         cell.CellStyle = cellStyletemp;//设置样式为生成时间样式
 
         //导出为excel
-        string aa = TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "预约对象表";
+        string fileName1 = TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "预约对象表";
         System.IO.MemoryStream ms = new System.IO.MemoryStream();
         wk.Write(ms);
         ms.Seek(0, System.IO.SeekOrigin.Begin);
         HttpContext.Current.Response.Clear();
-        HttpContext.Current.Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(aa + ".xls"));
+        HttpContext.Current.Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(fileName1 + ".xls"));
         HttpContext.Current.Response.ContentType = "application/vnd.ms-excel";
         HttpContext.Current.Response.Charset = "gb2312";
         HttpContext.Current.Response.ContentEncoding = System.Text.Encoding.UTF8;
