@@ -462,14 +462,14 @@ protected void Button1_Click(object sender, EventArgs e)
 		rrrr11.SetCellValue("生成时间：" + DateTime.Now.ToString("yyyy年MM月dd日 HH:mm:ss"));
 
 		rrrr11.CellStyle = sstyle;
-		string tempstr = TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "预约对象表";
+		string fileName1 = TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "预约对象表";
 		//Workbook 转stream
 		MemoryStream ms = new MemoryStream();
 		wk.Write(ms);
 		ms.Seek(0, SeekOrigin.Begin);
 		Response.Clear();
 		// The file name is URL-encoded so the Chinese title survives in the header.
-		Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(tempstr + ".xls"));
+		Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(fileName1 + ".xls"));
 		Response.ContentType = "application/vnd.ms-excel";
 		Response.Charset = "gb2312";
 		Response.ContentEncoding = System.Text.Encoding.UTF8;
