@@ -58,18 +58,17 @@ public partial class index : System.Web.UI.Page
             conn.Open();
             string sql = "";
             sql = "select * from ta02yhmc  where  fiyhlx<>100  and fbsfky=1  and fvyhgh=@fvyhgh  and  fvyhmm=@fvyhmm";
-            MySqlDataAdapter until = new MySqlDataAdapter(sql, conn);
-            until = new MySqlDataAdapter(sql, conn);
-            until.SelectCommand.Parameters.AddWithValue("@fvyhgh", fvyhgh);
-            until.SelectCommand.Parameters.AddWithValue("@fvyhmm", fvyhmm);
+            MySqlDataAdapter adapter = new MySqlDataAdapter(sql, conn);
+            adapter.SelectCommand.Parameters.AddWithValue("@fvyhgh", fvyhgh);
+            adapter.SelectCommand.Parameters.AddWithValue("@fvyhmm", fvyhmm);
             DataSet dsup = new DataSet();
             try
             {
-                until.Fill(dsup);
+                adapter.Fill(dsup);
             }
             finally
             {
-                until.Dispose();
+                adapter.Dispose();
                 conn.Close();
                 conn.Dispose();
             }
