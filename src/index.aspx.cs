@@ -56,8 +56,7 @@ public partial class index : System.Web.UI.Page
             string connStr = QHDEDUMYSQL.GetConnstr();
             MySqlConnection conn = new MySqlConnection(connStr);
             conn.Open();
-            string sql = "";
-            sql = "select * from ta02yhmc  where  fiyhlx<>100  and fbsfky=1  and fvyhgh=@fvyhgh  and  fvyhmm=@fvyhmm";
+            string sql = "select * from ta02yhmc  where  fiyhlx<>100  and fbsfky=1  and fvyhgh=@fvyhgh  and  fvyhmm=@fvyhmm";
             MySqlDataAdapter adapter = new MySqlDataAdapter(sql, conn);
             adapter.SelectCommand.Parameters.AddWithValue("@fvyhgh", fvyhgh);
             adapter.SelectCommand.Parameters.AddWithValue("@fvyhmm", fvyhmm);
