@@ -19,7 +19,7 @@ public partial class Zverify : System.Web.UI.Page
         HttpContext.Current.Response.AddHeader("cache-control", "private");
         HttpContext.Current.Response.CacheControl = "no-cache";
         string checkCode = String.Empty;
-        Color[] c = { System.Drawing.Color.Black, System.Drawing.Color.Red, System.Drawing.Color.Blue, System.Drawing.Color.Green, System.Drawing.Color.Orange, System.Drawing.Color.Brown, System.Drawing.Color.Brown, System.Drawing.Color.DarkBlue };
+        Color[] colors = { System.Drawing.Color.Black, System.Drawing.Color.Red, System.Drawing.Color.Blue, System.Drawing.Color.Green, System.Drawing.Color.Orange, System.Drawing.Color.Brown, System.Drawing.Color.Brown, System.Drawing.Color.DarkBlue };
         string[] fonts = { "Microsoft YaHei", "微软雅黑", "雅黑", "Times\u00A0New\u00A0Roman", "MS\u00A0Mincho", "Book\u00A0Antiqua", "Gungsuh", "PMingLiU", "Impact" };
         char[] character = { '2', '3', '4', '5', '6', '8', '9', 'A', 'B', 'C', 'D', 'E', 'F', 'G', 'H', 'J', 'K', 'L', 'M', 'N', 'P', 'R', 'S', 'T', 'W', 'X', 'Y' };
         Random rnd1 = new Random();
@@ -43,16 +43,16 @@ public partial class Zverify : System.Web.UI.Page
             int y1 = rnd1.Next(40);
             int x2 = rnd1.Next(100);
             int y2 = rnd1.Next(40);
-            Color color = c[rnd1.Next(c.Length)];
+            Color color = colors[rnd1.Next(colors.Length)];
             using (Pen pen = new Pen(color)) g.DrawLine(pen, x1, y1, x2, y2);
         }
         for (int i = 0; i < checkCode.Length; i++)
         {
             int findex = rnd1.Next(fonts.Length);
-            string fstyle = fonts[findex];
-            float fsise = (float)18;
-            Font f = new System.Drawing.Font(fstyle, fsise);
-            Brush b = new System.Drawing.SolidBrush(c[rnd1.Next(c.Length)]);
+            string fname = fonts[findex];
+            float fsize = 18;
+            Font f = new System.Drawing.Font(fname, fsize);
+            Brush b = new System.Drawing.SolidBrush(colors[rnd1.Next(colors.Length)]);
             g.DrawString(checkCode[i].ToString(), f, b, i * 20 + 8, 8);
             f.Dispose();
             b.Dispose();
@@ -61,7 +61,7 @@ public partial class Zverify : System.Web.UI.Page
         {
             int x = rnd1.Next(image.Width);
             int y = rnd1.Next(image.Height);
-            Color color = c[rnd1.Next(c.Length)];
+            Color color = colors[rnd1.Next(colors.Length)];
             image.SetPixel(x, y, color);
         }
 
