@@ -25,9 +25,9 @@ public partial class ebzkb : System.Web.UI.Page
 
         // A true result sends the user to the error page; Response.End stops the rest of the page
         // from running.
-        bool accessflag = QHDEDUPAGE.PDTJSTR();  //判断当前用户能否访问当前页面对应的菜单
+        bool accesserr = QHDEDUPAGE.PDTJSTR();  //判断当前用户能否访问当前页面对应的菜单
 
-        if (accessflag)
+        if (accesserr)
         {
             Response.Redirect("zerror.aspx?bz=accesserr");
             Response.End();
