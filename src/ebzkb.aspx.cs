@@ -81,9 +81,9 @@ public partial class ebzkb : System.Web.UI.Page
         conn.Open();
         // Only categories with fiplsx above zero are shown, in fiplsx order.
         string strsql = "select  * from  tb04dxmc  where    fiplsx>0   order by fiplsx";
-        MySql.Data.MySqlClient.MySqlDataAdapter filldr = new MySql.Data.MySqlClient.MySqlDataAdapter(strsql, conn);
+        MySql.Data.MySqlClient.MySqlDataAdapter adapter = new MySql.Data.MySqlClient.MySqlDataAdapter(strsql, conn);
         DataSet ds = new DataSet();
-        filldr.Fill(ds);
+        adapter.Fill(ds);
 
         //写班组考核情况
         for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
@@ -96,7 +96,7 @@ public partial class ebzkb : System.Web.UI.Page
 
         // These resources are released only after every category has been written.
         ds.Dispose();
-        filldr.Dispose();
+        adapter.Dispose();
         conn.Close();
         conn.Dispose();
         }
