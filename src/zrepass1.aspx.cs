@@ -13,7 +13,7 @@ public partial class zrepass1 : System.Web.UI.Page
     public string xtdwstr = "";
     public string fvyhgh = "";
     public string id = "";
-    public string id1 = "";
+    public string iddecrypt = "";
     public string nr = "";
     public string usertime = "";//密码验证时间
     public bool istime = true;//密码是否过期
@@ -31,7 +31,7 @@ public partial class zrepass1 : System.Web.UI.Page
         titlestr = QHDEDUMYSQL.ReadTitle();
         fvyhgh = TALRIMEX.TALDARIO_PUBLIC.DecryptStr(Convert.ToString(HttpContext.Current.Request.QueryString["fvyhgh"]));
         id = Convert.ToString(HttpContext.Current.Request.QueryString["id"]);
-        id1 = TALRIMEX.TALDARIO_PUBLIC.DecryptStr(Convert.ToString(HttpContext.Current.Request.QueryString["id"]));
+        iddecrypt = TALRIMEX.TALDARIO_PUBLIC.DecryptStr(Convert.ToString(HttpContext.Current.Request.QueryString["id"]));
 
         usertime = Convert.ToString(HttpContext.Current.Request.QueryString["usertime"]);//时间过期返回"";tl为get方式进来
         usertime = TALRIMEX.TALDARIO_PUBLIC.DecryptStr(usertime).ToLower();
@@ -43,7 +43,7 @@ public partial class zrepass1 : System.Web.UI.Page
             return;
         }
 
-        if (id1 == "密钥错误" || HttpContext.Current.Request.QueryString["id"] == null || Convert.ToString(HttpContext.Current.Request.QueryString["id"]) == "" || usertime == "密钥错误" || Convert.ToDateTime(usertime) < DateTime.Now)
+        if (iddecrypt == "密钥错误" || HttpContext.Current.Request.QueryString["id"] == null || Convert.ToString(HttpContext.Current.Request.QueryString["id"]) == "" || usertime == "密钥错误" || Convert.ToDateTime(usertime) < DateTime.Now)
         {
             istime = true; return;
         }
