@@ -63,8 +63,7 @@ public partial class zreg2 : System.Web.UI.Page
 		//邀请码解码
 		string fvyqbmdecrypt=TALRIMEX.TALDARIO_PUBLIC.DecryptStr(fvyqbm);
 		char[] splitchar = { 'A' };
-		string[] parts = new string[] { "" };
-		parts = fvyqbmdecrypt.Split(splitchar); //0随机码，1时间，2对应id
+		string[] parts = fvyqbmdecrypt.Split(splitchar); //0随机码，1时间，2对应id
 		int yqid;
 		// The code needs three parts, a numeric inviter id, and an existing user with that id. If
 		// any check fails, the code is replaced with a message that is too short to pass the
