@@ -19,8 +19,8 @@ public partial class dxtsz : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         if (QHDEDUPAGE.PDTJSTR()) { Response.Redirect("zerror.aspx?bz=accesserr"); Response.End(); }
-        string str = QHDEDUPAGE.ScanAdmin("0");
-        if (str.Length > 1) { Response.Redirect(str); Response.End(); }//系统管理员
+        string scanadminstr = QHDEDUPAGE.ScanAdmin("0");
+        if (scanadminstr.Length > 1) { Response.Redirect(scanadminstr); Response.End(); }//系统管理员
 
         tempnavmenu = TALRIMEX.TALDARIO_PUBLIC.NavMenu(Convert.ToString(HttpContext.Current.Session["qyytxfiyhlx"]));
         copystr = QHDEDUMYSQL.WriteCopy();
