@@ -81,21 +81,21 @@ public partial class ddxsz : System.Web.UI.Page
 		
 		fidxsx = fidxsx + 3;
 
-		string forhk = "";
-		forhk = forhk + "<option value=\"0\">不显示</option>\r\n";
+		string strlist = "";
+		strlist = strlist + "<option value=\"0\">不显示</option>\r\n";
 
-		for (int fori = 1; fori < fidxsx; fori++)
+		for (int n = 1; n < fidxsx; n++)
 		{
-		if ((fidxsx - 1) == fori)
+		if ((fidxsx - 1) == n)
 		{
-			forhk = forhk + "<option value=\"" + fori + "\" selected =\"selected\" >" + fori + "</option>\r\n";
+			strlist = strlist + "<option value=\"" + n + "\" selected =\"selected\" >" + n + "</option>\r\n";
 			}
 			else
 			{
-			forhk = forhk + "<option value=\"" + fori + "\">" + fori + "</option>\r\n";
+			strlist = strlist + "<option value=\"" + n + "\">" + n + "</option>\r\n";
 			}
 		}
-		return forhk;
+		return strlist;
 	
 	
 		}
