@@ -106,10 +106,9 @@ public partial class ddxsz : System.Web.UI.Page
 
 
 
-		// The configured default page size is kept in defaultpagesize. From here on defaultpagesize is
-		// only the fallback value, not a row count.
+		// The configured default page size is kept in defaultpagesize as the fallback value.
 		int pageSize = System.Convert.ToInt32( QHDEDUMYSQL.GetIdContent("ta01xtpz", "fisize", " id=1" ));//默认
-		int defaultpagesize = pageSize, recordIndex = 1;
+		int defaultpagesize = pageSize, pageIndex = 1;
 
 		try
 		{
@@ -122,18 +121,18 @@ public partial class ddxsz : System.Web.UI.Page
 			if (pageSize == 0)
 				pageSize = defaultpagesize;
 
-			recordIndex = Convert.ToInt32(System.Web.HttpContext.Current.Request.Form["PageIndex"]);
-			if (recordIndex == 0)
+			pageIndex = Convert.ToInt32(System.Web.HttpContext.Current.Request.Form["PageIndex"]);
+			if (pageIndex == 0)
 			{
-				recordIndex = Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["PageIndex"]);
-				if (recordIndex == 0)
-					recordIndex = 1;
+				pageIndex = Convert.ToInt32(System.Web.HttpContext.Current.Request.QueryString["PageIndex"]);
+				if (pageIndex == 0)
+					pageIndex = 1;
 			}
 		}
 		catch
 		{
 			pageSize = defaultpagesize;
-			recordIndex = 1;
+			pageIndex = 1;
 		}
 		finally
 		{
@@ -142,8 +141,8 @@ public partial class ddxsz : System.Web.UI.Page
 			// zero.
 			if (pageSize < 1)
 				pageSize = defaultpagesize;
-			if (recordIndex < 1)
-				recordIndex = 1;
+			if (pageIndex < 1)
+				pageIndex = 1;
 		}
 
 		string connstr = QHDEDUMYSQL.GetConnstr();
@@ -165,7 +164,7 @@ public partial class ddxsz : System.Web.UI.Page
 		int recordcount = ds0.Tables[0].Rows.Count;
 		// Zero-based offset of the first row on this page. Example: pageSize 20 and page 3 gives
 		// offset 40, so the serial numbers shown run 41..60.
-		int firstindex = pageSize * (recordIndex - 1);
+		int firstindex = pageSize * (pageIndex - 1);
 		da.Fill(ds, firstindex, pageSize, "TEMP");
 		int rowCount = ds.Tables["TEMP"].Rows.Count;
 		for (int i = 0; i < rowCount; i++)
@@ -174,7 +173,7 @@ public partial class ddxsz : System.Web.UI.Page
 
 			tempstr = tempstr + "<tr  bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
 
-			tempstr = tempstr + "<td >" + (pageSize * (recordIndex - 1) + i + 1) + "</td>";
+			tempstr = tempstr + "<td >" + (pageSize * (pageIndex - 1) + i + 1) + "</td>";
 
 			tempstr = tempstr + "<td >" + System.Convert.ToString(ds.Tables[0].Rows[i]["id"]) + "</td>\r\n";
 			// A display order of 0 is shown as hidden rather than as a number.
@@ -233,14 +232,14 @@ public partial class ddxsz : System.Web.UI.Page
 		{
 			string StrFirst = "", StrEnd = "", StrPrevious = "", StrNext = "";
 			StrFirst = webfilename + "?PageSize=" + pageSize + "&PageIndex=1";
-			StrPrevious = webfilename + "?PageSize=" + pageSize + "&PageIndex=" + (recordIndex - 1);
-			StrNext = webfilename + "?PageSize=" + pageSize + "&PageIndex=" + (recordIndex + 1);
+			StrPrevious = webfilename + "?PageSize=" + pageSize + "&PageIndex=" + (pageIndex - 1);
+			StrNext = webfilename + "?PageSize=" + pageSize + "&PageIndex=" + (pageIndex + 1);
 			StrEnd = webfilename + "?PageSize=" + pageSize + "&PageIndex=" + recordpagecount;
 
 			tempstr = tempstr + "<tr bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
 			tempstr = tempstr + "<td id=\"cstd\" colspan =\"10\">";
-			tempstr = tempstr + "<div class=\"navzxz\">&nbsp;&nbsp;&nbsp;&nbsp;共" + recordcount + " 条记录    共 " + recordpagecount + " 页   当前为   " + recordIndex + "   页 &nbsp;&nbsp;&nbsp;&nbsp;<a href='" + StrFirst + "'>首页</a>  ";
-			if (recordIndex <= 1)
+			tempstr = tempstr + "<div class=\"navzxz\">&nbsp;&nbsp;&nbsp;&nbsp;共" + recordcount + " 条记录    共 " + recordpagecount + " 页   当前为   " + pageIndex + "   页 &nbsp;&nbsp;&nbsp;&nbsp;<a href='" + StrFirst + "'>首页</a>  ";
+			if (pageIndex <= 1)
 			{
 				tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;上一页";
 			}
@@ -249,7 +248,7 @@ public partial class ddxsz : System.Web.UI.Page
 
 				tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;<a href='" + StrPrevious + "'>上一页</a>  ";
 			}
-			if (recordIndex == recordpagecount)
+			if (pageIndex == recordpagecount)
 			{
 				tempstr = tempstr + "&nbsp;&nbsp;&nbsp;&nbsp;下一页";
 			}
@@ -265,7 +264,7 @@ public partial class ddxsz : System.Web.UI.Page
 			tempstr = tempstr + "<select name=\"PageIndex\" onchange =\"javascript: form1.submit();\">";
 			for (int i = 1; i <= recordpagecount; i++)
 			{
-				if (recordIndex == i)
+				if (pageIndex == i)
 				{
 					tempstr = tempstr + "<option value='" + i + "' selected >" + i + "</option>";
 				}
