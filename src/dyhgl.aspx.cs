@@ -85,8 +85,8 @@ public partial class dyhgl : System.Web.UI.Page
         else
         { xmwhere = " and  fvyhxm  like '%" + MySqlHelper.EscapeString(xm1) + "%' "; }
 
-        string marchstr = QHDEDUMYSQL.GetConnstr();//无条件转入
-        using (MySqlConnection conn = new MySqlConnection(marchstr))//封装好的设置
+        string connstr = QHDEDUMYSQL.GetConnstr();//无条件转入
+        using (MySqlConnection conn = new MySqlConnection(connstr))//封装好的设置
         {
         conn.Open();//打卡数据库连接
 
@@ -101,8 +101,8 @@ public partial class dyhgl : System.Web.UI.Page
         adapter.Fill(my_dataset, firstindex, ysize, "TEMP");
 
         for (int count = my_dataset.Tables["TEMP"].Rows.Count, dd = 0; dd < count; dd++)
-        {            string test = TALRIMEX.TALDARIO_PUBLIC.GetLastStr(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhgh"]), 4); test = test + test;
-            test = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(test);
+        {            string csmm = TALRIMEX.TALDARIO_PUBLIC.GetLastStr(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhgh"]), 4); csmm = csmm + csmm;
+            csmm = TALRIMEX.TALDARIO_PUBLIC.GetMd5Str(csmm);
             tempstr += "<tr title=\"" + HttpUtility.HtmlEncode(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhdh"])) + "\r\n" + HttpUtility.HtmlEncode(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhyx"])) + "\r\n" +
                               HttpUtility.HtmlEncode(Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhsm"])) + "\" bgcolor=\"#FFFFFF\" align=\"center\" onmouseover=\"javascript: this.bgColor='#C3E5EF';\"  onmouseout=\"javascript: this.bgColor='#FFFFFF';\">";
 
@@ -114,13 +114,13 @@ public partial class dyhgl : System.Web.UI.Page
 
             if (Convert.ToString(QHDEDUPAGE.IsWap()).ToLower() == "true")
             {
-                tempstr += "<td style=\"word-wrap:break-word;cursor:pointer;\" onclick =\"javascript:return  FYHGLCSMM(" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["id"]) + ")\">" + (test == Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhmm"]) ? "未改" : "初密") + "</td>\r\n";
+                tempstr += "<td style=\"word-wrap:break-word;cursor:pointer;\" onclick =\"javascript:return  FYHGLCSMM(" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["id"]) + ")\">" + (csmm == Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhmm"]) ? "未改" : "初密") + "</td>\r\n";
                 tempstr += "<td style=\"word-wrap:break-word;cursor:pointer;\" onclick=\"addUser('修改用户','" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["id"]) + "')\">编辑</td>\r\n";
                 tempstr += "<td style=\"word-wrap:break-word;cursor:pointer;\" onclick =\"javascript:return  ZDELESELE(" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["id"]) + ")\">删除</td>\r\n";
             }
             else
             {
-                tempstr += "<td style=\"word-wrap:break-word;\"><input name=\"button1\" type=\"button\" class=\"extbut\"  id=\"button1\" value=\"" + (test == Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhmm"]) ? "未改" : "初密") + "\" onclick =\"javascript:return  FYHGLCSMM(" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["id"]) + ")\"/></td>\r\n";
+                tempstr += "<td style=\"word-wrap:break-word;\"><input name=\"button1\" type=\"button\" class=\"extbut\"  id=\"button1\" value=\"" + (csmm == Convert.ToString(my_dataset.Tables[0].Rows[dd]["fvyhmm"]) ? "未改" : "初密") + "\" onclick =\"javascript:return  FYHGLCSMM(" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["id"]) + ")\"/></td>\r\n";
                 tempstr += "<td style=\"word-wrap:break-word;\"><input name=\"button0\" type=\"button\" class=\"extbut\" id=\"button0\" value=\"编辑\"  onclick=\"addUser('修改用户','" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["id"]) + "')\"/></td>\r\n";
                 tempstr += "<td style=\"word-wrap:break-word;\"><input name=\"button2\" type=\"button\" class=\"extbut\" id=\"button2\" value=\"删除\"  onclick =\"javascript:return  ZDELESELE(" + Convert.ToString(my_dataset.Tables[0].Rows[dd]["id"]) + ")\"/></td>\r\n";
             }
@@ -257,8 +257,8 @@ public partial class dyhgl : System.Web.UI.Page
         }
 
         if (sql == "") { flist(); }//本会话尚未生成列表时按当前条件生成查询
-        string marchstr = QHDEDUMYSQL.GetConnstr();//无条件转入
-        using (MySqlConnection conn = new MySqlConnection(marchstr))//封装好的设置
+        string connstr = QHDEDUMYSQL.GetConnstr();//无条件转入
+        using (MySqlConnection conn = new MySqlConnection(connstr))//封装好的设置
         {
         conn.Open();//打卡数据库连接
         MySqlDataAdapter adapter = new MySqlDataAdapter(sql, conn);
@@ -327,16 +327,16 @@ public partial class dyhgl : System.Web.UI.Page
         //写入Excel
         String fileName1 = TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "用户表";
 
-        MemoryStream example = new MemoryStream();
-        workbook.Write(example);
-        example.Seek(0, SeekOrigin.Begin);
+        MemoryStream ms = new MemoryStream();
+        workbook.Write(ms);
+        ms.Seek(0, SeekOrigin.Begin);
 
         Response.Clear();
         Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(fileName1 + ".xls"));//注意格式   
         Response.ContentType = "application/vnd.ms-excel";
         Response.Charset = "gb2312";
         Response.ContentEncoding = System.Text.Encoding.UTF8;
-        Response.BinaryWrite(example.ToArray());
+        Response.BinaryWrite(ms.ToArray());
         Response.Flush();
         Response.End();
         }
