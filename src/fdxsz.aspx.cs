@@ -63,8 +63,8 @@ public partial class fdxsz : System.Web.UI.Page
     public static string flist()
     {
         //设置分页
-        int everypages = System.Convert.ToInt32(QHDEDUMYSQL.GetIdContent("ta01xtpz", "fisize", " id=1"));
-        int pageSize = everypages;
+        int defaultpagesize = System.Convert.ToInt32(QHDEDUMYSQL.GetIdContent("ta01xtpz", "fisize", " id=1"));
+        int pageSize = defaultpagesize;
         int pageIndex = 1;
         try
         {
@@ -75,7 +75,7 @@ public partial class fdxsz : System.Web.UI.Page
             }
             if (pageSize == 0)
             {
-                pageSize = everypages;
+                pageSize = defaultpagesize;
             }
             pageIndex = System.Convert.ToInt32(HttpContext.Current.Request.Form["PageIndex"]);
             if (pageIndex == 0)
@@ -89,14 +89,14 @@ public partial class fdxsz : System.Web.UI.Page
         }
         catch
         {
-            pageSize = everypages;
+            pageSize = defaultpagesize;
             pageIndex = 1;
         }
         finally
         {
             if (pageSize < 1)
             {
-                pageSize = everypages;
+                pageSize = defaultpagesize;
             }
             if (pageIndex < 1)
             {
