@@ -497,7 +497,7 @@ public partial class fjhb3 : System.Web.UI.Page
         int weeks = k / 7 + 1;
         int weeks_int = 1;
         int weeks_int_curent = 0;
-        string class_name = "";
+        string str = "";
 
 
         //设置class
@@ -507,11 +507,11 @@ public partial class fjhb3 : System.Web.UI.Page
                 // Grid row r sits at sheet row r+2, below the title and header. Row r belongs to
                 // week r/jcs and period r%jcs.
                 rw = ws.CreateRow(weeks_int + 2);
-                class_name = "";
-                class_name = QHDEDUMYSQL.Getfijcxhnew(weeks_int % jcs, ftjcsz);
+                str = "";
+                str = QHDEDUMYSQL.Getfijcxhnew(weeks_int % jcs, ftjcsz);
 
                 cell = rw.CreateCell(1);
-                cell.SetCellValue(class_name);
+                cell.SetCellValue(str);
                 cell.CellStyle = style;
 
 
@@ -556,9 +556,9 @@ public partial class fjhb3 : System.Web.UI.Page
                     // weeks_int is a multiple of jcs here, so 7*weeks_int/jcs equals 7 times the
                     // week index. For example, jcs=5 and weeks_int=10 give day offset 14, the
                     // third week's Monday.
-                    class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(7 * weeks_int / jcs)) + "-" +
+                    str = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(7 * weeks_int / jcs)) + "-" +
                         TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(7 * weeks_int / jcs + 6));
-                    cell.SetCellValue(QHDEDUMYSQL.ReadWeek1(Convert.ToString(weeks_int / jcs), "\r\n" + class_name));
+                    cell.SetCellValue(QHDEDUMYSQL.ReadWeek1(Convert.ToString(weeks_int / jcs), "\r\n" + str));
 
                     // This merges column 0 over the week's jcs rows. For jcs=4 and weeks_int=4 it
                     // spans sheet rows 6..9.
@@ -615,15 +615,14 @@ public partial class fjhb3 : System.Web.UI.Page
             wb.Write(ms);
             ms.Seek(0, SeekOrigin.Begin);
 
-            HttpResponse rpos = HttpContext.Current.Response;
-            rpos.Clear();
-            rpos.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(filename + ".xls"));
-            rpos.ContentType = "application/vnd.ms-excel";
-            rpos.Charset = "gb2312";
+            Response.Clear();
+            Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(filename + ".xls"));
+            Response.ContentType = "application/vnd.ms-excel";
+            Response.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            rpos.BinaryWrite(ms.ToArray());
-            rpos.Flush();
-            rpos.End();
+            Response.BinaryWrite(ms.ToArray());
+            Response.Flush();
+            Response.End();
         }
 
 
@@ -725,18 +724,18 @@ public partial class fjhb3 : System.Web.UI.Page
         int weeks = k / 7 + 1;
         int weeks_int = 1;
         int weeks_int_curent = 0;
-        string class_name = "";
+        string str = "";
 
         //设置class
         {
             for (weeks_int = 0; weeks_int < weeks * jcs; weeks_int++)
             {
                 rw = ws.CreateRow(weeks_int + 2);
-                class_name = "";
-                class_name = QHDEDUMYSQL.Getfijcxhnew(weeks_int % jcs, ftjcsz);
+                str = "";
+                str = QHDEDUMYSQL.Getfijcxhnew(weeks_int % jcs, ftjcsz);
 
                 cell = rw.CreateCell(1);
-                cell.SetCellValue(class_name);
+                cell.SetCellValue(str);
                 cell.CellStyle = style;
 
 
@@ -774,9 +773,9 @@ public partial class fjhb3 : System.Web.UI.Page
                 style.WrapText = true;
                 if (weeks_int % jcs == 0)
                 {
-                    class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(7 * weeks_int / jcs)) + "-" +
+                    str = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(7 * weeks_int / jcs)) + "-" +
                         TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(7 * weeks_int / jcs + 6));
-                    cell.SetCellValue(QHDEDUMYSQL.ReadWeek1(Convert.ToString(weeks_int / jcs), "\r\n" + class_name));
+                    cell.SetCellValue(QHDEDUMYSQL.ReadWeek1(Convert.ToString(weeks_int / jcs), "\r\n" + str));
 
                     ws.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(weeks_int + 2, weeks_int + (jcs + 1), 0, 0));
                     style.WrapText = true;
@@ -821,15 +820,14 @@ public partial class fjhb3 : System.Web.UI.Page
             wb.Write(ms);
             ms.Seek(0, SeekOrigin.Begin);
 
-            HttpResponse rpos = HttpContext.Current.Response;
-            rpos.Clear();
-            rpos.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(filename + ".xls"));
-            rpos.ContentType = "application/vnd.ms-excel";
-            rpos.Charset = "gb2312";
+            Response.Clear();
+            Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(filename + ".xls"));
+            Response.ContentType = "application/vnd.ms-excel";
+            Response.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            rpos.BinaryWrite(ms.ToArray());
-            rpos.Flush();
-            rpos.End();
+            Response.BinaryWrite(ms.ToArray());
+            Response.Flush();
+            Response.End();
         }
 
 
@@ -916,7 +914,7 @@ public partial class fjhb3 : System.Web.UI.Page
         int weeks = k / 7 + 1;
         int weeks_int = 1;
         int weeks_int_curent = 0;
-        string class_name = "";
+        string str = "";
 
 
 
@@ -925,11 +923,11 @@ public partial class fjhb3 : System.Web.UI.Page
             for (weeks_int = 0; weeks_int < weeks * jcs; weeks_int++)
             {
                 rw = ws.CreateRow(weeks_int + 2);
-                class_name = "";
-                class_name = QHDEDUMYSQL.Getfijcxhnew(weeks_int % jcs, ftjcsz);
+                str = "";
+                str = QHDEDUMYSQL.Getfijcxhnew(weeks_int % jcs, ftjcsz);
 
                 cell = rw.CreateCell(1);
-                cell.SetCellValue(class_name);
+                cell.SetCellValue(str);
                 cell.CellStyle = style;
 
                 //星期一
@@ -1001,9 +999,9 @@ public partial class fjhb3 : System.Web.UI.Page
                 style.WrapText = true;
                 if (weeks_int % jcs == 0)
                 {
-                    class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(7 * weeks_int / jcs)) + "-" +
+                    str = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(7 * weeks_int / jcs)) + "-" +
                         TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(7 * weeks_int / jcs + 6));
-                    cell.SetCellValue(QHDEDUMYSQL.ReadWeek1(Convert.ToString(weeks_int / jcs), "\r\n" + class_name));
+                    cell.SetCellValue(QHDEDUMYSQL.ReadWeek1(Convert.ToString(weeks_int / jcs), "\r\n" + str));
 
                     ws.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(weeks_int + 2, weeks_int + (jcs + 1), 0, 0));
                     style.WrapText = true;
@@ -1045,15 +1043,14 @@ public partial class fjhb3 : System.Web.UI.Page
             wb.Write(ms);
             ms.Seek(0, SeekOrigin.Begin);
 
-            HttpResponse rpos = HttpContext.Current.Response;
-            rpos.Clear();
-            rpos.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(filename + ".xls"));
-            rpos.ContentType = "application/vnd.ms-excel";
-            rpos.Charset = "gb2312";
+            Response.Clear();
+            Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(filename + ".xls"));
+            Response.ContentType = "application/vnd.ms-excel";
+            Response.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            rpos.BinaryWrite(ms.ToArray());
-            rpos.Flush();
-            rpos.End();
+            Response.BinaryWrite(ms.ToArray());
+            Response.Flush();
+            Response.End();
         }
     }
     /// <summary>
@@ -1137,18 +1134,18 @@ public partial class fjhb3 : System.Web.UI.Page
         int weeks = k / 7 + 1;
         int weeks_int = 1;
         int weeks_int_curent = 0;
-        string class_name = "";
+        string str = "";
 
         //设置class
         {
             for (weeks_int = 0; weeks_int < weeks * jcs; weeks_int++)
             {
                 rw = ws.CreateRow(weeks_int + 2);
-                class_name = "";
-                class_name = QHDEDUMYSQL.Getfijcxhnew(weeks_int % jcs, ftjcsz);
+                str = "";
+                str = QHDEDUMYSQL.Getfijcxhnew(weeks_int % jcs, ftjcsz);
 
                 cell = rw.CreateCell(1);
-                cell.SetCellValue(class_name);
+                cell.SetCellValue(str);
                 cell.CellStyle = style;
 
                 //星期一
@@ -1220,9 +1217,9 @@ public partial class fjhb3 : System.Web.UI.Page
                 style.WrapText = true;
                 if (weeks_int % jcs == 0)
                 {
-                    class_name = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(7 * weeks_int / jcs)) + "-" +
+                    str = TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(7 * weeks_int / jcs)) + "-" +
                         TALRIMEX.TALDARIO_PUBLIC.ConDate(MondayDate.AddDays(7 * weeks_int / jcs + 6));
-                    cell.SetCellValue(QHDEDUMYSQL.ReadWeek1(Convert.ToString(weeks_int / jcs), "\r\n" + class_name));
+                    cell.SetCellValue(QHDEDUMYSQL.ReadWeek1(Convert.ToString(weeks_int / jcs), "\r\n" + str));
 
                     ws.AddMergedRegion(new NPOI.SS.Util.CellRangeAddress(weeks_int + 2, weeks_int + (jcs + 1), 0, 0));
                     style.WrapText = true;
@@ -1267,15 +1264,14 @@ public partial class fjhb3 : System.Web.UI.Page
             wb.Write(ms);
             ms.Seek(0, SeekOrigin.Begin);
 
-            HttpResponse rpos = HttpContext.Current.Response;
-            rpos.Clear();
-            rpos.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(filename + ".xls"));
-            rpos.ContentType = "application/vnd.ms-excel";
-            rpos.Charset = "gb2312";
+            Response.Clear();
+            Response.AddHeader("content-disposition", "attachment;filename=" + Server.UrlEncode(filename + ".xls"));
+            Response.ContentType = "application/vnd.ms-excel";
+            Response.Charset = "gb2312";
             Response.ContentEncoding = System.Text.Encoding.UTF8;
-            rpos.BinaryWrite(ms.ToArray());
-            rpos.Flush();
-            rpos.End();
+            Response.BinaryWrite(ms.ToArray());
+            Response.Flush();
+            Response.End();
         }
     }
 }
