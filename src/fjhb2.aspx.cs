@@ -93,9 +93,9 @@ public partial class fjhb2 : System.Web.UI.Page
         Dictionary<string, string> jytable = new Dictionary<string, string>();
 
         string rq = "";
-        string rq1 = "";
-        // Every date/slot key is seeded here first. The later indexer reads (jytable[rq1] and
-        // jytable[bc + rows]) would throw KeyNotFoundException for any key not created here.
+        string yydate = "";
+        // Every date/slot key is seeded here first. The later indexer reads (jytable[yydate] and
+        // jytable[datea + rows]) would throw KeyNotFoundException for any key not created here.
         for (int row = 0; row <= day1; row++)
         {
             rq = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row));
@@ -181,7 +181,7 @@ public partial class fjhb2 : System.Web.UI.Page
             
              // This key must match the format seeded above. A booking whose date/slot lies outside
              // the seeded range would make the read at the else branch throw.
-             rq1 = System.Convert.ToString(ds.Tables[0].Rows[row]["fvrqbm"]) + System.Convert.ToString(ds.Tables[0].Rows[row]["fijcxh"]);
+             yydate = System.Convert.ToString(ds.Tables[0].Rows[row]["fvrqbm"]) + System.Convert.ToString(ds.Tables[0].Rows[row]["fijcxh"]);
             // A fidxsl of "0" is a booking of the whole facility; the export prints it as 全部. It
             // replaces whatever is in the slot. No merging happens, and no count comparison is
             // made.
@@ -197,31 +197,31 @@ public partial class fjhb2 : System.Web.UI.Page
                 }
                 // The entry format is amount|amount|capacity|user name|class. The class is always
                 // the last field, which GetFromArray reads as "class".
-                jytable[rq1] = System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["tb04dxmcfidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["ta02yhmcfvyhxm"]) + "|" + yhz;
+                jytable[yydate] = System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["tb04dxmcfidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["ta02yhmcfvyhxm"]) + "|" + yhz;
             }
             else
             {
                 // A '|' means the slot already holds structured data, either from an earlier
                 // booking in this loop or from NewClass1. In that case the new booking is folded
                 // in with GroupData instead of overwriting it.
-                if (jytable[rq1].IndexOf('|') > -1)
+                if (jytable[yydate].IndexOf('|') > -1)
                 {
                     // The user name gets a "(amount)" suffix. This lets several partial bookers
                     // share one cell and be told apart. The ownership test below relies on it.
                     string newstr = System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["tb04dxmcfidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["ta02yhmcfvyhxm"]) + "(" + System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + ")";
 
-                    jytable[rq1] = QHDEDUMYSQL.GroupData(jytable[rq1], newstr);
+                    jytable[yydate] = QHDEDUMYSQL.GroupData(jytable[yydate], newstr);
                 }
                 else
                 {
-                    jytable[rq1] = System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["tb04dxmcfidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["ta02yhmcfvyhxm"]) + "(" + System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + ")";
+                    jytable[yydate] = System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["tb04dxmcfidxsl"]) + "|" + System.Convert.ToString(ds.Tables[0].Rows[row]["ta02yhmcfvyhxm"]) + "(" + System.Convert.ToString(ds.Tables[0].Rows[row]["fidxsl"]) + ")";
                 }
 
 
                 // Field 1 is compared with field 2, the facility's own fidxsl. Less than capacity
                 // marks the slot partly booked (jshas1_use), more marks it jsuse, and equal marks
                 // it fully booked.
-                string[] jy1 = jytable[rq1].Split('|');
+                string[] jy1 = jytable[yydate].Split('|');
 
 
 
@@ -253,7 +253,7 @@ public partial class fjhb2 : System.Web.UI.Page
 
                 // The class is appended only after the state is worked out. The earlier fields
                 // stay in the order GroupData produced.
-                jytable[rq1] = jytable[rq1] + "|" + yhz;
+                jytable[yydate] = jytable[yydate] + "|" + yhz;
             }
 
 
@@ -269,7 +269,7 @@ public partial class fjhb2 : System.Web.UI.Page
 
 
 
-        string bc = "", classname = "";
+        string datea = "", classname = "";
         // Each week renders jcs table rows, one per slot. Each row has seven day cells, Monday to
         // Sunday. row1 is the day offset of that week's Monday and moves on by 7 per week.
         for (int row = 0; row <= MaxWeek; row++)
@@ -277,14 +277,14 @@ public partial class fjhb2 : System.Web.UI.Page
             for (int rows = 0; rows < jcs; rows++)
             {
 
-                bc = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1));
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1));
                 retustr += "<tr week_no='" + rows + "'>\r\n";
                 if (rows == 0)
                 {
                     // Only the first slot row of a week emits the week cell, spanning all jcs
                     // rows. Substring(4) drops the four-digit year from the yyyyMMdd date, so
                     // 20170904 shows as 0904. The anchor tr{week}_0 lets the page jump to a week.
-                    retustr += " <td class='jsweekname' rowspan='" + jcs + "'  style='vertical- align: middle'  title ='" + bc + "--" + TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 6)) + "'>" + QHDEDUMYSQL.ReadWeek(System.Convert.ToString(row), "<br/>" + bc.Substring(4) + "-" + TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 6)).Substring(4)) + "<a name='tr" + row + "_0' id='tr" + row + "_0'></a></td>\r\n";
+                    retustr += " <td class='jsweekname' rowspan='" + jcs + "'  style='vertical- align: middle'  title ='" + datea + "--" + TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 6)) + "'>" + QHDEDUMYSQL.ReadWeek(System.Convert.ToString(row), "<br/>" + datea.Substring(4) + "-" + TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 6)).Substring(4)) + "<a name='tr" + row + "_0' id='tr" + row + "_0'></a></td>\r\n";
                 }
                 // The slot label comes from the facility's slot setting ftjcsz, loaded above, for
                 // slot index rows.
@@ -295,31 +295,31 @@ public partial class fjhb2 : System.Web.UI.Page
 
                 // The week attribute runs from 1 (Monday) to 7 (Sunday). class_no is the slot
                 // index. The title carries the cell's own date.
-                classname = QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "class");
-                retustr += "<td class='" + classname + "' week='1' class_no='" + System.Convert.ToString(rows) + "'  title ='" + bc + "'>" + QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "name") + "</td>\r\n";
-                bc = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 1));
-                classname = QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "class");
-                retustr += "<td class='" + classname + "' week='2' class_no='" + System.Convert.ToString(rows) + "'  title ='" + bc + "'>" + QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "name") + "</td>\r\n";
+                classname = QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "class");
+                retustr += "<td class='" + classname + "' week='1' class_no='" + System.Convert.ToString(rows) + "'  title ='" + datea + "'>" + QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "name") + "</td>\r\n";
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 1));
+                classname = QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "class");
+                retustr += "<td class='" + classname + "' week='2' class_no='" + System.Convert.ToString(rows) + "'  title ='" + datea + "'>" + QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "name") + "</td>\r\n";
 
-                bc = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 2));
-                classname = QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "class");
-                retustr += "<td class='" + classname + "' week='3' class_no='" + System.Convert.ToString(rows) + "'  title ='" + bc + "'>" + QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "name") + "</td>\r\n";
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 2));
+                classname = QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "class");
+                retustr += "<td class='" + classname + "' week='3' class_no='" + System.Convert.ToString(rows) + "'  title ='" + datea + "'>" + QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "name") + "</td>\r\n";
 
-                bc = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 3));
-                classname = QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "class");
-                retustr += "<td class='" + classname + "' week='4' class_no='" + System.Convert.ToString(rows) + "' title ='" + bc + "'>" + QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "name") + "</td>\r\n";
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 3));
+                classname = QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "class");
+                retustr += "<td class='" + classname + "' week='4' class_no='" + System.Convert.ToString(rows) + "' title ='" + datea + "'>" + QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "name") + "</td>\r\n";
 
-                bc = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 4));
-                classname = QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "class");
-                retustr += "<td class='" + classname + "' week='5' class_no='" + System.Convert.ToString(rows) + "' title ='" + bc + "'>" + QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "name") + "</td>\r\n";
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 4));
+                classname = QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "class");
+                retustr += "<td class='" + classname + "' week='5' class_no='" + System.Convert.ToString(rows) + "' title ='" + datea + "'>" + QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "name") + "</td>\r\n";
 
-                bc = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 5));
-                classname = QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "class");
-                retustr += "<td class='" + classname + "' week='6' class_no='" + System.Convert.ToString(rows) + "' title ='" + bc + "'>" + QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "name") + "</td>\r\n";
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 5));
+                classname = QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "class");
+                retustr += "<td class='" + classname + "' week='6' class_no='" + System.Convert.ToString(rows) + "' title ='" + datea + "'>" + QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "name") + "</td>\r\n";
 
-                bc = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 6));
-                classname = QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "class");
-                retustr += "<td class='" + classname + "' week='7' class_no='" + System.Convert.ToString(rows) + "' title ='" + bc + "'>" + QHDEDUMYSQL.GetFromArray(jytable[bc + System.Convert.ToString(rows)], "name") + "</td>\r\n";
+                datea = TALRIMEX.TALDARIO_PUBLIC.ConDate(monday.AddDays(row1 + 6));
+                classname = QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "class");
+                retustr += "<td class='" + classname + "' week='7' class_no='" + System.Convert.ToString(rows) + "' title ='" + datea + "'>" + QHDEDUMYSQL.GetFromArray(jytable[datea + System.Convert.ToString(rows)], "name") + "</td>\r\n";
 
                 retustr += "</tr>\r\n";
             }
