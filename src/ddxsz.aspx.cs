@@ -345,10 +345,10 @@ protected void Button1_Click(object sender, EventArgs e)
 		sstyle.SetFont(font);		
 		// This creates row 0 again, which replaces the row created earlier, so the title cell
 		// lands in a fresh row.
-		IRow rrr1 = sheet.CreateRow(0);
-		ICell rrrr11 = rrr1.CreateCell(0);
-		rrrr11.SetCellValue ( TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "预约对象表");
-		rrrr11.CellStyle = sstyle;
+		IRow rowtemp = sheet.CreateRow(0);
+		ICell celltemp = rowtemp.CreateCell(0);
+		celltemp.SetCellValue ( TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "预约对象表");
+		celltemp.CellStyle = sstyle;
 
 		//正文
 
@@ -357,7 +357,7 @@ protected void Button1_Click(object sender, EventArgs e)
 		sstyle.VerticalAlignment = VerticalAlignment.Center;
 		sstyle.Alignment = HorizontalAlignment.Center;
 		
-		IRow rr1 = sheet.CreateRow(1);
+		IRow rowli = sheet.CreateRow(1);
 		for (int j = 0; j < lines.Count; j++)
 			{
 			try
@@ -369,7 +369,7 @@ protected void Button1_Click(object sender, EventArgs e)
 				// Column width is set in 1/256 of a character, so 30 becomes 7680.
 				sheet.SetColumnWidth(j, Convert.ToInt32(lineswidth[j]) * 256);
 				}
-			ICell cell = rr1.CreateCell(j);
+			ICell cell = rowli.CreateCell(j);
 
 			cell.SetCellValue (lines[j]);
 
@@ -416,7 +416,7 @@ protected void Button1_Click(object sender, EventArgs e)
 			// previous column.
 			lines.Add(System.Convert.ToString(ds.Tables[0].Rows[i]["ftjcsz"]));
 
-			rr1 = sheet.CreateRow(i + 2);
+			rowli = sheet.CreateRow(i + 2);
 			for (int j = 0; j < lines.Count; j++)
 					{
 						try
@@ -426,7 +426,7 @@ protected void Button1_Click(object sender, EventArgs e)
 						catch 
 						{
 						}
-						ICell cell = rr1.CreateCell(j);
+						ICell cell = rowli.CreateCell(j);
 						cell.SetCellValue (lines[j]);
 						cell.CellStyle = sstyle;
 					}
@@ -455,12 +455,12 @@ protected void Button1_Click(object sender, EventArgs e)
 		font0.FontName = "微软雅黑";
 		font.Boldweight = (short)FontBoldWeight.Bold;
 		sstyle.SetFont(font);		
-		rrr1 = sheet.CreateRow(recordcount + 3);
-		rrrr11 = rrr1.CreateCell(0);
+		rowtemp = sheet.CreateRow(recordcount + 3);
+		celltemp = rowtemp.CreateCell(0);
 
-		rrrr11.SetCellValue("生成时间：" + DateTime.Now.ToString("yyyy年MM月dd日 HH:mm:ss"));
+		celltemp.SetCellValue("生成时间：" + DateTime.Now.ToString("yyyy年MM月dd日 HH:mm:ss"));
 
-		rrrr11.CellStyle = sstyle;
+		celltemp.CellStyle = sstyle;
 		string fileName1 = TALRIMEX.TALDARIO_PUBLIC.Readxnxq() + "预约对象表";
 		//Workbook 转stream
 		MemoryStream ms = new MemoryStream();
